@@ -1,0 +1,265 @@
+#pragma warning disable 109
+#pragma warning disable 1591
+
+namespace BradeVel.Drivers.TSMTC200
+{
+    using System;
+    using System.ComponentModel;
+    using System.Drawing;
+    using System.Reflection;
+    using System.Resources;
+    using System.Windows.Forms;
+
+    using BradeVel.BaseClasses.EditDriver;
+    
+    public class MachineSIOControl : DriverControl {
+        private Label ModelMsg;
+        private ComboBox cbSeries;
+        private Label lbSeries;
+        private Button bnDefault;
+        private NumericUpDown udPCNo;
+        private Label lbPCNo;
+        private System.ComponentModel.IContainer components;
+        /// <summary>
+        /// Last accepted station number, restored when the typed text is out of range.
+        /// </summary>
+        private decimal decPCNoOldVal = 1;
+        public MachineSIOControl() {
+            InitializeComponent();
+            string message;
+            string ResourceClassName = string.Format("{0}.{1}", GetType().Namespace, "String");
+            ResourceManager Resource = new ResourceManager(ResourceClassName, Assembly.GetExecutingAssembly());
+            message = Resource.GetString("Series0");
+            cbSeries.Items.Add(message);
+            message = Resource.GetString("Series1");
+            cbSeries.Items.Add(message);
+            message = Resource.GetString("Series2");
+            cbSeries.Items.Add(message);
+            Group = "guimachinesio";
+            // Configuration keys mapped to the on-screen label text.
+            m_TitleTbl[string.Format("[node],{0}", "PCNo")] = lbPCNo.Text;
+            m_TitleTbl[string.Format("[node],{0}", "model")] = lbSeries.Text;
+        }
+        protected override void Dispose(bool disposing) {
+            if (disposing && components != null) {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+        private void InitializeComponent() {
+            System.Resources.ResourceManager resources = new System.Resources.ResourceManager(typeof(MachineSIOControl));
+            this.ModelMsg = new System.Windows.Forms.Label();
+            this.cbSeries = new System.Windows.Forms.ComboBox();
+            this.lbSeries = new System.Windows.Forms.Label();
+            this.bnDefault = new System.Windows.Forms.Button();
+            this.udPCNo = new System.Windows.Forms.NumericUpDown();
+            this.lbPCNo = new System.Windows.Forms.Label();
+            ((System.ComponentModel.ISupportInitialize)(this.udPCNo)).BeginInit();
+            this.SuspendLayout();
+            // 
+            // ModelMsg
+            // 
+            this.ModelMsg.AccessibleDescription = resources.GetString("ModelMsg.AccessibleDescription");
+            this.ModelMsg.AccessibleName = resources.GetString("ModelMsg.AccessibleName");
+            this.ModelMsg.Anchor = ((System.Windows.Forms.AnchorStyles)(resources.GetObject("ModelMsg.Anchor")));
+            this.ModelMsg.AutoSize = ((bool)(resources.GetObject("ModelMsg.AutoSize")));
+            this.ModelMsg.Dock = ((System.Windows.Forms.DockStyle)(resources.GetObject("ModelMsg.Dock")));
+            this.ModelMsg.Enabled = ((bool)(resources.GetObject("ModelMsg.Enabled")));
+            this.ModelMsg.Font = ((System.Drawing.Font)(resources.GetObject("ModelMsg.Font")));
+            this.ModelMsg.Image = ((System.Drawing.Image)(resources.GetObject("ModelMsg.Image")));
+            this.ModelMsg.ImageAlign = ((System.Drawing.ContentAlignment)(resources.GetObject("ModelMsg.ImageAlign")));
+            this.ModelMsg.ImageIndex = ((int)(resources.GetObject("ModelMsg.ImageIndex")));
+            this.ModelMsg.ImeMode = ((System.Windows.Forms.ImeMode)(resources.GetObject("ModelMsg.ImeMode")));
+            this.ModelMsg.Location = ((System.Drawing.Point)(resources.GetObject("ModelMsg.Location")));
+            this.ModelMsg.Name = "ModelMsg";
+            this.ModelMsg.RightToLeft = ((System.Windows.Forms.RightToLeft)(resources.GetObject("ModelMsg.RightToLeft")));
+            this.ModelMsg.Size = ((System.Drawing.Size)(resources.GetObject("ModelMsg.Size")));
+            this.ModelMsg.TabIndex = ((int)(resources.GetObject("ModelMsg.TabIndex")));
+            this.ModelMsg.Text = resources.GetString("ModelMsg.Text");
+            this.ModelMsg.TextAlign = ((System.Drawing.ContentAlignment)(resources.GetObject("ModelMsg.TextAlign")));
+            this.ModelMsg.Visible = ((bool)(resources.GetObject("ModelMsg.Visible")));
+            // 
+            // cbSeries
+            // 
+            this.cbSeries.AccessibleDescription = resources.GetString("cbSeries.AccessibleDescription");
+            this.cbSeries.AccessibleName = resources.GetString("cbSeries.AccessibleName");
+            this.cbSeries.Anchor = ((System.Windows.Forms.AnchorStyles)(resources.GetObject("cbSeries.Anchor")));
+            this.cbSeries.BackgroundImage = ((System.Drawing.Image)(resources.GetObject("cbSeries.BackgroundImage")));
+            this.cbSeries.Dock = ((System.Windows.Forms.DockStyle)(resources.GetObject("cbSeries.Dock")));
+            this.cbSeries.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+            this.cbSeries.Enabled = ((bool)(resources.GetObject("cbSeries.Enabled")));
+            this.cbSeries.Font = ((System.Drawing.Font)(resources.GetObject("cbSeries.Font")));
+            this.cbSeries.ImeMode = ((System.Windows.Forms.ImeMode)(resources.GetObject("cbSeries.ImeMode")));
+            this.cbSeries.IntegralHeight = ((bool)(resources.GetObject("cbSeries.IntegralHeight")));
+            this.cbSeries.ItemHeight = ((int)(resources.GetObject("cbSeries.ItemHeight")));
+            this.cbSeries.Location = ((System.Drawing.Point)(resources.GetObject("cbSeries.Location")));
+            this.cbSeries.MaxDropDownItems = ((int)(resources.GetObject("cbSeries.MaxDropDownItems")));
+            this.cbSeries.MaxLength = ((int)(resources.GetObject("cbSeries.MaxLength")));
+            this.cbSeries.Name = "cbSeries";
+            this.cbSeries.RightToLeft = ((System.Windows.Forms.RightToLeft)(resources.GetObject("cbSeries.RightToLeft")));
+            this.cbSeries.Size = ((System.Drawing.Size)(resources.GetObject("cbSeries.Size")));
+            this.cbSeries.TabIndex = ((int)(resources.GetObject("cbSeries.TabIndex")));
+            this.cbSeries.Text = resources.GetString("cbSeries.Text");
+            this.cbSeries.Visible = ((bool)(resources.GetObject("cbSeries.Visible")));
+            this.cbSeries.SelectedIndexChanged += new System.EventHandler(this.SeriesChanged);
+            // 
+            // lbSeries
+            // 
+            this.lbSeries.AccessibleDescription = resources.GetString("lbSeries.AccessibleDescription");
+            this.lbSeries.AccessibleName = resources.GetString("lbSeries.AccessibleName");
+            this.lbSeries.Anchor = ((System.Windows.Forms.AnchorStyles)(resources.GetObject("lbSeries.Anchor")));
+            this.lbSeries.AutoSize = ((bool)(resources.GetObject("lbSeries.AutoSize")));
+            this.lbSeries.Dock = ((System.Windows.Forms.DockStyle)(resources.GetObject("lbSeries.Dock")));
+            this.lbSeries.Enabled = ((bool)(resources.GetObject("lbSeries.Enabled")));
+            this.lbSeries.Font = ((System.Drawing.Font)(resources.GetObject("lbSeries.Font")));
+            this.lbSeries.Image = ((System.Drawing.Image)(resources.GetObject("lbSeries.Image")));
+            this.lbSeries.ImageAlign = ((System.Drawing.ContentAlignment)(resources.GetObject("lbSeries.ImageAlign")));
+            this.lbSeries.ImageIndex = ((int)(resources.GetObject("lbSeries.ImageIndex")));
+            this.lbSeries.ImeMode = ((System.Windows.Forms.ImeMode)(resources.GetObject("lbSeries.ImeMode")));
+            this.lbSeries.Location = ((System.Drawing.Point)(resources.GetObject("lbSeries.Location")));
+            this.lbSeries.Name = "lbSeries";
+            this.lbSeries.RightToLeft = ((System.Windows.Forms.RightToLeft)(resources.GetObject("lbSeries.RightToLeft")));
+            this.lbSeries.Size = ((System.Drawing.Size)(resources.GetObject("lbSeries.Size")));
+            this.lbSeries.TabIndex = ((int)(resources.GetObject("lbSeries.TabIndex")));
+            this.lbSeries.Text = resources.GetString("lbSeries.Text");
+            this.lbSeries.TextAlign = ((System.Drawing.ContentAlignment)(resources.GetObject("lbSeries.TextAlign")));
+            this.lbSeries.Visible = ((bool)(resources.GetObject("lbSeries.Visible")));
+            // 
+            // bnDefault
+            // 
+            this.bnDefault.AccessibleDescription = resources.GetString("bnDefault.AccessibleDescription");
+            this.bnDefault.AccessibleName = resources.GetString("bnDefault.AccessibleName");
+            this.bnDefault.Anchor = ((System.Windows.Forms.AnchorStyles)(resources.GetObject("bnDefault.Anchor")));
+            this.bnDefault.BackgroundImage = ((System.Drawing.Image)(resources.GetObject("bnDefault.BackgroundImage")));
+            this.bnDefault.Dock = ((System.Windows.Forms.DockStyle)(resources.GetObject("bnDefault.Dock")));
+            this.bnDefault.Enabled = ((bool)(resources.GetObject("bnDefault.Enabled")));
+            this.bnDefault.FlatStyle = ((System.Windows.Forms.FlatStyle)(resources.GetObject("bnDefault.FlatStyle")));
+            this.bnDefault.Font = ((System.Drawing.Font)(resources.GetObject("bnDefault.Font")));
+            this.bnDefault.Image = ((System.Drawing.Image)(resources.GetObject("bnDefault.Image")));
+            this.bnDefault.ImageAlign = ((System.Drawing.ContentAlignment)(resources.GetObject("bnDefault.ImageAlign")));
+            this.bnDefault.ImageIndex = ((int)(resources.GetObject("bnDefault.ImageIndex")));
+            this.bnDefault.ImeMode = ((System.Windows.Forms.ImeMode)(resources.GetObject("bnDefault.ImeMode")));
+            this.bnDefault.Location = ((System.Drawing.Point)(resources.GetObject("bnDefault.Location")));
+            this.bnDefault.Name = "bnDefault";
+            this.bnDefault.RightToLeft = ((System.Windows.Forms.RightToLeft)(resources.GetObject("bnDefault.RightToLeft")));
+            this.bnDefault.Size = ((System.Drawing.Size)(resources.GetObject("bnDefault.Size")));
+            this.bnDefault.TabIndex = ((int)(resources.GetObject("bnDefault.TabIndex")));
+            this.bnDefault.Text = resources.GetString("bnDefault.Text");
+            this.bnDefault.TextAlign = ((System.Drawing.ContentAlignment)(resources.GetObject("bnDefault.TextAlign")));
+            this.bnDefault.Visible = ((bool)(resources.GetObject("bnDefault.Visible")));
+            this.bnDefault.Click += new System.EventHandler(this.bnDefault_Click);
+            // 
+            // udPCNo
+            // 
+            this.udPCNo.AccessibleDescription = resources.GetString("udPCNo.AccessibleDescription");
+            this.udPCNo.AccessibleName = resources.GetString("udPCNo.AccessibleName");
+            this.udPCNo.Anchor = ((System.Windows.Forms.AnchorStyles)(resources.GetObject("udPCNo.Anchor")));
+            this.udPCNo.Dock = ((System.Windows.Forms.DockStyle)(resources.GetObject("udPCNo.Dock")));
+            this.udPCNo.Enabled = ((bool)(resources.GetObject("udPCNo.Enabled")));
+            this.udPCNo.Font = ((System.Drawing.Font)(resources.GetObject("udPCNo.Font")));
+            this.udPCNo.ImeMode = ((System.Windows.Forms.ImeMode)(resources.GetObject("udPCNo.ImeMode")));
+            this.udPCNo.Location = ((System.Drawing.Point)(resources.GetObject("udPCNo.Location")));
+            this.udPCNo.Maximum = new decimal(new int[] {
+            64,
+            0,
+            0,
+            0});
+            this.udPCNo.Name = "udPCNo";
+            this.udPCNo.RightToLeft = ((System.Windows.Forms.RightToLeft)(resources.GetObject("udPCNo.RightToLeft")));
+            this.udPCNo.Size = ((System.Drawing.Size)(resources.GetObject("udPCNo.Size")));
+            this.udPCNo.TabIndex = ((int)(resources.GetObject("udPCNo.TabIndex")));
+            this.udPCNo.TextAlign = ((System.Windows.Forms.HorizontalAlignment)(resources.GetObject("udPCNo.TextAlign")));
+            this.udPCNo.ThousandsSeparator = ((bool)(resources.GetObject("udPCNo.ThousandsSeparator")));
+            this.udPCNo.UpDownAlign = ((System.Windows.Forms.LeftRightAlignment)(resources.GetObject("udPCNo.UpDownAlign")));
+            this.udPCNo.Visible = ((bool)(resources.GetObject("udPCNo.Visible")));
+            // 
+            // lbPCNo
+            // 
+            this.lbPCNo.AccessibleDescription = resources.GetString("lbPCNo.AccessibleDescription");
+            this.lbPCNo.AccessibleName = resources.GetString("lbPCNo.AccessibleName");
+            this.lbPCNo.Anchor = ((System.Windows.Forms.AnchorStyles)(resources.GetObject("lbPCNo.Anchor")));
+            this.lbPCNo.AutoSize = ((bool)(resources.GetObject("lbPCNo.AutoSize")));
+            this.lbPCNo.Dock = ((System.Windows.Forms.DockStyle)(resources.GetObject("lbPCNo.Dock")));
+            this.lbPCNo.Enabled = ((bool)(resources.GetObject("lbPCNo.Enabled")));
+            this.lbPCNo.Font = ((System.Drawing.Font)(resources.GetObject("lbPCNo.Font")));
+            this.lbPCNo.Image = ((System.Drawing.Image)(resources.GetObject("lbPCNo.Image")));
+            this.lbPCNo.ImageAlign = ((System.Drawing.ContentAlignment)(resources.GetObject("lbPCNo.ImageAlign")));
+            this.lbPCNo.ImageIndex = ((int)(resources.GetObject("lbPCNo.ImageIndex")));
+            this.lbPCNo.ImeMode = ((System.Windows.Forms.ImeMode)(resources.GetObject("lbPCNo.ImeMode")));
+            this.lbPCNo.Location = ((System.Drawing.Point)(resources.GetObject("lbPCNo.Location")));
+            this.lbPCNo.Name = "lbPCNo";
+            this.lbPCNo.RightToLeft = ((System.Windows.Forms.RightToLeft)(resources.GetObject("lbPCNo.RightToLeft")));
+            this.lbPCNo.Size = ((System.Drawing.Size)(resources.GetObject("lbPCNo.Size")));
+            this.lbPCNo.TabIndex = ((int)(resources.GetObject("lbPCNo.TabIndex")));
+            this.lbPCNo.Text = resources.GetString("lbPCNo.Text");
+            this.lbPCNo.TextAlign = ((System.Drawing.ContentAlignment)(resources.GetObject("lbPCNo.TextAlign")));
+            this.lbPCNo.Visible = ((bool)(resources.GetObject("lbPCNo.Visible")));
+            // 
+            // MachineSIOControl
+            // 
+            this.AccessibleDescription = resources.GetString("$this.AccessibleDescription");
+            this.AccessibleName = resources.GetString("$this.AccessibleName");
+            this.AutoScroll = ((bool)(resources.GetObject("$this.AutoScroll")));
+            this.AutoScrollMargin = ((System.Drawing.Size)(resources.GetObject("$this.AutoScrollMargin")));
+            this.AutoScrollMinSize = ((System.Drawing.Size)(resources.GetObject("$this.AutoScrollMinSize")));
+            this.BackgroundImage = ((System.Drawing.Image)(resources.GetObject("$this.BackgroundImage")));
+            this.Controls.Add(this.ModelMsg);
+            this.Controls.Add(this.cbSeries);
+            this.Controls.Add(this.lbSeries);
+            this.Controls.Add(this.bnDefault);
+            this.Controls.Add(this.udPCNo);
+            this.Controls.Add(this.lbPCNo);
+            this.Enabled = ((bool)(resources.GetObject("$this.Enabled")));
+            this.Font = ((System.Drawing.Font)(resources.GetObject("$this.Font")));
+            this.ImeMode = ((System.Windows.Forms.ImeMode)(resources.GetObject("$this.ImeMode")));
+            this.Location = ((System.Drawing.Point)(resources.GetObject("$this.Location")));
+            this.Name = "MachineSIOControl";
+            this.RightToLeft = ((System.Windows.Forms.RightToLeft)(resources.GetObject("$this.RightToLeft")));
+            this.Size = ((System.Drawing.Size)(resources.GetObject("$this.Size")));
+            ((System.ComponentModel.ISupportInitialize)(this.udPCNo)).EndInit();
+            this.ResumeLayout(false);
+        }
+        public override uint DoDataExchange(bool bSave) {
+            // Series items are stored as "0", "1", "2" in the order added in the constructor.
+            DDX_Combo(bSave, cbSeries, string.Format("[node],{0}", "model"), new string[]{"0","1","2"});
+            // Three or more characters means more than 64, since the maximum is 64; such text is
+            // discarded for the last accepted value.
+            if (udPCNo.Text.Length < 3 ) {
+                uint PCNo;
+                bool parsed = uint.TryParse(udPCNo.Text, out PCNo);
+                // Only on save is bad text reset to the last accepted value; on load it is left as
+                // typed. PCNo is unsigned, so the below-zero test never holds.
+                if (bSave && (!parsed || PCNo < 0 || 64 < PCNo)) {
+                    udPCNo.Text = this.decPCNoOldVal.ToString();
+                    udPCNo.Value = this.decPCNoOldVal;
+                }
+            }else {
+                udPCNo.Text = this.decPCNoOldVal.ToString();
+                udPCNo.Value = this.decPCNoOldVal;
+            }
+            // Series index 2 does not use the station number, so it is neither loaded nor saved
+            // and the last accepted value stays unchanged.
+            if (cbSeries.SelectedIndex!=2) {
+                DDX_Text(bSave, udPCNo, string.Format("[node],{0}","PCNo"));
+                this.decPCNoOldVal = udPCNo.Value;
+            }
+
+            return (uint)0;
+        }
+        private void bnDefault_Click(object sender, System.EventArgs e) {
+            SetDefaultValue();
+        }
+        private void SeriesChanged(object sender, System.EventArgs e) {
+            if(cbSeries.SelectedIndex==2){
+                lbPCNo.Enabled = false;
+                udPCNo.Enabled = false;
+            } else {
+                lbPCNo.Enabled = true;
+                udPCNo.Enabled = true;
+            }
+            // Repaints at once so the enabled state shows before other processing.
+            lbPCNo.Update();
+            udPCNo.Update();
+        }
+    }
+}
