@@ -7,7 +7,6 @@ using System.Data.Odbc;
 using System.Data;
 using System.Resources;
 using System.IO;
-using BradeVel.BaseUI;
 using Microsoft.Win32;
 
 namespace BradeVel.Drivers.ROC_ETIP
@@ -1273,9 +1272,9 @@ namespace BradeVel.Drivers.ROC_ETIP
 		{
 			if (!m_bEnableEdit)
 			{
-				DataType structDlg = new DataType();
-				structDlg.Initialize(m_DriverStorage, lbEntryList.Text, true);
-				structDlg.ShowDialog();
+				DataType viewDlg = new DataType();
+				viewDlg.Initialize(m_DriverStorage, lbEntryList.Text, true);
+				viewDlg.ShowDialog();
 				return;
 			}
 

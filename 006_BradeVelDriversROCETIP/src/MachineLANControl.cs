@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using System.Resources;
 using System.Reflection;
 
-using BradeVel.BaseClasses.Common;
 
 namespace BradeVel.Drivers.ROC_ETIP
 {

@@ -6,9 +6,6 @@ namespace BradeVel.Drivers.ROC_ETIP
 	using System.ComponentModel;
 	using System.Windows.Forms;
 
-	using BradeVel.Drivers.EIP;
-	using BradeVel.Drivers.EIP.IOI;
-	using BradeVel.BaseClasses.EditDriver.Interface;
 
 	public class TagEdit : System.Windows.Forms.Form
 	{
@@ -113,7 +110,7 @@ namespace BradeVel.Drivers.ROC_ETIP
 			m_DriverStorage = driverStorage;
 			m_TagEntry = new TagEntry();
 			m_ScopeIndex = 0;
-			m_Changed = IOI_CHANGED_VALUE.NONE;
+			m_Changed = IOI_CHANGED_VALUE.NO_CHANGE;
 			
 			// init ex
 			InitializeEx();
