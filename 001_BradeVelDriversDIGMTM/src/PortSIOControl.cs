@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using BradeVel.BaseClasses;
-using BradeVel.BaseClasses.EditDriver.Interface;
 
 namespace BradeVel.Drivers.DIG_MTM
 {
