@@ -3803,8 +3803,8 @@ namespace BradeVel.Drivers.ROC_ETIP
 				// Combo index 0 (All) and 1 (Controller) include the controller scope.
 				if (cmbScope.SelectedIndex <= 1)
 				{
-					lbEntryList.Items.Add("Controller");
 					m_ListTag.Add("0!!!");
+					lbEntryList.Items.Add("Controller");
 					dummyList = CreateTagNode(0, strFilter);
 					if (dummyList.Count > 0)
 					{
@@ -3824,8 +3824,8 @@ namespace BradeVel.Drivers.ROC_ETIP
 					{
 						if (bShowAll || (cmbScope.SelectedIndex - 1 == scopeIndex))
 						{
-							lbEntryList.Items.Add("PRG:" + name);
 							m_ListTag.Add(string.Format("{0}!!!", scopeIndex));
+							lbEntryList.Items.Add("PRG:" + name);
 							dummyList = CreateTagNode(scopeIndex, strFilter);
 							if (dummyList.Count > 0)
 							{
