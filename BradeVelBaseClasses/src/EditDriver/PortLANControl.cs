@@ -5,7 +5,7 @@ namespace BradeVel.BaseClasses.EditDriver
 {
 	/// <summary>
 	/// Base LAN port page ("guiportlan"), stored under [lan] keys myport, timeout, retry, txwait.
-	/// Rows top to bottom: my port (label3, udMyPort), timeout (label9, udTimeout), retry
+	/// Rows top to bottom: my port (udMyPort, its range after it in label3), timeout (label9, udTimeout), retry
 	/// (label10, udRetry), line turn-around delay (label7, udTxWait, unit label4); the Default
 	/// button below them on the right.
 	/// </summary>
@@ -19,7 +19,8 @@ namespace BradeVel.BaseClasses.EditDriver
 		public PortLANControl()
 		{
 			Size = new System.Drawing.Size(380, 144);
-			udMyPort = UpDownRow("label3", "My Port", "[lan],myport", 8, "udMyPort", 0, 65535, 8000);
+			udMyPort = UpDownRow("lbMyPort", "My Port", "[lan],myport", 8, "udMyPort", 0, 65535, 8000);
+			Place(this, new Label(), "label3", "(0-65535)", 236, 12, 80, 20);
 			udTimeout = UpDownRow("label9", "Timeout (sec)", "[lan],timeout", 36, "udTimeout", 1, 127, 3);
 			udRetry = UpDownRow("label10", "Retry", "[lan],retry", 64, "udRetry", 0, 255, 2);
 			udTxWait = UpDownRow("label7", "Line Turn Around Delay", "[lan],txwait", 92, "udTxWait", 0, 255, 0);

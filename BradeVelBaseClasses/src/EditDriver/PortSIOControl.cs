@@ -19,7 +19,7 @@ namespace BradeVel.BaseClasses.EditDriver
 
 		public PortSIOControl()
 		{
-			Size = new System.Drawing.Size(420, 312);
+			Size = new System.Drawing.Size(460, 312);
 			RadioRow("lbSIOType", "SIO Type", "[sio],siotype", 8, "rdRS232c", "RS-232C", "rdRS422_2", "RS-422 (2 wire)", "rdRS422_4", "RS-422 (4 wire)");
 			Place(this, new Label(), "lbSpeed", "Speed", 8, 40, 110, 20);
 			cbSpeed = Place(this, new ComboBox(), "cbSpeed", null, 120, 36, 100, 21);
@@ -37,7 +37,7 @@ namespace BradeVel.BaseClasses.EditDriver
 			udRetry = UpDownRow("lbRetry", "Retry", "[sio],retry", 204, 0, 255, 2, null, null);
 			udTxWait = UpDownRow("lbTxWait", "Transmission Wait", "[sio],txwait", 232, 0, 255, 0, "lbTxWait1", "ms");
 			udStation = UpDownRow("lbStation", "Station No.", "[sio],station", 260, 0, 255, 0, null, null);
-			Button bnDefault = Place(this, new Button(), "bnDefault", "Default", 340, 288, 80, 24);
+			Button bnDefault = Place(this, new Button(), "bnDefault", "Default", 380, 288, 80, 24);
 			bnDefault.Click += new EventHandler(bnDefault_Click);
 		}
 
@@ -45,12 +45,12 @@ namespace BradeVel.BaseClasses.EditDriver
 		private void RadioRow(string lbName, string title, string key, int y, string rd1, string text1, string rd2, string text2, string rd3, string text3)
 		{
 			Place(this, new Label(), lbName, title, 8, y + 4, 110, 20);
-			Panel pn = Place(this, new Panel(), "pn" + lbName.Substring(2), null, 120, y, 300, 24);
+			Panel pn = Place(this, new Panel(), "pn" + lbName.Substring(2), null, 120, y, 340, 24);
 			Place(pn, new RadioButton(), rd1, text1, 0, 0, 90, 24).Checked = true;
-			Place(pn, new RadioButton(), rd2, text2, 92, 0, 104, 24);
+			Place(pn, new RadioButton(), rd2, text2, 92, 0, 124, 24);
 			if (rd3 != null)
 			{
-				Place(pn, new RadioButton(), rd3, text3, 196, 0, 104, 24);
+				Place(pn, new RadioButton(), rd3, text3, 216, 0, 124, 24);
 			}
 			m_TitleTbl[key] = title;
 		}

@@ -1,0 +1,101 @@
+// Example host: does the editor's part for one driver, with the stand-in API of stubs/.
+//   DriverHost <driver assembly> <group> <settings file> [DriverID]
+//       shows the driver's page NewGUI(DriverID, group) with OK/Cancel; OK saves the page
+//       (DoDataExchange(true)), writes the settings file and prints the page's summary.
+//   DriverHost <driver assembly> summary <key> <settings file>
+//       prints GetPropertySummary(0, key), e.g. key [sio,summary].
+// Both print the driver and maker names first. The device table of the stand-in codec is
+// devices/<DRIVERNAME>.txt beside the stand-in assembly (DRIVERNAME: the driver's namespace
+// without "BradeVel.Drivers.").
+using System;
+using System.Drawing;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using BradeVel.BaseClasses.EditDriver;
+using BradeVel.HostStubs;
+
+namespace BradeVel.Examples.DriverHost
+{
+	public static class Program
+	{
+		[STAThread]
+		public static int Main(string[] args)
+		{
+			if (args.Length < 3 || (args[1] == "summary" && args.Length < 4))
+			{
+				Console.Error.WriteLine("usage: DriverHost <driver assembly> <group> <settings file> [DriverID]");
+				Console.Error.WriteLine("       DriverHost <driver assembly> summary <key> <settings file>");
+				return 2;
+			}
+			Type type = Array.Find(Assembly.LoadFrom(args[0]).GetExportedTypes(), t => t.IsSubclassOf(typeof(DriverProperty)));
+			DriverProperty driver = (DriverProperty)Activator.CreateInstance(type);
+			string driverName = type.Namespace.Substring(type.Namespace.LastIndexOf('.') + 1);
+			string table = FileDriverAPI.DeviceTableFile(driverName);
+			string settings = (args[1] == "summary") ? args[3] : args[2];
+			FileDriverAPI api = new FileDriverAPI(settings, File.Exists(table) ? table : null);
+			uint id = (args[1] != "summary" && args.Length > 3) ? uint.Parse(args[3]) : 0;
+			DriverProperty.SetDriverAPI(id, api);
+
+			Console.WriteLine("Driver: {0}", driver.GetPropertyName(id));
+			Console.WriteLine("Maker: {0}", driver.GetPropertyMakerName(id));
+			switch (args[1])
+			{
+				case "summary":
+					object summary = driver.GetPropertySummary(id, args[2]);
+					if (summary == null)
+					{
+						Console.Error.WriteLine("no summary for {0}", args[2]);
+						return 1;
+					}
+					Console.Write(summary);
+					return 0;
+				default:
+					return ShowPage(driver, api, id, args[1], settings, driverName);
+			}
+		}
+
+		private static int ShowPage(DriverProperty driver, FileDriverAPI api, uint id, string group, string settings, string driverName)
+		{
+			DriverControl page = driver.NewGUI(id, group) as DriverControl;
+			if (page == null)
+			{
+				Console.Error.WriteLine("no page for group {0}", group);
+				return 1;
+			}
+			Form form = new Form();
+			form.Text = driverName + " - " + group;
+			form.StartPosition = FormStartPosition.CenterScreen;
+			form.ClientSize = new Size(Math.Max(page.Width, 200), page.Height + 40);
+			page.Location = new Point(0, 0);
+			Button ok = new Button();
+			ok.Text = "OK";
+			ok.Location = new Point(form.ClientSize.Width - 170, page.Height + 8);
+			Button cancel = new Button();
+			cancel.Text = "Cancel";
+			cancel.DialogResult = DialogResult.Cancel;
+			cancel.Location = new Point(form.ClientSize.Width - 85, page.Height + 8);
+			form.Controls.AddRange(new Control[] { page, ok, cancel });
+			form.AcceptButton = ok;
+			form.CancelButton = cancel;
+
+			bool saved = false;
+			ok.Click += delegate
+			{
+				uint result = page.DoDataExchange(true);
+				if (result != 0)
+				{
+					Console.Error.WriteLine("not saved: the page refused its values ({0})", result);
+					return;
+				}
+				api.Save();
+				saved = true;
+				Console.WriteLine("saved {0}", settings);
+				Console.Write(page.GetSummary());
+				form.Close();
+			};
+			Application.Run(form);
+			return saved ? 0 : 1;
+		}
+	}
+}
