@@ -71,25 +71,42 @@ namespace BradeVel.Drivers.ROC_ETIP
 	}
 
 	/// <summary>
-	/// A data grid column edited through a drop-down list: the combo box is laid over the cell
-	/// while it is edited, and its selected value is written back on commit.
+	/// A data grid column edited through a drop-down list: while a cell is edited the combo box is
+	/// laid over it (as a child of the grid), and a picked item is written to the cell at once. The
+	/// combo hides when it loses the focus.
 	/// </summary>
 	public class DataGridComboBoxColumn : DataGridColumnStyle
 	{
 		public ComboBox comboBox;
+		private CurrencyManager m_Source;
+		private int m_Row;
 		private bool m_bEditing;
 
 		public DataGridComboBoxColumn()
 		{
-			comboBox = new ComboBox();
+			comboBox = new CellComboBox();
 			comboBox.DropDownStyle = ComboBoxStyle.DropDownList;
 			comboBox.Visible = false;
-			comboBox.SelectionChangeCommitted += new EventHandler(comboBox_SelectionChangeCommitted);
+			comboBox.SelectedIndexChanged += new EventHandler(comboBox_SelectedIndexChanged);
+			comboBox.Leave += new EventHandler(comboBox_Leave);
 		}
 
-		private void comboBox_SelectionChangeCommitted(object sender, EventArgs e)
+		private void comboBox_SelectedIndexChanged(object sender, EventArgs e)
 		{
+			if (!m_bEditing || comboBox.SelectedIndex == -1)
+				return;
 			ColumnStartedEditing(comboBox);
+			if (m_Row < m_Source.Count)
+			{
+				SetColumnValueAtRow(m_Source, m_Row, comboBox.Text);
+				Invalidate();
+			}
+		}
+
+		private void comboBox_Leave(object sender, EventArgs e)
+		{
+			m_bEditing = false;
+			comboBox.Visible = false;
 		}
 
 		protected override void Edit(CurrencyManager source, int rowNum, Rectangle bounds, bool readOnly, string displayText, bool cellIsVisible)
@@ -100,39 +117,45 @@ namespace BradeVel.Drivers.ROC_ETIP
 				comboBox.Visible = false;
 				return;
 			}
-			if (comboBox.Parent == null)
-				comboBox.Parent = grid;
-			comboBox.Bounds = comboBox.Parent.RectangleToClient(grid.RectangleToScreen(bounds));
+			m_bEditing = false;
+			m_Source = source;
+			m_Row = rowNum;
+			comboBox.Parent = grid;
+			comboBox.Bounds = bounds;
 			object value = (rowNum < source.Count) ? GetColumnValueAtRow(source, rowNum) : NullText;
 			comboBox.SelectedIndex = comboBox.FindStringExact(value.ToString());
+			m_bEditing = true;
 			comboBox.Visible = true;
 			comboBox.BringToFront();
 			comboBox.Focus();
-			m_bEditing = true;
 		}
 
+		/// <summary>The value is already in the cell; the combo stays while it has the focus.</summary>
 		protected override bool Commit(CurrencyManager dataSource, int rowNum)
 		{
-			if (!m_bEditing)
-				return true;
-			m_bEditing = false;
-			comboBox.Visible = false;
-			if (comboBox.SelectedIndex != -1 && rowNum < dataSource.Count)
-				SetColumnValueAtRow(dataSource, rowNum, comboBox.Text);
-			Invalidate();
+			if (!comboBox.Focused)
+				comboBox_Leave(comboBox, EventArgs.Empty);
 			return true;
 		}
 
 		protected override void Abort(int rowNum)
 		{
-			m_bEditing = false;
-			comboBox.Visible = false;
-			Invalidate();
+			comboBox_Leave(comboBox, EventArgs.Empty);
 		}
 
 		protected override void ConcedeFocus()
 		{
-			comboBox.Visible = false;
+			if (!comboBox.Focused)
+				comboBox_Leave(comboBox, EventArgs.Empty);
+		}
+
+		/// <summary>Keeps its keys from the grid, so the arrows move in the list, not between rows.</summary>
+		private class CellComboBox : ComboBox
+		{
+			protected override bool ProcessKeyMessage(ref Message m)
+			{
+				return ProcessKeyEventArgs(ref m);
+			}
 		}
 
 		protected override int GetMinimumHeight()
