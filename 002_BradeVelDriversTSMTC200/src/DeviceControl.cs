@@ -184,7 +184,7 @@ namespace BradeVel.Drivers.TSMTC200
 			ushort modelKind;
 			string strDevice;
 
-			byte[] abyDeviceItem;
+			byte[] abyDeviceItem = null;
 			bool bWord;
 
 			try
@@ -212,8 +212,8 @@ namespace BradeVel.Drivers.TSMTC200
 						bWord = true;
 
 					// 文字列をデバイス配列に変換
-					if( strDevice.Length <= 32 && this.m_api.StringToDeviceItem( modelKind, strDevice, out abyDeviceItem, bWord ) == (byte)TypeDefine.DEVICEERR.NONE &&
-						this.m_api.DeviceItemToString( modelKind, abyDeviceItem, out strDevice, bWord ) == (byte)TypeDefine.DEVICEERR.NONE )
+					if( strDevice.Length <= 32 && this.m_api.StringToDeviceItem( modelKind, strDevice, ref abyDeviceItem, bWord ) == (byte)TypeDefine.DEVICEERR.NONE &&
+						this.m_api.DeviceItemToString( modelKind, abyDeviceItem, ref strDevice, bWord ) == (byte)TypeDefine.DEVICEERR.NONE )
 					{
 						// デバイスとシステムデバイスが合致していればTrueを引き渡す
 						if( this.Group != "guidsystemdevice" || this.m_api.IsSystemDeviceItem( abyDeviceItem ) == true )
@@ -243,12 +243,12 @@ namespace BradeVel.Drivers.TSMTC200
 					string	strKind;
 
 					// 表記変換してコンボに設定
-					if( strDevice != null && this.m_api.StringToDeviceItem( modelKind, strDevice, out abyDeviceItem, bWord ) == (byte)TypeDefine.DEVICEERR.NONE )
+					if( strDevice != null && this.m_api.StringToDeviceItem( modelKind, strDevice, ref abyDeviceItem, bWord ) == (byte)TypeDefine.DEVICEERR.NONE )
 					{
 						// デバイスとシステムデバイスが合致していればTrueを引き渡す
 						if( this.Group != "guidsystemdevice" || this.m_api.IsSystemDeviceItem( abyDeviceItem ) == true )
 						{
-							this.m_api.DeviceItemToString( modelKind, abyDeviceItem, out strDevice, bWord );
+							this.m_api.DeviceItemToString( modelKind, abyDeviceItem, ref strDevice, bWord );
 				
 							// The device code is little-endian, e.g. bytes 0x80, 0x00 give 128,
 							// which maps to "X".
@@ -277,8 +277,8 @@ namespace BradeVel.Drivers.TSMTC200
 
 					// どちらでもなかった
 					// デフォルトを取得する
-					if( this.m_api.GetDefaultAddress( modelKind, byDevice, out abyDeviceItem ) == (byte)TypeDefine.DEVICEERR.NONE &&
-						this.m_api.DeviceItemToString( modelKind, abyDeviceItem, out strDevice, bWord ) == (byte)TypeDefine.DEVICEERR.NONE )
+					if( this.m_api.GetDefaultAddress( modelKind, byDevice, ref abyDeviceItem ) == (byte)TypeDefine.DEVICEERR.NONE &&
+						this.m_api.DeviceItemToString( modelKind, abyDeviceItem, ref strDevice, bWord ) == (byte)TypeDefine.DEVICEERR.NONE )
 					{
 						this.m_api["dev,address"] = strDevice;
 						// Re-runs Get so the controls are filled from the default just stored.

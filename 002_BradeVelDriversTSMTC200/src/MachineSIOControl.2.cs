@@ -12,7 +12,7 @@ namespace BradeVel.Drivers.TSMTC200
 
     using BradeVel.BaseClasses.EditDriver;
     
-    public class MachineSIOControl : DriverControl {
+    public partial class MachineSIOControl {
         private Label ModelMsg;
         private ComboBox cbSeries;
         private Label lbSeries;
@@ -25,6 +25,7 @@ namespace BradeVel.Drivers.TSMTC200
         /// </summary>
         private decimal decPCNoOldVal = 1;
         public MachineSIOControl() {
+            InitializeComponentNode();
             InitializeComponent();
             string message;
             string ResourceClassName = string.Format("{0}.{1}", GetType().Namespace, "String");
@@ -220,6 +221,7 @@ namespace BradeVel.Drivers.TSMTC200
             this.ResumeLayout(false);
         }
         public override uint DoDataExchange(bool bSave) {
+            DoDataExchangeNode(bSave);
             // Series items are stored as "0", "1", "2" in the order added in the constructor.
             DDX_Combo(bSave, cbSeries, string.Format("[node],{0}", "model"), new string[]{"0","1","2"});
             // Three or more characters means more than 64, since the maximum is 64; such text is

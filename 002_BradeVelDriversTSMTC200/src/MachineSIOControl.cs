@@ -8,43 +8,16 @@ namespace BradeVel.Drivers.TSMTC200
 	/// <summary>
 	/// マシンS/IO設定用コントロールクラスです。
 	/// </summary>
-	public class MachineSIOControl : BradeVel.BaseClasses.EditDriver.MachineSIOControl
+	public partial class MachineSIOControl : BradeVel.BaseClasses.EditDriver.MachineSIOControl
 	{
-		private System.ComponentModel.IContainer components = null;
-
-		#region public
-		/// <summary>
-		/// 初期化
-		/// </summary>
-		public MachineSIOControl()
-		{
-			// Only the control's own resource-driven properties are set here; the fields used in
-			// DoDataExchange are reached by name through ControlGet.
-			InitializeComponent();
-		}
-		#endregion
-
 		#region private
-
-		protected override void Dispose( bool disposing )
-		{
-			if( disposing )
-			{
-				if( components != null )
-				{
-					components.Dispose();
-				}
-			}
-			// Base disposal runs last, after the container is released.
-			base.Dispose( disposing );
-		}
 
 		#region コンポーネント デザイナで生成されたコード
 		/// <summary>
 		/// デザイナ サポートに必要なメソッドです。コード エディタでこのメソッドの内容
 		/// を変更しないでください。
 		/// </summary>
-		private void InitializeComponent()
+		private void InitializeComponentNode()
 		{
 			System.Resources.ResourceManager resources = new System.Resources.ResourceManager(typeof(MachineSIOControl));
 			this.AccessibleDescription = ((string)(resources.GetObject("$this.AccessibleDescription")));
@@ -67,7 +40,7 @@ namespace BradeVel.Drivers.TSMTC200
 		/// ダイアログ データ エクスチェンジ
 		/// </summary>
 		/// <param name="bSave"> true ： 保存、 false：取得 </param>
-		public override uint DoDataExchange( bool bSave )
+		private uint DoDataExchangeNode( bool bSave )
 		{
 			//局番
 			DDX_Text( bSave, "udStation", String.Format( "[node],{0}", "pcno" ), "3", "0", "63" );
