@@ -71,10 +71,12 @@ namespace BradeVel.HostStubs
 			}
 		}
 
-		/// <summary>The device table file of a driver (e.g. "DIG_MTM"), copied beside this assembly.</summary>
+		/// <summary>The device table file of a driver (e.g. "DIG_MTM"), copied beside this assembly
+		/// (its original place: test runners run a shadow copy).</summary>
 		public static string DeviceTableFile(string driverName)
 		{
-			return Path.Combine(Path.Combine(Path.GetDirectoryName(typeof(FileDriverAPI).Assembly.Location), "devices"), driverName + ".txt");
+			string dir = Path.GetDirectoryName(new Uri(typeof(FileDriverAPI).Assembly.CodeBase).LocalPath);
+			return Path.Combine(Path.Combine(dir, "devices"), driverName + ".txt");
 		}
 
 		private static bool Split(string line, out string key, out string value)
