@@ -32,7 +32,7 @@ namespace BradeVel.Drivers.GARNEREX_INVS {
 			MaximizeBox = false;
 			MinimizeBox = false;
 			ShowInTaskbar = false;
-			StartPosition = FormStartPosition.CenterParent;
+			StartPosition = FormStartPosition.CenterScreen;
 			ClientSize = new Size(400, 300);
 
 			lvSignal = new ListView();
@@ -79,9 +79,6 @@ namespace BradeVel.Drivers.GARNEREX_INVS {
 				ListViewItem item = new ListViewItem(new string[] { prefix + address, text.Substring(comma + 1).Trim() });
 				item.Tag = address;
 				lvSignal.Items.Add(item);
-				// The signal at the page's current address starts selected.
-				if(address == m_Owner.EditAddress.Text)
-					item.Selected = true;
 			}
 		}
 
