@@ -1535,11 +1535,11 @@ namespace BradeVel.Drivers.ROC_ETIP
 			string strExtension = strFileName.Substring(strFileName.LastIndexOf(".") + 1);
 
 			// An empty storage takes the file's base name as its name, if valid and free.
-			// "C:\\plc\\Line1.L5K" gives "Line1". A path with no "\\" starts at 0, which is why
-			// the +1 is there.
+			// "C:\\plc\\Line1.L5K" (on Linux "/plc/Line1.L5K") gives "Line1". A path with no
+			// separator starts at 0, which is why the +1 is there.
 			if (m_DriverStorage.TagCount == 0)
 			{
-				int		nStart = strOrgFile.LastIndexOf("\\") + 1;
+				int		nStart = strOrgFile.LastIndexOf(Path.DirectorySeparatorChar) + 1;
 				int		nLength = strOrgFile.LastIndexOf(".") - nStart;
 				string	strNewName = strOrgFile.Substring(nStart, nLength);
 
@@ -1652,16 +1652,16 @@ namespace BradeVel.Drivers.ROC_ETIP
 
 		/// <summary>
 		/// Joins following lines onto curLine until it ends with endMark, so a declaration split
-		/// across lines is read as one. The first check uses IndexOf, so a line with an earlier
-		/// endMark also triggers reading on. ReadLine returns null at end of file, and Trim on null
-		/// then throws; the import's catch turns that into an error message.
+		/// across lines is read as one. Reading stops at the end of the file.
 		/// </summary>
 		private string InsureLineEndsWith(StreamReader sr, string curLine, char endMark)
 		{
-			if (curLine.IndexOf(endMark) != curLine.Length - 1)
+			if (curLine.LastIndexOf(endMark) != curLine.Length - 1)
 			{
-				while ((curLine = curLine + sr.ReadLine().Trim()) != null)
+				string nextLine;
+				while ((nextLine = sr.ReadLine()) != null)
 				{
+					curLine = curLine + nextLine.Trim();
 					if (curLine.LastIndexOf(endMark) == curLine.Length - 1)
 					{
 						break;
@@ -1677,10 +1677,11 @@ namespace BradeVel.Drivers.ROC_ETIP
 		/// </summary>
 		private void ReadUntillLineEndsWith(StreamReader sr, string curLine, char endMark)
 		{
-			if (curLine.IndexOf(endMark) != curLine.Length - 1)
+			if (curLine.LastIndexOf(endMark) != curLine.Length - 1)
 			{
-				while ((curLine = sr.ReadLine().Trim()) != null)
+				while ((curLine = sr.ReadLine()) != null)
 				{
+					curLine = curLine.Trim();
 					if (curLine.LastIndexOf(endMark) == curLine.Length - 1)
 					{
 						break;
