@@ -539,8 +539,8 @@ namespace BradeVel.Tests
 		}
 
 		/// <summary>
-		/// Answers the modal windows opened while it lives: the next step runs on the top modal
-		/// window when it is of the step's type; a message box is answered in turn and its text
+		/// Answers the modal windows opened while it lives, once one has been on top for a tick: the
+		/// next step runs on the top modal window when it is of the step's type; a message box is answered in turn and its text
 		/// recorded. A step that throws cancels its window; Check rethrows it.
 		/// </summary>
 		private sealed class Modal : IDisposable
@@ -551,6 +551,7 @@ namespace BradeVel.Tests
 			private readonly Queue<DialogResult> m_Answers;
 			private DateTime m_LastProgress = DateTime.Now;
 			private bool m_bPending;
+			private Form m_Seen;
 			private Exception m_Error;
 
 			/// <summary>Message boxes get the answers in turn, then Yes.</summary>
@@ -574,6 +575,11 @@ namespace BradeVel.Tests
 				foreach (Form f in Application.OpenForms)
 					if (f.Visible && f.Modal)
 						top = f;
+				if (top != m_Seen)
+				{
+					m_Seen = top;
+					return;
+				}
 				if (top == null || m_bPending)
 					return;
 				FieldInfo text = top.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
