@@ -162,17 +162,18 @@ namespace BradeVel.Tests
 				Run(list, "btImport_Click", null, EventArgs.Empty);
 				messages = d.Check();
 			}
-			Assert.Equal(new[] { "Imported:\r\n\t2 structures\r\n\t17 tags\r\n\t4 aliases\r\n\t3 modules\r\n\r\n"
+			Assert.Equal(new[] { "Imported:\r\n\t2 structures\r\n\t24 tags\r\n\t4 aliases\r\n\t6 modules\r\n\r\n"
 				+ "Not imported:\r\n\t1 tags\r\n\t1 aliases\r\n\t1 modules\r\n\r\n" + ASK_LOG }, messages);
 			Assert.Equal(IOI_CHANGED_VALUE.CHANGED, list.Changed);
 			Assert.Equal("Line1", Get<TextBox>(list, "txtName").Text);
 			Assert.Equal(new[] { "0 Belt Conveyor", "0 BeltSpeed REAL alias", "0 Delay TIMER", "0 Level REAL", "0 LineSpeed REAL alias",
 				"0 Local:1:C AB:1756_DI:C:0", "0 Local:1:I AB:1756_DI:I:0", "0 Local:2:C AB:1756_DO:C:0", "0 Local:2:I AB:1756_DO:I:0",
-				"0 Local:2:O AB:1756_DO:O:0", "0 Pump1 DINT", "0 Pump1Run BOOL alias", "0 Pump2 DINT", "0 Recipe[10] INT", "0 Total LINT_TC",
-				"1 Filler Motor", "1 Step DINT", "1 TankLevel REAL alias", "1 Valves[32] BOOL", "2 Step INT", "2 Torque[4] REAL" }, Tags(list));
+				"0 Local:2:O AB:1756_DO:O:0", "0 Pump1 DINT", "0 Pump1Run BOOL alias", "0 Pump2 DINT", "0 Recipe[10] INT", "0 Remote:3:C AB:1771_IBD:C:0",
+				"0 Remote:3:I AB:1771_ASB_IBD:I:0", "0 Remote:I AB:1771_ASB_8Slot:I:0", "0 Remote:O AB:1771_ASB_8Slot:O:0", "0 Scanner:I AB:1756_DNB_124Bytes:I:0",
+				"0 Scanner:O AB:1756_DNB_124Bytes:O:0", "0 Scanner:S AB:1756_DNB_4Bytes:S:0", "0 Total LINT_TC", "1 Filler Motor", "1 Step DINT", "1 TankLevel REAL alias", "1 Valves[32] BOOL", "2 Step INT", "2 Torque[4] REAL" }, Tags(list));
 			Assert.Equal(new[] { "Controller", "    Belt", "    BeltSpeed", "    Delay", "    Level", "    LineSpeed", "    Local:1:C", "    Local:1:I",
-				"    Local:2:C", "    Local:2:I", "    Local:2:O", "    Pump1", "    Pump1Run", "    Pump2", "    Recipe[10]", "    Total",
-				"PRG:Filling", "    Filler", "    Step", "    TankLevel", "    Valves[32]", "PRG:Capping", "    Step", "    Torque[4]" }, Rows(list));
+				"    Local:2:C", "    Local:2:I", "    Local:2:O", "    Pump1", "    Pump1Run", "    Pump2", "    Recipe[10]", "    Remote:3:C",
+				"    Remote:3:I", "    Remote:I", "    Remote:O", "    Scanner:I", "    Scanner:O", "    Scanner:S", "    Total", "PRG:Filling", "    Filler", "    Step", "    TankLevel", "    Valves[32]", "PRG:Capping", "    Step", "    Torque[4]" }, Rows(list));
 
 			// A ';' or ')' inside a description no longer joins a member or tag to the next line.
 			Assert.Equal("Speed:REAL,Current:REAL,Running:BOOL,Fault:BOOL", Members(list, "Motor"));
@@ -258,8 +259,10 @@ namespace BradeVel.Tests
 				Assert.True(Import(copy, tool, IMPORT_DATA_RANGE.ALL, false));
 				messages = d.Check();
 			}
-			Assert.Equal(Tags(source).Where(t => !t.EndsWith(" alias") && !t.EndsWith(" Conveyor") && !t.EndsWith(" Motor")), Tags(copy));
-			Assert.Contains("Not imported:\r\n\t2 tags", messages[0]);
+			string[] failed = { "0 Belt Conveyor", "0 Remote:I AB:1771_ASB_8Slot:I:0", "0 Remote:O AB:1771_ASB_8Slot:O:0", "0 Scanner:I AB:1756_DNB_124Bytes:I:0",
+				"0 Scanner:O AB:1756_DNB_124Bytes:O:0", "0 Scanner:S AB:1756_DNB_4Bytes:S:0", "1 Filler Motor" };
+			Assert.Equal(Tags(source).Where(t => !t.EndsWith(" alias")).Except(failed), Tags(copy));
+			Assert.Contains("Not imported:\r\n\t7 tags", messages[0]);
 		}
 
 		[Fact]
@@ -275,7 +278,7 @@ namespace BradeVel.Tests
 			}
 			DriverStorage ds = Storage(list);
 			uint size = ds.CalculateByteLength();
-			string[] summary = ("Imported:\r\n\t2 structures\r\n\t17 tags\r\n\t4 aliases\r\n\t3 modules\r\n\r\nNot imported:\r\n\t1 tags\r\n\t1 aliases\r\n\t1 modules"
+			string[] summary = ("Imported:\r\n\t2 structures\r\n\t24 tags\r\n\t4 aliases\r\n\t6 modules\r\n\r\nNot imported:\r\n\t1 tags\r\n\t1 aliases\r\n\t1 modules"
 				+ "\r\n\r\nChanged:\r\n\t1 structures\r\n\t2 tags and aliases\r\n\r\n").Split(new[] { "\r\n" }, StringSplitOptions.None);
 			Assert.Equal(string.Join("\r\n", summary) + ASK_LOG, messages[0]);
 			Assert.Equal(new[] { "Imported file:", "\t" + file, "", "Tag data:", size > 1024 ? "\tSize: " + size / 1024 + " KB" : "\tSize: " + size + " bytes",
@@ -321,8 +324,8 @@ namespace BradeVel.Tests
 				d.Check();
 			}
 			Assert.Equal(0, Storage(list).ScopeCount);
-			Assert.Equal(15, Tags(list).Count(t => t.StartsWith("0 ")));
-			Assert.Equal(15, Tags(list).Length);
+			Assert.Equal(22, Tags(list).Count(t => t.StartsWith("0 ")));
+			Assert.Equal(22, Tags(list).Length);
 		}
 
 		[Fact]
@@ -338,7 +341,7 @@ namespace BradeVel.Tests
 				Assert.True(Import(list, file, IMPORT_DATA_RANGE.ALL, false));
 				messages = d.Check();
 			}
-			Assert.StartsWith("Imported:\r\n\t2 structures\r\n\t8 tags\r\n\t3 modules\r\n", messages[0]);
+			Assert.StartsWith("Imported:\r\n\t2 structures\r\n\t15 tags\r\n\t6 modules\r\n", messages[0]);
 			Assert.Contains("0 Level REAL", Tags(list));
 		}
 
