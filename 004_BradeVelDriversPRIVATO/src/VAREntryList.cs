@@ -9,7 +9,6 @@ using System.Text;
 using System.IO;
 
 using BradeVel.BaseClasses.Utility;
-using BradeVel.BaseClasses.EditDriver.Interface;
 
 namespace BradeVel.Drivers.PRIVATO
 {
@@ -1463,11 +1462,11 @@ namespace BradeVel.Drivers.PRIVATO
             String strFullPathName;
             String strFileExtension;
 
-            // Splits the path at the last backslash. Example: "C:\data\vars.csv" gives the path
-            // "C:\data", the name "vars.csv" and the extension "csv". The extension test ignores
-            // case.
+            // Splits the path at the last directory separator. Example: "C:\data\vars.csv" gives
+            // the path "C:\data", the name "vars.csv" and the extension "csv". The extension test
+            // ignores case.
             int nOpenFileNameLength = this.ImportFileDialog.FileName.Trim().Length;
-            int nFindBackSlash = this.ImportFileDialog.FileName.Trim().LastIndexOf("\\");
+            int nFindBackSlash = this.ImportFileDialog.FileName.Trim().LastIndexOf(Path.DirectorySeparatorChar);
             strFileName = this.ImportFileDialog.FileName.Trim().Substring(nFindBackSlash, nOpenFileNameLength - nFindBackSlash);
             strFileName = strFileName.Remove(0, 1);
             strFileName = strFileName.Trim();
@@ -1481,7 +1480,7 @@ namespace BradeVel.Drivers.PRIVATO
             else if (string.Compare(strFileExtension, "IEC", true) == 0)
             {
                 // import from IEC
-                ImportIECFile(strFileName);
+                ImportIECFile(this.ImportFileDialog.FileName);
             }
             else
             {

@@ -1597,6 +1597,11 @@ namespace BradeVel.Drivers.PRIVATO
                         }
                     }
                 }
+                else if (stTempDataTypeList[i].m_usArrayType > (ushort)DataTypeIndex)
+                {
+                    // An array's element type follows the shift the same way.
+                    stTempDataTypeList[i].m_usArrayType--;
+                }
 
                 Counter++;
             }

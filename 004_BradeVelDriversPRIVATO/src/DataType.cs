@@ -1,0 +1,159 @@
+using System;
+using System.Collections;
+using System.Drawing;
+using System.Resources;
+using System.Windows.Forms;
+
+namespace BradeVel.Drivers.PRIVATO
+{
+    /// <summary>
+    /// Edits a structure: its name and its members (name and data type), through
+    /// VARFile.AddDataType, which checks the names, types, recursion and size. The caller sets
+    /// m_DataTypeIndex (-1 for a new structure) after Initialize; on OK m_DataTypeIndex is the
+    /// structure's index and m_DataTypeModified tells that the type list changed. An existing
+    /// structure keeps its name.
+    /// </summary>
+    public class DataType : System.Windows.Forms.Form
+    {
+        public int m_DataTypeIndex = -1;
+        public bool m_DataTypeModified;
+
+        private VARFile m_VARFile;
+        private ResourceManager m_rmString;
+
+        private System.Windows.Forms.TextBox tbName;
+        private System.Windows.Forms.DataGridView dgMembers;
+        private System.Windows.Forms.DataGridViewComboBoxColumn colType;
+        private System.Windows.Forms.Button btOK;
+        private System.Windows.Forms.Button btCancel;
+
+        public DataType()
+        {
+            m_rmString = new ResourceManager(String.Format("{0}.String", GetType().Namespace), GetType().Assembly);
+
+            Label lbName = new Label();
+            lbName.Location = new Point(12, 14);
+            lbName.Size = new Size(84, 20);
+            lbName.Text = "Name:";
+            this.tbName = new TextBox();
+            this.tbName.Location = new Point(100, 12);
+            this.tbName.Size = new Size(268, 20);
+
+            this.dgMembers = new DataGridView();
+            this.dgMembers.Location = new Point(12, 44);
+            this.dgMembers.Size = new Size(356, 220);
+            this.dgMembers.RowHeadersWidth = 24;
+            this.dgMembers.Columns.Add("colName", "Member");
+            this.dgMembers.Columns[0].Width = 170;
+            this.colType = new DataGridViewComboBoxColumn();
+            this.colType.Name = "colType";
+            this.colType.HeaderText = "Data type";
+            this.colType.Width = 150;
+            this.dgMembers.Columns.Add(this.colType);
+
+            this.btOK = new System.Windows.Forms.Button();
+            this.btOK.Location = new Point(200, 276);
+            this.btOK.Size = new Size(80, 24);
+            this.btOK.Text = "OK";
+            this.btOK.Click += new EventHandler(this.btOK_Click);
+
+            this.btCancel = new System.Windows.Forms.Button();
+            this.btCancel.Location = new Point(288, 276);
+            this.btCancel.Size = new Size(80, 24);
+            this.btCancel.Text = "Cancel";
+            this.btCancel.DialogResult = DialogResult.Cancel;
+
+            this.Controls.AddRange(new Control[] { lbName, this.tbName, this.dgMembers, this.btOK, this.btCancel });
+            this.CancelButton = this.btCancel;
+            this.ClientSize = new Size(380, 312);
+            this.FormBorderStyle = FormBorderStyle.FixedDialog;
+            this.MaximizeBox = false;
+            this.MinimizeBox = false;
+            this.ShowInTaskbar = false;
+            this.StartPosition = FormStartPosition.CenterParent;
+            this.Text = "Structure";
+        }
+
+        /// <summary>
+        /// Without bEnableEdit the structure is only shown.
+        /// </summary>
+        public void Initialize(VARFile VarFile, VAREntry[] VAREntryList, bool bEnableEdit)
+        {
+            m_VARFile = VarFile;
+            for (int i = 0; i < m_VARFile.m_DataTypeCount; i++)
+            {
+                this.colType.Items.Add(m_VARFile.m_stDataTypeList[i].m_strName);
+            }
+
+            if (!bEnableEdit)
+            {
+                this.tbName.ReadOnly = true;
+                this.dgMembers.ReadOnly = true;
+                this.dgMembers.AllowUserToAddRows = false;
+                this.dgMembers.AllowUserToDeleteRows = false;
+                this.btOK.Visible = false;
+                this.btCancel.Text = m_rmString.GetString("VAR_TITLE_CLOSE");
+            }
+        }
+
+        protected override void OnLoad(EventArgs e)
+        {
+            if (m_DataTypeIndex >= 0)
+            {
+                VARDataType stDataType = m_VARFile.m_stDataTypeList[m_DataTypeIndex];
+                this.tbName.Text = stDataType.m_strName;
+                this.tbName.ReadOnly = true;
+                foreach (VARSubItem item in stDataType.m_stSubItems)
+                {
+                    this.dgMembers.Rows.Add(item.m_strName, m_VARFile.m_stDataTypeList[item.m_usDataType].m_strName);
+                }
+            }
+            base.OnLoad(e);
+        }
+
+        private void btOK_Click(object sender, EventArgs e)
+        {
+            this.dgMembers.EndEdit();
+
+            // {name, member1, type1, member2, type2, ...}; rows without a member name are left out
+            ArrayList alDef = new ArrayList();
+            alDef.Add(this.tbName.Text.Trim());
+            foreach (DataGridViewRow row in this.dgMembers.Rows)
+            {
+                if (row.IsNewRow || row.Cells[0].Value == null || row.Cells[0].Value.ToString().Trim() == "")
+                {
+                    continue;
+                }
+                alDef.Add(row.Cells[0].Value.ToString().Trim());
+                alDef.Add(row.Cells[1].Value == null ? "" : row.Cells[1].Value.ToString());
+            }
+            string[] strDataType = (string[])alDef.ToArray(typeof(string));
+
+            bool bModified;
+            int iIndex;
+            bool bResult;
+            if (m_DataTypeIndex < 0)
+            {
+                // a new structure: AddDataType asks before overwriting another type of this name
+                bResult = m_VARFile.AddDataType(false, strDataType, out bModified, out iIndex);
+            }
+            else
+            {
+                string strError;
+                bResult = m_VARFile.AddDataType(false, strDataType, out bModified, out iIndex, false, out strError);
+                if (!bResult)
+                {
+                    MessageBox.Show(this, strError, m_rmString.GetString("VAR_TITLE_STRUCTURE_ERROR"));
+                }
+            }
+            if (!bResult)
+            {
+                return;
+            }
+
+            m_DataTypeIndex = iIndex;
+            m_DataTypeModified = bModified;
+            this.DialogResult = DialogResult.OK;
+        }
+    }
+}
