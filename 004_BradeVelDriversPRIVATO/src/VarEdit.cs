@@ -119,9 +119,11 @@ namespace BradeVel.Drivers.PRIVATO
                 this.cbDataType.SelectedIndex = m_stVAREntry.m_usDataType;
             }
 
-            // device item: byte 0 bit, bytes 2-3 device type, bytes 4-7 address
+            // device item: byte 0 bit, byte 1 set for a bit address, bytes 2-3 device type,
+            // bytes 4-7 address
             byte[] item = new byte[8];
             item[0] = m_stVAREntry.m_ucBitPosition;
+            item[1] = (byte)(m_stVAREntry.m_usDataType == 0 ? 1 : 0);
             item[2] = m_stVAREntry.m_ucDeviceType;
             BitConverter.GetBytes(m_stVAREntry.m_ulAddress).CopyTo(item, 4);
             string strAddress;

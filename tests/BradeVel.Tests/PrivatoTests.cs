@@ -1,0 +1,327 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using BradeVel.Drivers;
+using BradeVel.Drivers.PRIVATO;
+using BradeVel.HostStubs;
+using Xunit;
+
+namespace BradeVel.Tests
+{
+	/// <summary>
+	/// PRIVATO (004): the variable list on slot 1 of a copy of the sample EXT file, driven through
+	/// its buttons as a user would; the modal windows it opens are answered by Answers.
+	/// </summary>
+	public class PrivatoTests : IDisposable
+	{
+		private readonly string m_Dir = Path.Combine(Path.GetTempPath(), "privato-" + Guid.NewGuid().ToString("N"));
+		private readonly string m_Root;
+		private FileDriverAPI m_Api;
+		private EXTFile m_Ext;
+		private XMLFile m_Xml;
+		private VAREntryList m_List;
+
+		public PrivatoTests()
+		{
+			Directory.CreateDirectory(m_Dir);
+			m_Root = Path.GetDirectoryName(new Uri(typeof(PrivatoTests).Assembly.CodeBase).LocalPath);
+			while (!File.Exists(Path.Combine(m_Root, "BradeVel.sln")))
+				m_Root = Path.GetDirectoryName(m_Root);
+			File.Copy(Path.Combine(m_Root, "examples/settings/PRIVATO.ext"), Path.Combine(m_Dir, "PRIVATO.ext"));
+			File.WriteAllText(Path.Combine(m_Dir, "settings.txt"), "@string@extfile=" + Path.Combine(m_Dir, "PRIVATO.ext") + "\n");
+		}
+
+		public void Dispose()
+		{
+			if (m_List != null)
+				m_List.Dispose();
+			Directory.Delete(m_Dir, true);
+		}
+
+		/// <summary>Loads the EXT file as the host does and opens the list on slot 1.</summary>
+		private VAREntryList Open()
+		{
+			m_Api = new FileDriverAPI(Path.Combine(m_Dir, "settings.txt"), Path.Combine(m_Root, "stubs/devices/PRIVATO.txt"));
+			m_Xml = new XMLFile(typeof(VAREntryList).Assembly);
+			m_Ext = new EXTFile();
+			m_Ext.m_ulMaxEXTFileSize = m_Xml.MaxEXTFileSize;
+			m_Ext.LoadEXTFile(m_Api, 31);
+			if (m_List != null)
+				m_List.Dispose();
+			m_List = new VAREntryList();
+			Assert.True(m_List.Initialize(m_Ext, m_Xml, 1, m_Ext.GetModelName(1), true, true));
+			m_List.Show();
+			Application.DoEvents();
+			return m_List;
+		}
+
+		private T Get<T>(string field)
+		{
+			return (T)m_List.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(m_List);
+		}
+
+		private void Click(string button, params Action<Form>[] answers)
+		{
+			using (Answers a = new Answers(answers))
+			{
+				Get<Button>(button).PerformClick();
+				Application.DoEvents();
+				Assert.Equal(0, a.Left);
+				Assert.True(a.Unexpected == 0, "unexpected window after " + string.Join(" / ", a.Titles.ToArray()));
+			}
+		}
+
+		/// <summary>List type 0 variables, 1 structures, 2 arrays, 3 worksheets; names shown.</summary>
+		private string[] Show(int listType, int worksheet = 0)
+		{
+			Get<ComboBox>("cbListType").SelectedIndex = listType;
+			if (worksheet > 0)
+				Get<ComboBox>("cbWorksheet").SelectedIndex = worksheet;
+			List<string> names = new List<string>();
+			foreach (TreeNode node in Get<TreeView>("tvEntryList").Nodes)
+				names.Add(node.Text);
+			return names.ToArray();
+		}
+
+		private void Select(string name)
+		{
+			TreeView tv = Get<TreeView>("tvEntryList");
+			foreach (TreeNode node in tv.Nodes)
+				if (node.Text == name)
+					tv.SelectedNode = node;
+			Assert.Equal(name, tv.SelectedNode.Text);
+		}
+
+		// ---- answers to modal windows ----
+
+		private static Action<Form> Press(string text)
+		{
+			return delegate (Form f)
+			{
+				foreach (Control c in All(f))
+					if (c is Button && c.Text.Replace("&", "") == text && c.Visible)
+					{
+						((Button)c).PerformClick();
+						return;
+					}
+				throw new Exception("no button " + text + " on " + f.Text);
+			};
+		}
+
+		/// <summary>Sets the dialog's text boxes / combos in tab order (null = leave), then OK.</summary>
+		private static Action<Form> Fill(params string[] values)
+		{
+			return delegate (Form f)
+			{
+				int i = 0;
+				foreach (Control c in All(f))
+				{
+					if (!(c is TextBox || c is ComboBox))
+						continue;
+					if (i < values.Length && values[i] != null)
+					{
+						if (c is ComboBox && ((ComboBox)c).DropDownStyle == ComboBoxStyle.DropDownList)
+							((ComboBox)c).SelectedItem = values[i];
+						else
+							c.Text = values[i];
+					}
+					i++;
+				}
+				Press("OK")(f);
+			};
+		}
+
+		private static IEnumerable<Control> All(Control parent)
+		{
+			foreach (Control c in parent.Controls)
+			{
+				yield return c;
+				foreach (Control d in All(c))
+					yield return d;
+			}
+		}
+
+		/// <summary>
+		/// Answers the modal windows opened while it lives, one step per window, in order; records
+		/// their titles.
+		/// </summary>
+		private sealed class Answers : IDisposable
+		{
+			private readonly Queue<Action<Form>> m_Steps;
+			private readonly Timer m_Timer = new Timer();
+			public readonly List<string> Titles = new List<string>();
+			public int Unexpected;
+			private bool m_Pending;
+
+			public Answers(Action<Form>[] steps)
+			{
+				m_Steps = new Queue<Action<Form>>(steps);
+				m_Timer.Interval = 100;
+				m_Timer.Tick += delegate
+				{
+					Form top = null;
+					foreach (Form f in Application.OpenForms)
+						if (f.Visible && f.Modal)
+							top = f;
+					if (top == null || m_Pending)
+						return;
+					Titles.Add(top.Text);
+					// one window more than expected is closed, so that the test fails, not hangs
+					Action<Form> step = m_Steps.Count > 0 ? m_Steps.Dequeue() : delegate (Form f) { Unexpected++; f.Close(); };
+					// run from the window's message loop, not inside Tick: a timer does not tick
+					// again while its Tick runs, and a step may open the next modal window
+					m_Pending = true;
+					top.BeginInvoke((MethodInvoker)delegate
+					{
+						m_Pending = false;
+						step(top);
+					});
+				};
+				m_Timer.Start();
+			}
+
+			public int Left
+			{
+				get { return m_Steps.Count; }
+			}
+
+			public void Dispose()
+			{
+				m_Timer.Dispose();
+			}
+		}
+
+		// ---- the job ----
+
+		[Fact]
+		public void ListsTheSlotsVariablesByWorksheet()
+		{
+			Open();
+			Assert.Equal("Line1", Get<TextBox>("tbVarFileName").Text);
+			Assert.Equal(new[] { "Counter", "Lamp", "Motor1", "Setpoint", "Start", "Stop", "Temperatures" }, Show(0));
+			Assert.Equal(new[] { "AlarmCode" }, Show(0, 1));
+			Assert.Equal(new[] { "Motor" }, Show(1));
+			Assert.Equal(new[] { "Temps" }, Show(2));
+			Assert.Equal(new[] { "Cfg.Res.Main", "Res.Alarm" }, Show(3));
+		}
+
+		private VAREntry Var(string name)
+		{
+			foreach (VAREntry e in m_List.m_VARFile.m_VAREntryList)
+				if (e.m_strVarName == name)
+					return e;
+			throw new Exception("no variable " + name);
+		}
+
+		/// <summary>OK on the list, answering Yes to "save?", then stores the slot as the host does.</summary>
+		private void SaveAndReopen()
+		{
+			Click("btOK", Press("Yes"));
+			Assert.Equal(DialogResult.OK, m_List.DialogResult);
+			m_Ext.SetModelName(1, m_List.m_strVARFileName);
+			m_Ext.SaveEXTFile();
+			Open();
+		}
+
+		[Fact]
+		public void VariablesAreAddedEditedDeletedAndSaved()
+		{
+			Open();
+			// an empty name is refused: a message, the editor stays open until Cancel
+			Click("btAdd", Fill("", null, "INT", "%MW1.20"), Press("OK"), Press("Cancel"));
+			// so is a name that the worksheet has (ignoring case) and an address the type cannot take
+			Click("btAdd", Fill("lamp", null, "INT", "%MW1.20"), Press("OK"), Press("Cancel"));
+			Click("btAdd", Fill("Speed", null, "INT", "%IX1.2"), Press("OK"), Press("Cancel"));
+			Assert.Equal(7, Show(0).Length);
+
+			Click("btAdd", Fill("Speed", null, "DINT", "%MW1.20", "fast"));
+			Select("Speed");
+			Click("btEditVar", Fill("Speed2", "Res.Alarm", "INT", "%MW1.22", null));
+			Select("Lamp");
+			Click("btDelete", Press("Yes"));
+			Assert.Equal(new[] { "Counter", "Motor1", "Setpoint", "Start", "Stop", "Temperatures" }, Show(0));
+			Assert.Equal(new[] { "AlarmCode", "Speed2" }, Show(0, 1));
+
+			SaveAndReopen();
+			Assert.Equal(new[] { "AlarmCode", "Speed2" }, Show(0, 1));
+			VAREntry speed = Var("Speed2");
+			Assert.Equal(1, speed.m_usDataType);
+			Assert.Equal(22u, speed.m_ulAddress);
+			Assert.Equal(6, speed.m_ucDeviceType);
+			Assert.Equal("fast", speed.m_strComment);
+			Assert.Equal(0, Var("Start").m_ucBitPosition);
+			Assert.Equal(1, Var("Stop").m_ucBitPosition);
+			Assert.Equal("Start button", Var("Start").m_strComment);
+			Assert.Equal(8, m_List.m_VARFile.m_VAREntryCount);
+		}
+
+		private static Action<Form> Structure(string name, params string[] members)
+		{
+			return delegate (Form f)
+			{
+				foreach (Control c in All(f))
+				{
+					if (c is TextBox && name != null)
+						c.Text = name;
+					if (c is DataGridView)
+						for (int i = 0; i < members.Length; i += 2)
+							((DataGridView)c).Rows.Add(members[i], members[i + 1]);
+				}
+				Press("OK")(f);
+			};
+		}
+
+		[Fact]
+		public void TypesAndWorksheetsAreAddedEditedAndDeleted()
+		{
+			Open();
+			Show(1);
+			Click("btAdd", Structure("Spare", "a", "INT"));
+			Click("btAdd", Structure("Pair", "x", "INT", "y", "BOOL"));
+			Assert.Equal(new[] { "Motor", "Spare", "Pair" }, Show(1));
+			// a type in use is refused
+			Select("Motor");
+			Click("btDelete", Press("OK"));
+			Select("Spare");
+			Click("btEditVar", Structure(null, "b", "DINT"));
+			Assert.Equal(2, m_List.m_VARFile.m_stDataTypeList[15].m_stSubItems.Length);
+
+			Show(2);
+			Click("btAdd", Fill("Pairs", "1", "4", "Pair"));
+			Select("Temps");
+			Click("btEditVar", Fill(null, "-5", "14", null));
+			Assert.Equal(new[] { "Temps", "Pairs" }, Show(2));
+
+			// a variable of the last type, then the unused "Spare" goes: later types move down
+			Show(0);
+			Click("btAdd", Fill("P", null, "Pairs", "%MW1.500"));
+			Show(1);
+			Select("Spare");
+			Click("btDelete", Press("Yes"));
+			Assert.Equal(new[] { "Motor", "Pair" }, Show(1));
+
+			Show(3);
+			Click("btAdd", Fill("", "Res", "Aux"));
+			Select("Res.Alarm");
+			Click("btEditVar", Fill("Cfg", null, "Alarms"));
+			Click("btAdd", Fill("", "Res", "Aux"), Press("OK"), Press("Cancel"));
+			Select("Cfg.Res.Main");
+			// in use: asked twice, its variables go with it
+			Click("btDelete", Press("Yes"), Press("Yes"));
+			Assert.Equal(new[] { "Cfg.Res.Alarms", "Res.Aux" }, Show(3));
+			Assert.Equal(new[] { "AlarmCode" }, Show(0));
+
+			SaveAndReopen();
+			Assert.Equal(new[] { "Cfg.Res.Alarms", "Res.Aux" }, Show(3));
+			Assert.Equal(new[] { "Temps", "Pairs" }, Show(2));
+			Assert.Equal(new[] { "AlarmCode" }, Show(0));
+			VARDataType[] types = m_List.m_VARFile.m_stDataTypeList;
+			Assert.Equal(-5, types[14].m_sSubItemsInfo);
+			Assert.Equal(20, types[14].m_usArraySize);
+			Assert.Equal("Pair", types[types[16].m_usArrayType].m_strName);
+			Assert.Equal(4, types[16].m_usArraySize);
+		}
+	}
+}
