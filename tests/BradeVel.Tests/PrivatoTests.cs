@@ -77,8 +77,7 @@ namespace BradeVel.Tests
 		private string[] Show(int listType, int worksheet = 0)
 		{
 			Get<ComboBox>("cbListType").SelectedIndex = listType;
-			if (worksheet > 0)
-				Get<ComboBox>("cbWorksheet").SelectedIndex = worksheet;
+			Get<ComboBox>("cbWorksheet").SelectedIndex = worksheet;
 			List<string> names = new List<string>();
 			foreach (TreeNode node in Get<TreeView>("tvEntryList").Nodes)
 				names.Add(node.Text);
@@ -301,6 +300,9 @@ namespace BradeVel.Tests
 			Select("Spare");
 			Click("btDelete", Press("Yes"));
 			Assert.Equal(new[] { "Motor", "Pair" }, Show(1));
+			foreach (VAREntry e in Get<VAREntry[]>("m_MyVAREntryList"))
+				if (e.m_strVarName == "P")
+					Assert.Equal("Pairs", m_List.m_VARFile.m_stDataTypeList[e.m_usDataType].m_strName);
 
 			Show(3);
 			Click("btAdd", Fill("", "Res", "Aux"));
@@ -322,6 +324,175 @@ namespace BradeVel.Tests
 			Assert.Equal(20, types[14].m_usArraySize);
 			Assert.Equal("Pair", types[types[16].m_usArrayType].m_strName);
 			Assert.Equal(4, types[16].m_usArraySize);
+		}
+
+		/// <summary>Imports a file as the Import button's file dialog does on OK.</summary>
+		private void Import(string name, string text, params Action<Form>[] answers)
+		{
+			string file = Path.Combine(m_Dir, name);
+			File.WriteAllText(file, text, System.Text.Encoding.GetEncoding(932));
+			Get<OpenFileDialog>("ImportFileDialog").FileName = file;
+			using (Answers a = new Answers(answers))
+			{
+				m_List.GetType().GetMethod("ImportFileDialog_FileOk", BindingFlags.Instance | BindingFlags.NonPublic)
+					.Invoke(m_List, new object[] { null, new System.ComponentModel.CancelEventArgs() });
+				Assert.True(a.Left == 0 && a.Unexpected == 0, string.Join(" / ", a.Titles.ToArray()) + " | " + string.Join(" / ", Log()));
+			}
+		}
+
+		private string[] Log()
+		{
+			return (string[])Get<System.Collections.ArrayList>("m_FailedVariablesLog").ToArray(typeof(string));
+		}
+
+		[Fact]
+		public void CsvImportAddsOverwritesAndLogsFailures()
+		{
+			Open();
+			Import("vars.csv",
+				"Variable,POU/Worksheet,Datatype,I/O Address,Comment,Blocktype\r\n" +
+				"Valve,C\\Cfg\\R\\Res\\Main.VB,BOOL,%QX0.3,\"弁, 開\",VAR_GLOBAL\r\n" +
+				"Setpoint,C\\Cfg\\R\\Res\\Main.VB,INT,%MW10,new,VAR_GLOBAL\r\n" +
+				"Level,POE\\Res\\Alarm.VB,DINT,%MD1.30,,VAR_GLOBAL\r\n" +
+				"Bad,POE\\Res\\Alarm.VB,INT,%MW9.5,,VAR_GLOBAL\r\n" +
+				"Odd,POE\\Res\\Alarm.VB,INT,%MW1.2.3.4,,VAR_GLOBAL\r\n" +
+				"Nope,POE\\Res\\Alarm.VB,NOTYPE,%MW1.8,,VAR_GLOBAL\r\n" +
+				"Ext,POE\\Res\\Alarm.VB,INT,%MW1.9,,VAR_EXTERNAL\r\n" +
+				"\r\n" +
+				"Lamp,C\\Cfg\\R\\Res\\Main.VB,BOOL,%QX0.7,,VAR_GLOBAL\r\n",
+				Press("Yes"),                 // import comments
+				Press("Yes"),                 // overwrite Setpoint
+				Press("No"),                  // Lamp: no, and no more asking
+				Press("No"));                 // 3 imported, 3 failed: no log file
+			Assert.Equal(new[] { "Bad:invalid I/O address", "Odd:unsupported I/O address format", "Nope:unknown data type" }, Log());
+			Assert.Equal(new[] { "AlarmCode", "Level" }, Show(0, 1));
+			Assert.Contains("Valve", Show(0));
+
+			SaveAndReopen();
+			Assert.Equal("弁, 開", Var("Valve").m_strComment);
+			Assert.Equal(3, Var("Valve").m_ucBitPosition);
+			Assert.Equal(2, Var("Valve").m_ucDeviceType);
+			Assert.Equal(10u, Var("Setpoint").m_ulAddress);
+			Assert.Equal(1, Var("Setpoint").m_usDataType);
+			Assert.Equal("new", Var("Setpoint").m_strComment);
+			Assert.Equal(30u, Var("Level").m_ulAddress);
+			Assert.Equal(0u, Var("Lamp").m_ulAddress);
+			Assert.Equal(2, m_List.m_VARFile.m_WorkSheetCount);
+		}
+
+		[Fact]
+		public void CsvImportWithoutTheRequiredColumnsImportsNothing()
+		{
+			Open();
+			Import("vars.csv", "Variable,Datatype,I/O Address,Comment\r\nX,INT,%MW1.1,\r\n", Press("OK"));
+			Assert.False(m_List.IsFileChanged());
+		}
+
+		[Fact]
+		public void IecImportAddsStructuresAndArrays()
+		{
+			Open();
+			Import("types.iec",
+				"TYPE\r\n" +
+				"  Point : STRUCT\r\n" +
+				"    x : INT;\r\n" +
+				"    y : DINT;\r\n" +
+				"  END_STRUCT;\r\n" +
+				"  Line : ARRAY [1..2] OF Point;\r\n" +
+				"  Temps : ARRAY [1..5] OF INT;\r\n" +
+				"  Loop : ARRAY [0..1] OF Loop;\r\n" +
+				"END_TYPE\r\n",
+				Press("No"));                 // 2 imported, 2 failed: no log file
+			Assert.Equal(new[] { "Temps:the type is used by a variable", "Loop:Unknown data type." }, Log());
+			Assert.Equal(new[] { "Motor", "Point" }, Show(1));
+			Assert.Equal(new[] { "Temps", "Line" }, Show(2));
+
+			// an unused type again: asked before it is overwritten
+			Import("again.iec", "TYPE\r\n  Line : ARRAY [1..3] OF Point;\r\nEND_TYPE\r\n", Press("No"), Press("OK"));
+			Assert.Equal(6, m_List.m_VARFile.m_stDataTypeList[16].m_usDataTypeSize);
+			Import("again.iec", "TYPE\r\n  Line : ARRAY [1..3] OF Point;\r\nEND_TYPE\r\n", Press("Yes"), Press("OK"));
+			SaveAndReopen();
+			VARDataType[] types = m_List.m_VARFile.m_stDataTypeList;
+			Assert.Equal("Point", types[15].m_strName);
+			Assert.Equal(2, types[15].m_stSubItems[1].m_usDataType);
+			Assert.Equal(3, types[16].m_usArraySize);
+			Assert.Equal(9, types[16].m_usDataTypeSize);
+		}
+
+		[Fact]
+		public void RenameRules()
+		{
+			Open();
+			m_Ext.SetModelName(2, "Other");
+			m_Ext.AddRefModel(2);
+			TextBox name = Get<TextBox>("tbVarFileName");
+			// 1 to 32 characters, no outer spaces, not the name of another slot (ignoring case)
+			foreach (string bad in new[] { "", " Line2", "Line2 ", new string('a', 33), "OTHER" })
+			{
+				name.Text = bad;
+				Click("btOK", Press("OK"));
+				Assert.Equal(DialogResult.None, m_List.DialogResult);
+			}
+			Assert.False(m_List.IsFileChanged());
+			name.Text = new string('a', 32);
+			Click("btOK", Press("Yes"));
+			Assert.Equal(DialogResult.OK, m_List.DialogResult);
+			Assert.Equal(-2, m_List.GetFileChanged());
+			Assert.Equal(new string('a', 32), m_List.m_strVARFileName);
+		}
+
+		[Fact]
+		public void VarNameRules()
+		{
+			foreach (string good in new[] { "Motor_1", "a", "変数", new string('a', 30), new string('変', 15), new string('ｱ', 30) })
+				Assert.True(VARFile.IsValidVarName(good), good);
+			foreach (string bad in new[] { "", "1a", "a__b", "a_", "_", "a-b", "a b", "a.b", new string('a', 31), new string('変', 16) })
+				Assert.False(VARFile.IsValidVarName(bad), bad);
+			Assert.True(VARFile.IsValidVarName(new string('a', 24), VARFile.VAR_WORKSHEET_NAME_MAX));
+			Assert.False(VARFile.IsValidVarName(new string('a', 25), VARFile.VAR_WORKSHEET_NAME_MAX));
+		}
+
+		[Fact]
+		public void SaveIsRefusedWhenTheExtFileWouldOutgrowItsLimit()
+		{
+			Open();
+			byte[] before;
+			m_Ext.GetExtFileData(1, out before);
+			m_Ext.m_ulMaxEXTFileSize = (uint)before.Length;
+			Click("btAdd", Fill("Speed", null, "INT", "%MW1.20"));
+			Click("btOK", Press("Yes"), Press("OK"));
+			Assert.Equal(DialogResult.None, m_List.DialogResult);
+			byte[] after;
+			m_Ext.GetExtFileData(1, out after);
+			Assert.Equal(before, after);
+
+			m_Ext.m_ulMaxEXTFileSize = (uint)before.Length + 32;
+			Click("btOK", Press("Yes"));
+			Assert.Equal(DialogResult.OK, m_List.DialogResult);
+			m_Ext.GetExtFileData(1, out after);
+			Assert.Equal(before.Length + 32, after.Length);
+		}
+
+		[Fact]
+		public void DeletingATypeRenumbersTheTypesAfterIt()
+		{
+			Open();
+			VARFile v = m_List.m_VARFile;
+			bool modified;
+			int index;
+			string error;
+			Assert.True(v.AddDataType(false, new[] { "Spare", "a", "INT" }, out modified, out index, false, out error));
+			Assert.True(v.AddDataType(false, new[] { "Pair", "x", "INT" }, out modified, out index, false, out error));
+			Assert.True(v.AddDataType(true, new[] { "Pairs", "0", "1", "Pair" }, out modified, out index, false, out error));
+			Assert.True(v.AddDataType(false, new[] { "Holder", "p", "Pair", "q", "Pairs" }, out modified, out index, false, out error));
+			Assert.False(v.DeleteDataType(3));
+			Assert.True(v.DeleteDataType(15));
+			Assert.Equal(18, v.m_DataTypeCount);
+			Assert.Equal(16, (int)v.m_TblDataTypes["Pairs"]);
+			Assert.Equal("Pair", v.m_stDataTypeList[v.m_stDataTypeList[16].m_usArrayType].m_strName);
+			Assert.Equal("Pair", v.m_stDataTypeList[v.m_stDataTypeList[17].m_stSubItems[0].m_usDataType].m_strName);
+			Assert.Equal("Pairs", v.m_stDataTypeList[v.m_stDataTypeList[17].m_stSubItems[1].m_usDataType].m_strName);
+			Assert.Equal("Motor", v.m_stDataTypeList[13].m_strName);
 		}
 	}
 }
