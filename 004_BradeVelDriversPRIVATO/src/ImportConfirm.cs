@@ -47,7 +47,8 @@ namespace BradeVel.Drivers.PRIVATO
             this.btNo.Text = "No";
             this.btNo.DialogResult = DialogResult.No;
 
-            this.ClientSize = new Size(360, 144);
+            // room below the buttons: Mono takes a caption off a form without control box
+            this.ClientSize = new Size(360, 168);
             this.Controls.AddRange(new Control[] { this.lbVarName, this.lbCSVImportWarning, this.chApplyToAll, this.btYes, this.btNo });
             this.AcceptButton = this.btYes;
             this.CancelButton = this.btNo;

@@ -4,6 +4,8 @@
 //       (DoDataExchange(true)), writes the settings file and prints the page's summary.
 //   DriverHost <driver assembly> summary <key> <settings file>
 //       prints GetPropertySummary(0, key), e.g. key [sio,summary].
+//   DriverHost <PRIVATO assembly> var <settings file> <model>
+//       PRIVATO's variable list on EXT slot <model> (see ShowVarList).
 // Both print the driver and maker names first. The device table of the stand-in codec is
 // devices/<DRIVERNAME>.txt beside the stand-in assembly (DRIVERNAME: the driver's namespace
 // without "BradeVel.Drivers.").
@@ -13,6 +15,7 @@ using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
 using BradeVel.BaseClasses.EditDriver;
+using BradeVel.Drivers;
 using BradeVel.HostStubs;
 
 namespace BradeVel.Examples.DriverHost
@@ -22,11 +25,16 @@ namespace BradeVel.Examples.DriverHost
 		[STAThread]
 		public static int Main(string[] args)
 		{
-			if (args.Length < 3 || (args[1] == "summary" && args.Length < 4))
+			if (args.Length < 3 || ((args[1] == "summary" || args[1] == "var") && args.Length < 4))
 			{
 				Console.Error.WriteLine("usage: DriverHost <driver assembly> <group> <settings file> [DriverID]");
 				Console.Error.WriteLine("       DriverHost <driver assembly> summary <key> <settings file>");
+				Console.Error.WriteLine("       DriverHost <PRIVATO assembly> var <settings file> <model>");
 				return 2;
+			}
+			if (args[1] == "var")
+			{
+				return ShowVarList(Assembly.LoadFrom(args[0]), args[2], ushort.Parse(args[3]));
 			}
 			Type type = Array.Find(Assembly.LoadFrom(args[0]).GetExportedTypes(), t => t.IsSubclassOf(typeof(DriverProperty)));
 			DriverProperty driver = (DriverProperty)Activator.CreateInstance(type);
@@ -96,6 +104,50 @@ namespace BradeVel.Examples.DriverHost
 			};
 			Application.Run(form);
 			return saved ? 0 : 1;
+		}
+
+		/// <summary>
+		/// PRIVATO's variable list, which no page of the repository opens: does what the driver's
+		/// machine page would. Loads the EXT file that the settings name (@string@extfile), puts a
+		/// new VAR file into slot model if it is empty, opens VAREntryList on the slot and, on OK
+		/// with changes, stores the slot's (possibly new) name and saves the EXT file.
+		/// </summary>
+		private static int ShowVarList(Assembly assembly, string settings, ushort model)
+		{
+			string driverName = assembly.GetName().Name.Substring(assembly.GetName().Name.LastIndexOf('.') + 1);
+			string table = FileDriverAPI.DeviceTableFile(driverName);
+			FileDriverAPI api = new FileDriverAPI(settings, File.Exists(table) ? table : null);
+			XMLFile xml = new XMLFile(assembly);
+			EXTFile ext = new EXTFile();
+			ext.m_ulMaxEXTFileSize = xml.MaxEXTFileSize;
+			ext.LoadEXTFile(api, 31);
+			if (!ext.IsValidModel(model))
+			{
+				Type varFile = Array.Find(assembly.GetExportedTypes(), t => t.Name == "VARFile");
+				object[] create = { model, "VAR" + model, (ushort)0, null };
+				varFile.GetMethod("CreateVARFile").Invoke(Activator.CreateInstance(varFile), create);
+				ext.SetExtFileData(model, (byte[])create[3]);
+				ext.SetModelName(model, "VAR" + model);
+			}
+
+			Type type = Array.Find(assembly.GetExportedTypes(), t => t.Name == "VAREntryList");
+			Form list = (Form)Activator.CreateInstance(type);
+			if (!(bool)type.GetMethod("Initialize").Invoke(list, new object[] { ext, xml, model, ext.GetModelName(model), true, true }))
+			{
+				Console.Error.WriteLine("slot {0} holds no VAR file", model);
+				return 1;
+			}
+			if (list.ShowDialog() != DialogResult.OK || !(bool)type.GetMethod("IsFileChanged").Invoke(list, null))
+			{
+				Console.WriteLine("nothing saved");
+				return 1;
+			}
+			string name = (string)type.GetField("m_strVARFileName").GetValue(list);
+			ext.SetModelName(model, name);
+			ext.SaveEXTFile();
+			Console.WriteLine("saved slot {0} \"{1}\" to {2} (GetFileChanged {3})", model, name, api["@string@extfile"],
+				type.GetMethod("GetFileChanged").Invoke(list, null));
+			return 0;
 		}
 	}
 }
