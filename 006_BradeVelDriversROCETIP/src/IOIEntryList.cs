@@ -7,7 +7,6 @@ using System.Data.Odbc;
 using System.Data;
 using System.Resources;
 using System.IO;
-using BradeVel.BaseUI;
 using Microsoft.Win32;
 
 namespace BradeVel.Drivers.ROC_ETIP
@@ -1273,9 +1272,9 @@ namespace BradeVel.Drivers.ROC_ETIP
 		{
 			if (!m_bEnableEdit)
 			{
-				DataType structDlg = new DataType();
-				structDlg.Initialize(m_DriverStorage, lbEntryList.Text, true);
-				structDlg.ShowDialog();
+				DataType viewDlg = new DataType();
+				viewDlg.Initialize(m_DriverStorage, lbEntryList.Text, true);
+				viewDlg.ShowDialog();
 				return;
 			}
 
@@ -3804,8 +3803,8 @@ namespace BradeVel.Drivers.ROC_ETIP
 				// Combo index 0 (All) and 1 (Controller) include the controller scope.
 				if (cmbScope.SelectedIndex <= 1)
 				{
-					lbEntryList.Items.Add("Controller");
 					m_ListTag.Add("0!!!");
+					lbEntryList.Items.Add("Controller");
 					dummyList = CreateTagNode(0, strFilter);
 					if (dummyList.Count > 0)
 					{
@@ -3825,8 +3824,8 @@ namespace BradeVel.Drivers.ROC_ETIP
 					{
 						if (bShowAll || (cmbScope.SelectedIndex - 1 == scopeIndex))
 						{
-							lbEntryList.Items.Add("PRG:" + name);
 							m_ListTag.Add(string.Format("{0}!!!", scopeIndex));
+							lbEntryList.Items.Add("PRG:" + name);
 							dummyList = CreateTagNode(scopeIndex, strFilter);
 							if (dummyList.Count > 0)
 							{
