@@ -90,11 +90,19 @@ namespace BradeVel.Examples.DriverHost
 			bool saved = false;
 			ok.Click += delegate
 			{
+				object model = api["[node],model"];
 				uint result = page.DoDataExchange(true);
 				if (result != 0)
 				{
 					Console.Error.WriteLine("not saved: the page refused its values ({0})", result);
 					return;
+				}
+				// A page writes -1 into [node],model when the node keeps its model, -2 when its data
+				// was renamed as well: the node's model stays.
+				string marker = api["[node],model"] as string;
+				if (marker == "-1" || marker == "-2")
+				{
+					api["[node],model"] = model;
 				}
 				api.Save();
 				saved = true;
