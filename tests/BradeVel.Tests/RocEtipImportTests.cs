@@ -170,10 +170,12 @@ namespace BradeVel.Tests
 				"0 Local:1:C AB:1756_DI:C:0", "0 Local:1:I AB:1756_DI:I:0", "0 Local:2:C AB:1756_DO:C:0", "0 Local:2:I AB:1756_DO:I:0",
 				"0 Local:2:O AB:1756_DO:O:0", "0 Pump1 DINT", "0 Pump1Run BOOL alias", "0 Pump2 DINT", "0 Recipe[10] INT", "0 Remote:3:C AB:1771_IBD:C:0",
 				"0 Remote:3:I AB:1771_ASB_IBD:I:0", "0 Remote:I AB:1771_ASB_8Slot:I:0", "0 Remote:O AB:1771_ASB_8Slot:O:0", "0 Scanner:I AB:1756_DNB_124Bytes:I:0",
-				"0 Scanner:O AB:1756_DNB_124Bytes:O:0", "0 Scanner:S AB:1756_DNB_4Bytes:S:0", "0 Total LINT_TC", "1 Filler Motor", "1 Step DINT", "1 TankLevel REAL alias", "1 Valves[32] BOOL", "2 Step INT", "2 Torque[4] REAL" }, Tags(list));
+				"0 Scanner:O AB:1756_DNB_124Bytes:O:0", "0 Scanner:S AB:1756_DNB_4Bytes:S:0", "0 Total LINT_TC", "1 Filler Motor", "1 Step DINT",
+				"1 TankLevel REAL alias", "1 Valves[32] BOOL", "2 Step INT", "2 Torque[4] REAL" }, Tags(list));
 			Assert.Equal(new[] { "Controller", "    Belt", "    BeltSpeed", "    Delay", "    Level", "    LineSpeed", "    Local:1:C", "    Local:1:I",
 				"    Local:2:C", "    Local:2:I", "    Local:2:O", "    Pump1", "    Pump1Run", "    Pump2", "    Recipe[10]", "    Remote:3:C",
-				"    Remote:3:I", "    Remote:I", "    Remote:O", "    Scanner:I", "    Scanner:O", "    Scanner:S", "    Total", "PRG:Filling", "    Filler", "    Step", "    TankLevel", "    Valves[32]", "PRG:Capping", "    Step", "    Torque[4]" }, Rows(list));
+				"    Remote:3:I", "    Remote:I", "    Remote:O", "    Scanner:I", "    Scanner:O", "    Scanner:S", "    Total", "PRG:Filling", "    Filler",
+				"    Step", "    TankLevel", "    Valves[32]", "PRG:Capping", "    Step", "    Torque[4]" }, Rows(list));
 
 			// A ';' or ')' inside a description no longer joins a member or tag to the next line.
 			Assert.Equal("Speed:REAL,Current:REAL,Running:BOOL,Fault:BOOL", Members(list, "Motor"));
