@@ -1,5 +1,4 @@
 using System;
-using System.Drawing;
 using System.Resources;
 using System.Windows.Forms;
 
@@ -30,6 +29,7 @@ namespace BradeVel.Drivers.PRIVATO
         public Array()
         {
             m_rmString = new ResourceManager(String.Format("{0}.String", GetType().Namespace), GetType().Assembly);
+            DialogLayout.InitDialog(this, "Array", 380, 168);
 
             this.tbName = new TextBox();
             this.tbMin = new TextBox();
@@ -37,45 +37,13 @@ namespace BradeVel.Drivers.PRIVATO
             this.tbMax = new TextBox();
             this.cbDataType = new ComboBox();
             this.cbDataType.DropDownStyle = ComboBoxStyle.DropDownList;
-            AddRow("Name:", this.tbName, 12);
-            AddRow("Lower bound:", this.tbMin, 40);
-            AddRow("Upper bound:", this.tbMax, 68);
-            AddRow("Element type:", this.cbDataType, 96);
+            DialogLayout.AddRow(this, "Name:", this.tbName, 12, 84);
+            DialogLayout.AddRow(this, "Lower bound:", this.tbMin, 40, 84);
+            DialogLayout.AddRow(this, "Upper bound:", this.tbMax, 68, 84);
+            DialogLayout.AddRow(this, "Element type:", this.cbDataType, 96, 84);
 
-            this.btOK = new System.Windows.Forms.Button();
-            this.btOK.Location = new Point(200, 132);
-            this.btOK.Size = new Size(80, 24);
-            this.btOK.Text = "OK";
-            this.btOK.Click += new EventHandler(this.btOK_Click);
-
-            this.btCancel = new System.Windows.Forms.Button();
-            this.btCancel.Location = new Point(288, 132);
-            this.btCancel.Size = new Size(80, 24);
-            this.btCancel.Text = "Cancel";
-            this.btCancel.DialogResult = DialogResult.Cancel;
-
-            this.Controls.AddRange(new Control[] { this.btOK, this.btCancel });
+            DialogLayout.AddOKCancel(this, new EventHandler(this.btOK_Click), out this.btOK, out this.btCancel);
             this.AcceptButton = this.btOK;
-            this.CancelButton = this.btCancel;
-            this.ClientSize = new Size(380, 168);
-            this.FormBorderStyle = FormBorderStyle.FixedDialog;
-            this.MaximizeBox = false;
-            this.MinimizeBox = false;
-            this.ShowInTaskbar = false;
-            this.StartPosition = FormStartPosition.CenterParent;
-            this.Text = "Array";
-        }
-
-        private void AddRow(string strLabel, Control ctl, int y)
-        {
-            Label lb = new Label();
-            lb.Location = new Point(12, y + 2);
-            lb.Size = new Size(84, 20);
-            lb.Text = strLabel;
-            ctl.Location = new Point(100, y);
-            ctl.Size = new Size(268, 21);
-            this.Controls.Add(lb);
-            this.Controls.Add(ctl);
         }
 
         /// <summary>
@@ -95,8 +63,7 @@ namespace BradeVel.Drivers.PRIVATO
                 this.tbMin.ReadOnly = true;
                 this.tbMax.ReadOnly = true;
                 this.cbDataType.Enabled = false;
-                this.btOK.Visible = false;
-                this.btCancel.Text = m_rmString.GetString("VAR_TITLE_CLOSE");
+                DialogLayout.ShowOnly(this.btOK, this.btCancel, m_rmString);
             }
         }
 

@@ -30,14 +30,10 @@ namespace BradeVel.Drivers.PRIVATO
         public DataType()
         {
             m_rmString = new ResourceManager(String.Format("{0}.String", GetType().Namespace), GetType().Assembly);
+            DialogLayout.InitDialog(this, "Structure", 380, 312);
 
-            Label lbName = new Label();
-            lbName.Location = new Point(12, 14);
-            lbName.Size = new Size(84, 20);
-            lbName.Text = "Name:";
             this.tbName = new TextBox();
-            this.tbName.Location = new Point(100, 12);
-            this.tbName.Size = new Size(268, 20);
+            DialogLayout.AddRow(this, "Name:", this.tbName, 12, 84);
 
             this.dgMembers = new DataGridView();
             this.dgMembers.Location = new Point(12, 44);
@@ -50,28 +46,9 @@ namespace BradeVel.Drivers.PRIVATO
             this.colType.HeaderText = "Data type";
             this.colType.Width = 150;
             this.dgMembers.Columns.Add(this.colType);
+            this.Controls.Add(this.dgMembers);
 
-            this.btOK = new System.Windows.Forms.Button();
-            this.btOK.Location = new Point(200, 276);
-            this.btOK.Size = new Size(80, 24);
-            this.btOK.Text = "OK";
-            this.btOK.Click += new EventHandler(this.btOK_Click);
-
-            this.btCancel = new System.Windows.Forms.Button();
-            this.btCancel.Location = new Point(288, 276);
-            this.btCancel.Size = new Size(80, 24);
-            this.btCancel.Text = "Cancel";
-            this.btCancel.DialogResult = DialogResult.Cancel;
-
-            this.Controls.AddRange(new Control[] { lbName, this.tbName, this.dgMembers, this.btOK, this.btCancel });
-            this.CancelButton = this.btCancel;
-            this.ClientSize = new Size(380, 312);
-            this.FormBorderStyle = FormBorderStyle.FixedDialog;
-            this.MaximizeBox = false;
-            this.MinimizeBox = false;
-            this.ShowInTaskbar = false;
-            this.StartPosition = FormStartPosition.CenterParent;
-            this.Text = "Structure";
+            DialogLayout.AddOKCancel(this, new EventHandler(this.btOK_Click), out this.btOK, out this.btCancel);
         }
 
         /// <summary>
@@ -91,8 +68,7 @@ namespace BradeVel.Drivers.PRIVATO
                 this.dgMembers.ReadOnly = true;
                 this.dgMembers.AllowUserToAddRows = false;
                 this.dgMembers.AllowUserToDeleteRows = false;
-                this.btOK.Visible = false;
-                this.btCancel.Text = m_rmString.GetString("VAR_TITLE_CLOSE");
+                DialogLayout.ShowOnly(this.btOK, this.btCancel, m_rmString);
             }
         }
 

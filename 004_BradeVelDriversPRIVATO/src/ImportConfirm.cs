@@ -22,8 +22,6 @@ namespace BradeVel.Drivers.PRIVATO
             this.lbVarName = new System.Windows.Forms.Label();
             this.lbCSVImportWarning = new System.Windows.Forms.Label();
             this.chApplyToAll = new System.Windows.Forms.CheckBox();
-            this.btYes = new System.Windows.Forms.Button();
-            this.btNo = new System.Windows.Forms.Button();
 
             this.lbVarName.Location = new Point(12, 12);
             this.lbVarName.Size = new Size(336, 20);
@@ -37,14 +35,10 @@ namespace BradeVel.Drivers.PRIVATO
             this.chApplyToAll.Size = new Size(336, 24);
             this.chApplyToAll.Text = "Apply to all";
 
-            this.btYes.Location = new Point(180, 108);
-            this.btYes.Size = new Size(80, 24);
-            this.btYes.Text = "Yes";
+            this.btYes = DialogLayout.NewButton("Yes", 180, 108);
             this.btYes.DialogResult = DialogResult.Yes;
 
-            this.btNo.Location = new Point(268, 108);
-            this.btNo.Size = new Size(80, 24);
-            this.btNo.Text = "No";
+            this.btNo = DialogLayout.NewButton("No", 268, 108);
             this.btNo.DialogResult = DialogResult.No;
 
             // room below the buttons: Mono takes a caption off a form without control box

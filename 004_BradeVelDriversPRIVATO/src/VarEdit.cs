@@ -1,5 +1,4 @@
 using System;
-using System.Drawing;
 using System.Resources;
 using System.Windows.Forms;
 
@@ -35,6 +34,7 @@ namespace BradeVel.Drivers.PRIVATO
         {
             m_Owner = owner;
             m_rmString = new ResourceManager(String.Format("{0}.String", GetType().Namespace), GetType().Assembly);
+            DialogLayout.InitDialog(this, "Variable", 380, 196);
 
             this.tbName = new TextBox();
             this.cbWorksheet = new ComboBox();
@@ -44,46 +44,14 @@ namespace BradeVel.Drivers.PRIVATO
             this.tbAddress = new TextBox();
             this.tbComment = new TextBox();
             this.tbComment.MaxLength = 255;
-            AddRow("Name:", this.tbName, 12);
-            AddRow("Worksheet:", this.cbWorksheet, 40);
-            AddRow("Data type:", this.cbDataType, 68);
-            AddRow("Address:", this.tbAddress, 96);
-            AddRow("Comment:", this.tbComment, 124);
+            DialogLayout.AddRow(this, "Name:", this.tbName, 12, 84);
+            DialogLayout.AddRow(this, "Worksheet:", this.cbWorksheet, 40, 84);
+            DialogLayout.AddRow(this, "Data type:", this.cbDataType, 68, 84);
+            DialogLayout.AddRow(this, "Address:", this.tbAddress, 96, 84);
+            DialogLayout.AddRow(this, "Comment:", this.tbComment, 124, 84);
 
-            this.btOK = new System.Windows.Forms.Button();
-            this.btOK.Location = new Point(200, 160);
-            this.btOK.Size = new Size(80, 24);
-            this.btOK.Text = "OK";
-            this.btOK.Click += new EventHandler(this.btOK_Click);
-
-            this.btCancel = new System.Windows.Forms.Button();
-            this.btCancel.Location = new Point(288, 160);
-            this.btCancel.Size = new Size(80, 24);
-            this.btCancel.Text = "Cancel";
-            this.btCancel.DialogResult = DialogResult.Cancel;
-
-            this.Controls.AddRange(new Control[] { this.btOK, this.btCancel });
+            DialogLayout.AddOKCancel(this, new EventHandler(this.btOK_Click), out this.btOK, out this.btCancel);
             this.AcceptButton = this.btOK;
-            this.CancelButton = this.btCancel;
-            this.ClientSize = new Size(380, 196);
-            this.FormBorderStyle = FormBorderStyle.FixedDialog;
-            this.MaximizeBox = false;
-            this.MinimizeBox = false;
-            this.ShowInTaskbar = false;
-            this.StartPosition = FormStartPosition.CenterParent;
-            this.Text = "Variable";
-        }
-
-        private void AddRow(string strLabel, Control ctl, int y)
-        {
-            Label lb = new Label();
-            lb.Location = new Point(12, y + 2);
-            lb.Size = new Size(84, 20);
-            lb.Text = strLabel;
-            ctl.Location = new Point(100, y);
-            ctl.Size = new Size(268, 21);
-            this.Controls.Add(lb);
-            this.Controls.Add(ctl);
         }
 
         /// <summary>
@@ -139,8 +107,7 @@ namespace BradeVel.Drivers.PRIVATO
                 this.cbDataType.Enabled = false;
                 this.tbAddress.ReadOnly = true;
                 this.tbComment.ReadOnly = true;
-                this.btOK.Visible = false;
-                this.btCancel.Text = m_rmString.GetString("VAR_TITLE_CLOSE");
+                DialogLayout.ShowOnly(this.btOK, this.btCancel, m_rmString);
             }
         }
 

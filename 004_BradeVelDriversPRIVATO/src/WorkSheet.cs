@@ -1,5 +1,4 @@
 using System;
-using System.Drawing;
 using System.Resources;
 using System.Windows.Forms;
 
@@ -29,33 +28,17 @@ namespace BradeVel.Drivers.PRIVATO
         {
             m_stWorkSheetList = stWorkSheetList;
             m_rmString = new ResourceManager(String.Format("{0}.String", GetType().Namespace), GetType().Assembly);
+            DialogLayout.InitDialog(this, "Worksheet", 356, 140);
 
-            this.tbConfiguration = AddRow("Configuration:", 12);
-            this.tbResource = AddRow("Resource:", 40);
-            this.tbWorkSheet = AddRow("Worksheet:", 68);
+            this.tbConfiguration = new TextBox();
+            this.tbResource = new TextBox();
+            this.tbWorkSheet = new TextBox();
+            DialogLayout.AddRow(this, "Configuration:", this.tbConfiguration, 12, 100);
+            DialogLayout.AddRow(this, "Resource:", this.tbResource, 40, 100);
+            DialogLayout.AddRow(this, "Worksheet:", this.tbWorkSheet, 68, 100);
 
-            this.btOK = new System.Windows.Forms.Button();
-            this.btOK.Location = new Point(176, 104);
-            this.btOK.Size = new Size(80, 24);
-            this.btOK.Text = "OK";
-            this.btOK.Click += new EventHandler(this.btOK_Click);
-
-            this.btCancel = new System.Windows.Forms.Button();
-            this.btCancel.Location = new Point(264, 104);
-            this.btCancel.Size = new Size(80, 24);
-            this.btCancel.Text = "Cancel";
-            this.btCancel.DialogResult = DialogResult.Cancel;
-
-            this.Controls.AddRange(new Control[] { this.btOK, this.btCancel });
+            DialogLayout.AddOKCancel(this, new EventHandler(this.btOK_Click), out this.btOK, out this.btCancel);
             this.AcceptButton = this.btOK;
-            this.CancelButton = this.btCancel;
-            this.ClientSize = new Size(356, 140);
-            this.FormBorderStyle = FormBorderStyle.FixedDialog;
-            this.MaximizeBox = false;
-            this.MinimizeBox = false;
-            this.ShowInTaskbar = false;
-            this.StartPosition = FormStartPosition.CenterParent;
-            this.Text = "Worksheet";
 
             // read-only: view the names, close with Cancel
             if (!bEnableEdit)
@@ -63,23 +46,8 @@ namespace BradeVel.Drivers.PRIVATO
                 this.tbConfiguration.ReadOnly = true;
                 this.tbResource.ReadOnly = true;
                 this.tbWorkSheet.ReadOnly = true;
-                this.btOK.Visible = false;
-                this.btCancel.Text = m_rmString.GetString("VAR_TITLE_CLOSE");
+                DialogLayout.ShowOnly(this.btOK, this.btCancel, m_rmString);
             }
-        }
-
-        private TextBox AddRow(string strLabel, int y)
-        {
-            Label lb = new Label();
-            lb.Location = new Point(12, y + 2);
-            lb.Size = new Size(100, 20);
-            lb.Text = strLabel;
-            TextBox tb = new TextBox();
-            tb.Location = new Point(116, y);
-            tb.Size = new Size(228, 20);
-            this.Controls.Add(lb);
-            this.Controls.Add(tb);
-            return tb;
         }
 
         protected override void OnLoad(EventArgs e)
