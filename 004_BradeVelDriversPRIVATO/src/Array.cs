@@ -86,32 +86,7 @@ namespace BradeVel.Drivers.PRIVATO
         {
             string[] strDataType = new string[] { this.tbName.Text.Trim(), this.tbMin.Text.Trim(), this.tbMax.Text.Trim(),
                 this.cbDataType.SelectedItem == null ? "" : (string)this.cbDataType.SelectedItem };
-
-            bool bModified;
-            int iIndex;
-            bool bResult;
-            if (m_DataTypeIndex < 0)
-            {
-                // a new array: AddDataType asks before overwriting another type of this name
-                bResult = m_VARFile.AddDataType(true, strDataType, out bModified, out iIndex);
-            }
-            else
-            {
-                string strError;
-                bResult = m_VARFile.AddDataType(true, strDataType, out bModified, out iIndex, false, out strError);
-                if (!bResult)
-                {
-                    MessageBox.Show(this, strError, m_rmString.GetString("VAR_TITLE_STRUCTURE_ERROR"));
-                }
-            }
-            if (!bResult)
-            {
-                return;
-            }
-
-            m_DataTypeIndex = iIndex;
-            m_DataTypeModified = bModified;
-            this.DialogResult = DialogResult.OK;
+            DataType.Store(this, m_VARFile, true, strDataType, ref m_DataTypeIndex, ref m_DataTypeModified, m_rmString);
         }
     }
 }

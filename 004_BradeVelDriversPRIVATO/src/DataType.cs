@@ -104,22 +104,32 @@ namespace BradeVel.Drivers.PRIVATO
                 alDef.Add(row.Cells[1].Value == null ? "" : row.Cells[1].Value.ToString());
             }
             string[] strDataType = (string[])alDef.ToArray(typeof(string));
+            Store(this, m_VARFile, false, strDataType, ref m_DataTypeIndex, ref m_DataTypeModified, m_rmString);
+        }
 
-            bool bModified;
+        /// <summary>
+        /// OK of the structure (and, with bArray, the array) dialog: stores strDataType through
+        /// VARFile.AddDataType and closes dlg; on a refusal dlg stays open. iDataTypeIndex is the
+        /// type edited, -1 for a new one; on OK it is the stored type's index and bModified tells
+        /// that the type list changed.
+        /// </summary>
+        internal static void Store(Form dlg, VARFile VarFile, bool bArray, string[] strDataType, ref int iDataTypeIndex, ref bool bModified, ResourceManager rmString)
+        {
+            bool bTypesModified;
             int iIndex;
             bool bResult;
-            if (m_DataTypeIndex < 0)
+            if (iDataTypeIndex < 0)
             {
-                // a new structure: AddDataType asks before overwriting another type of this name
-                bResult = m_VARFile.AddDataType(false, strDataType, out bModified, out iIndex);
+                // a new type: AddDataType asks before overwriting another type of this name
+                bResult = VarFile.AddDataType(bArray, strDataType, out bTypesModified, out iIndex);
             }
             else
             {
                 string strError;
-                bResult = m_VARFile.AddDataType(false, strDataType, out bModified, out iIndex, false, out strError);
+                bResult = VarFile.AddDataType(bArray, strDataType, out bTypesModified, out iIndex, false, out strError);
                 if (!bResult)
                 {
-                    MessageBox.Show(this, strError, m_rmString.GetString("VAR_TITLE_STRUCTURE_ERROR"));
+                    MessageBox.Show(dlg, strError, rmString.GetString("VAR_TITLE_STRUCTURE_ERROR"));
                 }
             }
             if (!bResult)
@@ -127,9 +137,9 @@ namespace BradeVel.Drivers.PRIVATO
                 return;
             }
 
-            m_DataTypeIndex = iIndex;
-            m_DataTypeModified = bModified;
-            this.DialogResult = DialogResult.OK;
+            iDataTypeIndex = iIndex;
+            bModified = bTypesModified;
+            dlg.DialogResult = DialogResult.OK;
         }
     }
 }
