@@ -1,16 +1,17 @@
-using System.Threading;
+using System;
 using System.Windows.Forms;
 using BradeVel.BaseClasses.EditDriver;
-using BradeVel.HostStubs;
 using Xunit;
 
 namespace BradeVel.Tests
 {
-	/// <summary>The base library rules the driver pages rest on.</summary>
-	public class BaseClassesTests
+	/// <summary>The base library rules the driver pages rest on; where a driver is wanted, DIG_MTM.</summary>
+	public class BaseClassesTests : DriverTests
 	{
-		private static int s_NextID = 2000;
-		private readonly FileDriverAPI m_Api = new FileDriverAPI(null, FileDriverAPI.DeviceTableFile("DIG_MTM"));
+		public BaseClassesTests()
+			: base(new BradeVel.Drivers.DIG_MTM.DriverProperty(), "DIG_MTM")
+		{
+		}
 
 		/// <summary>A page with one control of each DDX form; the radios sit in a nested panel.</summary>
 		private class TestPage : DriverControl
@@ -79,10 +80,7 @@ namespace BradeVel.Tests
 
 		private TestPage Loaded(params string[] pairs)
 		{
-			for (int i = 0; i < pairs.Length; i += 2)
-			{
-				m_Api[pairs[i]] = pairs[i + 1];
-			}
+			Set(pairs);
 			TestPage page = new TestPage();
 			page.DriverAPIs = m_Api;
 			page.Group = "guitest";
@@ -169,26 +167,30 @@ namespace BradeVel.Tests
 		[Fact]
 		public void UnknownGroupGivesNoPage()
 		{
-			uint id = (uint)Interlocked.Increment(ref s_NextID);
-			DriverProperty.SetDriverAPI(id, m_Api);
-			Assert.Null(new DriverProperty().NewGUI(id, "guiportsio"));
-			Assert.Null(new BradeVel.Drivers.DIG_MTM.DriverProperty().NewGUI(id, "guiunknown"));
+			Assert.Null(new DriverProperty().NewGUI(m_ID, "guiportsio"));
+			Assert.Null(Page("guiunknown"));
 		}
 
 		[Fact]
 		public void DefaultButtonLoadsTheHostDefaultsWithoutStoringThem()
 		{
-			uint id = (uint)Interlocked.Increment(ref s_NextID);
-			DriverProperty.SetDriverAPI(id, m_Api);
-			m_Api["[sio],mode"] = "1";
-			m_Api["[sio],txtimeout"] = "9";
-			m_Api["@default@[sio],mode"] = "0";
-			m_Api["@default@[sio],txtimeout"] = "1";
-			Control page = (Control)new BradeVel.Drivers.DIG_MTM.DriverProperty().NewGUI(id, "guiportsio");
-			DigMtmTests.Get<Button>(page, "bnDefault").PerformClick();
-			Assert.True(DigMtmTests.Get<RadioButton>(page, "rdCompatibility").Checked);
-			Assert.Equal(1m, DigMtmTests.Get<NumericUpDown>(page, "udTxTimeout").Value);
+			Set("[sio],mode", "1", "[sio],txtimeout", "9", "@default@[sio],mode", "0", "@default@[sio],txtimeout", "1");
+			Control page = Page("guiportsio");
+			Get<Button>(page, "bnDefault").PerformClick();
+			Assert.True(Get<RadioButton>(page, "rdCompatibility").Checked);
+			Assert.Equal(1m, Get<NumericUpDown>(page, "udTxTimeout").Value);
 			Assert.Equal("1", m_Api["[sio],mode"]);
+		}
+
+		[Theory]
+		[InlineData(typeof(BradeVel.Drivers.DIG_MTM.DriverProperty), "DIG MTM", "DIG")]
+		[InlineData(typeof(BradeVel.Drivers.TSMTC200.DriverProperty), "TS MTC200", "TS")]
+		[InlineData(typeof(BradeVel.Drivers.GARNEREX_INVS.DriverProperty), "GARNEREX Inverter", "GARNEREX")]
+		public void EachDriverNamesItselfFromItsStringResource(Type driver, string name, string maker)
+		{
+			DriverProperty property = (DriverProperty)Activator.CreateInstance(driver);
+			Assert.Equal(name, property.GetPropertyName(m_ID));
+			Assert.Equal(maker, property.GetPropertyMakerName(m_ID));
 		}
 	}
 }

@@ -1,52 +1,15 @@
-using System.Threading;
 using System.Windows.Forms;
 using BradeVel.BaseClasses.EditDriver;
-using BradeVel.HostStubs;
 using Xunit;
 
 namespace BradeVel.Tests
 {
 	/// <summary>Driver 001 (DIG_MTM) as the host uses it: NewGUI/GetPropertySummary with the stand-in API.</summary>
-	public class DigMtmTests
+	public class DigMtmTests : DriverTests
 	{
-		private static int s_NextID = 1000;
-		private readonly BradeVel.Drivers.DIG_MTM.DriverProperty m_Driver = new BradeVel.Drivers.DIG_MTM.DriverProperty();
-		private readonly FileDriverAPI m_Api = new FileDriverAPI(null, FileDriverAPI.DeviceTableFile("DIG_MTM"));
-		private readonly uint m_ID = (uint)Interlocked.Increment(ref s_NextID);
-
 		public DigMtmTests()
+			: base(new BradeVel.Drivers.DIG_MTM.DriverProperty(), "DIG_MTM")
 		{
-			DriverProperty.SetDriverAPI(m_ID, m_Api);
-		}
-
-		private void Set(params string[] pairs)
-		{
-			for (int i = 0; i < pairs.Length; i += 2)
-			{
-				m_Api[pairs[i]] = pairs[i + 1];
-			}
-		}
-
-		private DriverControl Page(string group)
-		{
-			return (DriverControl)m_Driver.NewGUI(m_ID, group);
-		}
-
-		private string Summary(string key)
-		{
-			return (string)m_Driver.GetPropertySummary(m_ID, key);
-		}
-
-		internal static T Get<T>(Control page, string name) where T : Control
-		{
-			return (T)page.Controls.Find(name, true)[0];
-		}
-
-		[Fact]
-		public void NamesComeFromTheStringResource()
-		{
-			Assert.Equal("DIG MTM", m_Driver.GetPropertyName(m_ID));
-			Assert.Equal("DIG", m_Driver.GetPropertyMakerName(m_ID));
 		}
 
 		[Fact]
@@ -181,28 +144,24 @@ namespace BradeVel.Tests
 			Assert.Equal("10.1.2.255", m_Api["[node],IPAddress"]);
 		}
 
-		[Fact]
-		public void SerialSummaryLeavesOutExtendedSettingsInCompatibleMode()
+		/// <summary>Compatible mode leaves out the extended settings; binary communication, the terminator.</summary>
+		[Theory]
+		[InlineData(new[] { "[sio],mode", "0", "[sio],machineno", "3", "[sio],txtimeout", "5", "[sio],checksum", "1", "[sio],parity", "4" },
+			new[] { "Mode : Compatible", "Send Timeout : 5 sec", "Parity : Odd" }, new[] { "Machine No.", "Checksum", "Retry" })]
+		[InlineData(new[] { "[sio],mode", "1", "[sio],machineno", "3", "[sio],communicationtype", "1", "[sio],checksum", "1" },
+			new[] { "Machine No. : 3", "Communication : 1:1 Binary", "Checksum : ON" }, new[] { "Terminator" })]
+		public void SerialSummaryLeavesOutWhatTheModeAndCommunicationDoNotUse(string[] pairs, string[] shown, string[] leftOut)
 		{
-			Set("[sio],mode", "0", "[sio],machineno", "3", "[sio],txtimeout", "5", "[sio],checksum", "1", "[sio],parity", "4");
+			Set(pairs);
 			string text = Summary("[sio,summary]");
-			Assert.Contains("Mode : Compatible", text);
-			Assert.Contains("Send Timeout : 5 sec", text);
-			Assert.Contains("Parity : Odd", text);
-			Assert.DoesNotContain("Machine No.", text);
-			Assert.DoesNotContain("Checksum", text);
-			Assert.DoesNotContain("Retry", text);
-		}
-
-		[Fact]
-		public void SerialSummaryLeavesOutTheTerminatorForBinaryCommunication()
-		{
-			Set("[sio],mode", "1", "[sio],machineno", "3", "[sio],communicationtype", "1", "[sio],checksum", "1");
-			string text = Summary("[sio,summary]");
-			Assert.Contains("Machine No. : 3", text);
-			Assert.Contains("Communication : 1:1 Binary", text);
-			Assert.Contains("Checksum : ON", text);
-			Assert.DoesNotContain("Terminator", text);
+			foreach (string line in shown)
+			{
+				Assert.Contains(line, text);
+			}
+			foreach (string line in leftOut)
+			{
+				Assert.DoesNotContain(line, text);
+			}
 		}
 
 		[Fact]
@@ -218,7 +177,7 @@ namespace BradeVel.Tests
 			text = Summary("[lan,summary]");
 			Assert.Contains("Use demand polling : OFF", text);
 			Assert.DoesNotContain("Polling Cycle", text);
-			Assert.Null(m_Driver.GetPropertySummary(m_ID, "[node,summary]"));
+			Assert.Null(Summary("[node,summary]"));
 		}
 	}
 }

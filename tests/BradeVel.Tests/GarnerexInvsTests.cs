@@ -2,11 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
-using System.Threading;
 using System.Windows.Forms;
 using BradeVel.BaseClasses.EditDriver;
 using BradeVel.Drivers.GARNEREX_INVS;
-using BradeVel.HostStubs;
 using Xunit;
 using DriverProperty = BradeVel.Drivers.GARNEREX_INVS.DriverProperty;
 using DeviceControl = BradeVel.Drivers.GARNEREX_INVS.DeviceControl;
@@ -17,13 +15,8 @@ namespace BradeVel.Tests
 	/// Driver 007 (GARNEREX_INVS) as the host uses it: NewGUI/GetPropertySummary with the stand-in
 	/// API, and the signal picker (SignalName) that the device page's Details button opens.
 	/// </summary>
-	public class GarnerexInvsTests
+	public class GarnerexInvsTests : DriverTests
 	{
-		private static int s_NextID = 5000;
-		private readonly DriverProperty m_Driver = new DriverProperty();
-		private readonly FileDriverAPI m_Api = new FileDriverAPI(null, FileDriverAPI.DeviceTableFile("GARNEREX_INVS"));
-		private readonly uint m_ID = (uint)Interlocked.Increment(ref s_NextID);
-
 		static GarnerexInvsTests()
 		{
 			// The page looks for SDF/ beside the driver assembly; the test runner loads a shadow copy,
@@ -37,66 +30,41 @@ namespace BradeVel.Tests
 		}
 
 		public GarnerexInvsTests()
+			: base(new DriverProperty(), "GARNEREX_INVS")
 		{
-			BradeVel.BaseClasses.EditDriver.DriverProperty.SetDriverAPI(m_ID, m_Api);
-		}
-
-		private void Set(params string[] pairs)
-		{
-			for (int i = 0; i < pairs.Length; i += 2)
-				m_Api[pairs[i]] = pairs[i + 1];
-		}
-
-		private DriverControl Page(string group)
-		{
-			return (DriverControl)m_Driver.NewGUI(m_ID, group);
-		}
-
-		private static T Get<T>(Control page, string name) where T : Control
-		{
-			return (T)page.Controls.Find(name, true)[0];
 		}
 
 		/// <summary>
-		/// Clicks Details while a timer answers the modal windows opened on this thread: a
-		/// SignalName goes to answer, a message box is closed; gives "title: text" of each box.
+		/// Clicks Details while Answers answers the modal windows it opens: a SignalName goes to
+		/// answer, a message box is closed; gives "title: text" of each box.
 		/// </summary>
 		private static List<string> Details(DriverControl page, Action<SignalName> answer)
 		{
 			List<string> boxes = new List<string>();
 			Exception error = null;
-			using (System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer())
+			using (new Answers(delegate (Form f)
 			{
-				timer.Interval = 50;
-				timer.Tick += delegate
+				FieldInfo text = f.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
+				if (text != null)
 				{
-					foreach (Form f in Application.OpenForms)
+					boxes.Add(f.Text + ": " + text.GetValue(f));
+					f.DialogResult = DialogResult.OK;
+				}
+				else if (f is SignalName)
+				{
+					try
 					{
-						if (!f.Visible || !f.Modal || f.InvokeRequired || f.DialogResult != DialogResult.None)
-							continue;
-						FieldInfo text = f.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
-						if (text != null)
-						{
-							boxes.Add(f.Text + ": " + text.GetValue(f));
-							f.DialogResult = DialogResult.OK;
-						}
-						else if (f is SignalName)
-						{
-							try
-							{
-								answer((SignalName)f);
-							}
-							catch (Exception ex)
-							{
-								error = ex;
-							}
-							if (f.DialogResult == DialogResult.None)
-								f.DialogResult = DialogResult.Cancel;
-						}
-						break;
+						answer((SignalName)f);
 					}
-				};
-				timer.Start();
+					catch (Exception ex)
+					{
+						error = ex;
+					}
+					if (f.DialogResult == DialogResult.None)
+						f.DialogResult = DialogResult.Cancel;
+				}
+			}))
+			{
 				Get<Button>(page, "bnDetails").PerformClick();
 			}
 			if (error != null)
@@ -119,13 +87,6 @@ namespace BradeVel.Tests
 			foreach (ListViewItem item in Get<ListView>(picker, "lvSignal").Items)
 				rows.Add(item.Text + " " + item.SubItems[1].Text);
 			return rows.ToArray();
-		}
-
-		[Fact]
-		public void NamesComeFromTheStringResource()
-		{
-			Assert.Equal("GARNEREX Inverter", m_Driver.GetPropertyName(m_ID));
-			Assert.Equal("GARNEREX", m_Driver.GetPropertyMakerName(m_ID));
 		}
 
 		[Fact]
@@ -168,10 +129,7 @@ namespace BradeVel.Tests
 			Set("[sio],timeout", "9");
 			DriverControl page = Page("guiportsio");
 			// Typed into the box's edit field, not yet taken as the box's value.
-			Control typed = null;
-			foreach (Control child in Get<NumericUpDown>(page, "udTimeout").Controls)
-				if (child is TextBox)
-					typed = child;
+			Control typed = EditField(Get<NumericUpDown>(page, "udTimeout"));
 			typed.Text = "200";
 			Assert.Equal(0u, page.DoDataExchange(true));
 			Assert.Equal("9", m_Api["[sio],timeout"]);
@@ -219,10 +177,7 @@ namespace BradeVel.Tests
 			DriverControl page = Page(group);
 			ComboBox combo = Get<ComboBox>(page, "ComboDeviceType");
 			TextBox address = Get<TextBox>(page, "EditAddress");
-			List<string> items = new List<string>();
-			foreach (object item in combo.Items)
-				items.Add((string)item);
-			Assert.Equal(types, string.Join(" ", items.ToArray()));
+			Assert.Equal(types, Items(combo));
 			Assert.Equal(shownType, combo.Text);
 			Assert.Equal(shown, address.Text);
 
@@ -332,15 +287,14 @@ namespace BradeVel.Tests
 		{
 			Set("[sio],siotype", "2", "[sio],speed", "0192", "[sio],timeout", "4", "[sio],txwait", "10",
 				"[node],model", "3", "[node],StaNo", "12");
-			string sio = (string)m_Driver.GetPropertySummary(m_ID, "[sio,summary]");
+			string sio = Summary("[sio,summary]");
 			Assert.Contains("SIO Type : RS-422 (2 wire)", sio);
 			Assert.Contains("Speed : 19200", sio);
 			Assert.Contains("Timeout : 4 sec", sio);
 			Assert.Contains("Transmission Wait : 10 ms", sio);
 			Assert.DoesNotContain("Station", sio);
-			Assert.Equal("Inverter model : VS mini V7" + Environment.NewLine + "Slave address : 12" + Environment.NewLine,
-				m_Driver.GetPropertySummary(m_ID, "[node,summary]"));
-			Assert.Null(m_Driver.GetPropertySummary(m_ID, "[lan,summary]"));
+			Assert.Equal(Lines("Inverter model : VS mini V7", "Slave address : 12"), Summary("[node,summary]"));
+			Assert.Null(Summary("[lan,summary]"));
 		}
 	}
 }

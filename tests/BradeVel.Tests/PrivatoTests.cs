@@ -142,56 +142,6 @@ namespace BradeVel.Tests
 			}
 		}
 
-		/// <summary>
-		/// Answers the modal windows opened while it lives, one step per window, in order; records
-		/// their titles.
-		/// </summary>
-		private sealed class Answers : IDisposable
-		{
-			private readonly Queue<Action<Form>> m_Steps;
-			private readonly Timer m_Timer = new Timer();
-			public readonly List<string> Titles = new List<string>();
-			public int Unexpected;
-			private bool m_Pending;
-
-			public Answers(Action<Form>[] steps)
-			{
-				m_Steps = new Queue<Action<Form>>(steps);
-				m_Timer.Interval = 100;
-				m_Timer.Tick += delegate
-				{
-					Form top = null;
-					foreach (Form f in Application.OpenForms)
-						if (f.Visible && f.Modal)
-							top = f;
-					if (top == null || m_Pending)
-						return;
-					Titles.Add(top.Text);
-					// one window more than expected is closed, so that the test fails, not hangs
-					Action<Form> step = m_Steps.Count > 0 ? m_Steps.Dequeue() : delegate (Form f) { Unexpected++; f.Close(); };
-					// run from the window's message loop, not inside Tick: a timer does not tick
-					// again while its Tick runs, and a step may open the next modal window
-					m_Pending = true;
-					top.BeginInvoke((MethodInvoker)delegate
-					{
-						m_Pending = false;
-						step(top);
-					});
-				};
-				m_Timer.Start();
-			}
-
-			public int Left
-			{
-				get { return m_Steps.Count; }
-			}
-
-			public void Dispose()
-			{
-				m_Timer.Dispose();
-			}
-		}
-
 		// ---- the job ----
 
 		[Fact]

@@ -1,53 +1,15 @@
-using System;
-using System.Threading;
 using System.Windows.Forms;
 using BradeVel.BaseClasses.EditDriver;
-using BradeVel.HostStubs;
 using Xunit;
 
 namespace BradeVel.Tests
 {
 	/// <summary>Driver 002 (TSMTC200) as the host uses it: NewGUI/GetPropertySummary with the stand-in API.</summary>
-	public class Tsmtc200Tests
+	public class Tsmtc200Tests : DriverTests
 	{
-		private static int s_NextID = 2000;
-		private readonly BradeVel.Drivers.TSMTC200.DriverProperty m_Driver = new BradeVel.Drivers.TSMTC200.DriverProperty();
-		private readonly FileDriverAPI m_Api = new FileDriverAPI(null, FileDriverAPI.DeviceTableFile("TSMTC200"));
-		private readonly uint m_ID = (uint)Interlocked.Increment(ref s_NextID);
-
 		public Tsmtc200Tests()
+			: base(new BradeVel.Drivers.TSMTC200.DriverProperty(), "TSMTC200")
 		{
-			DriverProperty.SetDriverAPI(m_ID, m_Api);
-		}
-
-		private void Set(params string[] pairs)
-		{
-			for (int i = 0; i < pairs.Length; i += 2)
-			{
-				m_Api[pairs[i]] = pairs[i + 1];
-			}
-		}
-
-		private DriverControl Page(string group)
-		{
-			return (DriverControl)m_Driver.NewGUI(m_ID, group);
-		}
-
-		private static T Get<T>(Control page, string name) where T : Control
-		{
-			return (T)page.Controls.Find(name, true)[0];
-		}
-
-		private static string Items(ComboBox cb)
-		{
-			string[] items = new string[cb.Items.Count];
-			cb.Items.CopyTo(items, 0);
-			return string.Join(" ", items);
-		}
-
-		private static string Lines(params string[] lines)
-		{
-			return string.Join(Environment.NewLine, lines) + Environment.NewLine;
 		}
 
 		/// <summary>A machine record: station 5, format code (1), staff byte 9, pump on (2).</summary>
@@ -55,13 +17,6 @@ namespace BradeVel.Tests
 		{
 			Set("[node],model", model, "[node],pcno", "7", "[node],format", "0", "[node],staff", "3", "[node],pump,pump_dtr", "0");
 			m_Api["[node],mtcsio"] = new byte[] { 5, 1, 9, 2 };
-		}
-
-		[Fact]
-		public void NamesComeFromTheStringResource()
-		{
-			Assert.Equal("TS MTC200", m_Driver.GetPropertyName(m_ID));
-			Assert.Equal("TS", m_Driver.GetPropertyMakerName(m_ID));
 		}
 
 		[Fact]
@@ -151,13 +106,7 @@ namespace BradeVel.Tests
 			SetMachine("1");
 			DriverControl page = Page("guimachinesio");
 			// Typed into the field's text box: setting NumericUpDown.Text on Mono clamps at once.
-			foreach (Control box in Get<NumericUpDown>(page, "udPCNo").Controls)
-			{
-				if (box is TextBox)
-				{
-					box.Text = typed;
-				}
-			}
+			EditField(Get<NumericUpDown>(page, "udPCNo")).Text = typed;
 			Assert.Equal(0u, page.DoDataExchange(true));
 			Assert.Equal(saved, m_Api["[node],PCNo"]);
 		}
@@ -229,12 +178,12 @@ namespace BradeVel.Tests
 			Set("[sio],siotype", "1", "[sio],speed", "0096", "[sio],length", "2", "[sio],parity", "2", "[sio],stop", "1",
 				"[sio],flow", "1", "[sio],timeout", "3", "[sio],retry", "2", "[sio],txwait", "0");
 			Assert.Equal(Lines("SIO Type : RS-232C", "Speed : 9600", "Data Length : 8 bits", "Parity : Even", "Stop Bits : 1 bit",
-				"Flow Control : None", "Timeout : 3 sec", "Retry : 2", "Transmission Wait : 0 ms"), m_Driver.GetPropertySummary(m_ID, "[sio,summary]"));
+				"Flow Control : None", "Timeout : 3 sec", "Retry : 2", "Transmission Wait : 0 ms"), Summary("[sio,summary]"));
 
 			SetMachine("1");
 			Assert.Equal(Lines("Station No. : 7", "Format : SUM", "Stations : 3", "Pump port DTR/ER control : OFF", "Series : Series 1",
-				"PC No. : 7"), m_Driver.GetPropertySummary(m_ID, "[node,summary]"));
-			Assert.Null(m_Driver.GetPropertySummary(m_ID, "[lan,summary]"));
+				"PC No. : 7"), Summary("[node,summary]"));
+			Assert.Null(Summary("[lan,summary]"));
 		}
 	}
 }
