@@ -30,14 +30,10 @@ namespace BradeVel.Drivers.PRIVATO
         public DataType()
         {
             m_rmString = new ResourceManager(String.Format("{0}.String", GetType().Namespace), GetType().Assembly);
+            DialogLayout.InitDialog(this, "Structure", 380, 312);
 
-            Label lbName = new Label();
-            lbName.Location = new Point(12, 14);
-            lbName.Size = new Size(84, 20);
-            lbName.Text = "Name:";
             this.tbName = new TextBox();
-            this.tbName.Location = new Point(100, 12);
-            this.tbName.Size = new Size(268, 20);
+            DialogLayout.AddRow(this, "Name:", this.tbName, 12, 84);
 
             this.dgMembers = new DataGridView();
             this.dgMembers.Location = new Point(12, 44);
@@ -50,28 +46,9 @@ namespace BradeVel.Drivers.PRIVATO
             this.colType.HeaderText = "Data type";
             this.colType.Width = 150;
             this.dgMembers.Columns.Add(this.colType);
+            this.Controls.Add(this.dgMembers);
 
-            this.btOK = new System.Windows.Forms.Button();
-            this.btOK.Location = new Point(200, 276);
-            this.btOK.Size = new Size(80, 24);
-            this.btOK.Text = "OK";
-            this.btOK.Click += new EventHandler(this.btOK_Click);
-
-            this.btCancel = new System.Windows.Forms.Button();
-            this.btCancel.Location = new Point(288, 276);
-            this.btCancel.Size = new Size(80, 24);
-            this.btCancel.Text = "Cancel";
-            this.btCancel.DialogResult = DialogResult.Cancel;
-
-            this.Controls.AddRange(new Control[] { lbName, this.tbName, this.dgMembers, this.btOK, this.btCancel });
-            this.CancelButton = this.btCancel;
-            this.ClientSize = new Size(380, 312);
-            this.FormBorderStyle = FormBorderStyle.FixedDialog;
-            this.MaximizeBox = false;
-            this.MinimizeBox = false;
-            this.ShowInTaskbar = false;
-            this.StartPosition = FormStartPosition.CenterParent;
-            this.Text = "Structure";
+            DialogLayout.AddOKCancel(this, new EventHandler(this.btOK_Click), out this.btOK, out this.btCancel);
         }
 
         /// <summary>
@@ -91,8 +68,7 @@ namespace BradeVel.Drivers.PRIVATO
                 this.dgMembers.ReadOnly = true;
                 this.dgMembers.AllowUserToAddRows = false;
                 this.dgMembers.AllowUserToDeleteRows = false;
-                this.btOK.Visible = false;
-                this.btCancel.Text = m_rmString.GetString("VAR_TITLE_CLOSE");
+                DialogLayout.ShowOnly(this.btOK, this.btCancel, m_rmString);
             }
         }
 
@@ -128,22 +104,32 @@ namespace BradeVel.Drivers.PRIVATO
                 alDef.Add(row.Cells[1].Value == null ? "" : row.Cells[1].Value.ToString());
             }
             string[] strDataType = (string[])alDef.ToArray(typeof(string));
+            Store(this, m_VARFile, false, strDataType, ref m_DataTypeIndex, ref m_DataTypeModified, m_rmString);
+        }
 
-            bool bModified;
+        /// <summary>
+        /// OK of the structure (and, with bArray, the array) dialog: stores strDataType through
+        /// VARFile.AddDataType and closes dlg; on a refusal dlg stays open. iDataTypeIndex is the
+        /// type edited, -1 for a new one; on OK it is the stored type's index and bModified tells
+        /// that the type list changed.
+        /// </summary>
+        internal static void Store(Form dlg, VARFile VarFile, bool bArray, string[] strDataType, ref int iDataTypeIndex, ref bool bModified, ResourceManager rmString)
+        {
+            bool bTypesModified;
             int iIndex;
             bool bResult;
-            if (m_DataTypeIndex < 0)
+            if (iDataTypeIndex < 0)
             {
-                // a new structure: AddDataType asks before overwriting another type of this name
-                bResult = m_VARFile.AddDataType(false, strDataType, out bModified, out iIndex);
+                // a new type: AddDataType asks before overwriting another type of this name
+                bResult = VarFile.AddDataType(bArray, strDataType, out bTypesModified, out iIndex);
             }
             else
             {
                 string strError;
-                bResult = m_VARFile.AddDataType(false, strDataType, out bModified, out iIndex, false, out strError);
+                bResult = VarFile.AddDataType(bArray, strDataType, out bTypesModified, out iIndex, false, out strError);
                 if (!bResult)
                 {
-                    MessageBox.Show(this, strError, m_rmString.GetString("VAR_TITLE_STRUCTURE_ERROR"));
+                    MessageBox.Show(dlg, strError, rmString.GetString("VAR_TITLE_STRUCTURE_ERROR"));
                 }
             }
             if (!bResult)
@@ -151,9 +137,9 @@ namespace BradeVel.Drivers.PRIVATO
                 return;
             }
 
-            m_DataTypeIndex = iIndex;
-            m_DataTypeModified = bModified;
-            this.DialogResult = DialogResult.OK;
+            iDataTypeIndex = iIndex;
+            bModified = bTypesModified;
+            dlg.DialogResult = DialogResult.OK;
         }
     }
 }
