@@ -44,10 +44,10 @@ namespace BradeVel.Tests
 			Exception error = null;
 			using (new Answers(delegate (Form f)
 			{
-				FieldInfo text = f.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
+				string text = Answers.MessageText(f);
 				if (text != null)
 				{
-					boxes.Add(f.Text + ": " + text.GetValue(f));
+					boxes.Add(f.Text + ": " + text);
 					f.DialogResult = DialogResult.OK;
 				}
 				else if (f is SignalName)

@@ -68,8 +68,7 @@ namespace BradeVel.Tests
 			{
 				Get<Button>(button).PerformClick();
 				Application.DoEvents();
-				Assert.Equal(0, a.Left);
-				Assert.True(a.Unexpected == 0, "unexpected window after " + string.Join(" / ", a.Titles.ToArray()));
+				a.Check();
 			}
 		}
 
@@ -286,7 +285,7 @@ namespace BradeVel.Tests
 			{
 				m_List.GetType().GetMethod("ImportFileDialog_FileOk", BindingFlags.Instance | BindingFlags.NonPublic)
 					.Invoke(m_List, new object[] { null, new System.ComponentModel.CancelEventArgs() });
-				Assert.True(a.Left == 0 && a.Unexpected == 0, string.Join(" / ", a.Titles.ToArray()) + " | " + string.Join(" / ", Log()));
+				a.Check(" | " + string.Join(" / ", Log()));
 			}
 		}
 

@@ -3,11 +3,9 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using BradeVel.Drivers;
 using BradeVel.Drivers.ROC_ETIP;
-using BradeVel.HostStubs;
 using Microsoft.Win32;
 using Xunit;
 
@@ -19,24 +17,8 @@ namespace BradeVel.Tests
 	/// ODBC text driver, both stand-ins of stubs/), its two CSV exports and the import log. Message
 	/// boxes and dialogs are answered in the order given to Dialogs.
 	/// </summary>
-	public class RocEtipImportTests : IDisposable
+	public class RocEtipImportTests : RocEtipSetup
 	{
-		private readonly string m_Dir = Path.Combine(Path.GetTempPath(), "rocetip-imp-" + Guid.NewGuid().ToString("N"));
-		private readonly List<IDisposable> m_Open = new List<IDisposable>();
-
-		public RocEtipImportTests()
-		{
-			Directory.CreateDirectory(m_Dir);
-			File.WriteAllText(Path.Combine(m_Dir, "node.txt"), "@string@extfile=" + Path.Combine(m_Dir, "roc.ext") + "\n");
-		}
-
-		public void Dispose()
-		{
-			foreach (IDisposable d in m_Open)
-				d.Dispose();
-			Directory.Delete(m_Dir, true);
-		}
-
 		/// <summary>A copy, in the temp folder, of a sample file of examples/tagdata (the log is written beside it).</summary>
 		private string Sample(string name)
 		{
@@ -54,22 +36,14 @@ namespace BradeVel.Tests
 		/// </summary>
 		private IOIEntryList OpenList(Action<DriverStorage> fill = null)
 		{
-			EXTFile ext = new EXTFile();
-			ext.LoadEXTFile(new FileDriverAPI(Path.Combine(m_Dir, "node.txt"), null), 35);
-			DriverStorage ds = new DriverStorage();
-			ds.PLCVersion = 16;
-			Assert.True(ds.InitNew(ext));
+			EXTFile ext = LoadExt();
+			DriverStorage ds = NewSet(ext);
 			if (fill != null)
 			{
 				fill(ds);
 				Assert.True(ds.Save(ext));
 			}
-			IOIEntryList list = new IOIEntryList();
-			m_Open.Add(list);
-			Assert.Equal(INIT_RET_VALUE.VALID, list.Initialize(ext, new XMLFile(typeof(IOIEntryList).Assembly), ds.Model, ds.Name, true, true, fill == null, null, IMPORT_DATA_RANGE.ALL, false));
-			list.Show();
-			Application.DoEvents();
-			return list;
+			return ShowList(ext, ds.Model, ds.Name, fill == null);
 		}
 
 		/// <summary>A set holding Motor with one member and the controller tags Pump1 (INT), Extra (DINT) and Mixer (Motor).</summary>
@@ -77,43 +51,15 @@ namespace BradeVel.Tests
 		{
 			Assert.Equal(DATATYPE_ERR.VALID, ds.AddDataType(new ArrayList(new[] { "Motor", "Speed", "REAL" }), new Hashtable()));
 			foreach (string[] t in new[] { new[] { "Pump1", "INT" }, new[] { "Extra", "DINT" }, new[] { "Mixer", "Motor" } })
-			{
-				TagEntry tag = new TagEntry();
-				tag.Name = t[0];
-				uint type;
-				Assert.True(ds.ConfirmDataType(t[1], out type));
-				tag.DataType = (ushort)type;
-				ds.AddTag(tag);
-			}
+				Tag(ds, t[0], t[1], 0);
 		}
 
 		// ---- the list's own members ----
-
-		private static object Run(IOIEntryList list, string method, params object[] args)
-		{
-			return typeof(IOIEntryList).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(list, args);
-		}
 
 		/// <summary>ImportFile: what the Import button runs on the chosen file, range and controller-only option.</summary>
 		private static bool Import(IOIEntryList list, string file, IMPORT_DATA_RANGE range, bool bControllerOnly)
 		{
 			return (bool)Run(list, "ImportFile", file, range, bControllerOnly);
-		}
-
-		private static T Get<T>(IOIEntryList list, string field)
-		{
-			return (T)typeof(IOIEntryList).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(list);
-		}
-
-		private static DriverStorage Storage(IOIEntryList list)
-		{
-			return Get<DriverStorage>(list, "m_DriverStorage");
-		}
-
-		/// <summary>The rows the list shows.</summary>
-		private static string[] Rows(IOIEntryList list)
-		{
-			return Get<ListBox>(list, "lbEntryList").Items.Cast<object>().Select(o => o.ToString()).ToArray();
 		}
 
 		/// <summary>The set's tags in key order as "scope name[dims] type", " alias" added for an alias.</summary>
@@ -122,13 +68,6 @@ namespace BradeVel.Tests
 			DriverStorage ds = Storage(list);
 			return Enumerable.Range(0, ds.TagCount).Select(i => ds.GetTag(i)).Select(t => t.ScopeIndex + " " + t.NameWithArray + " "
 				+ ds.DataTypeName(t.DataType) + (t.IsAlias ? " alias" : "")).ToArray();
-		}
-
-		private static string Members(IOIEntryList list, string structure)
-		{
-			DriverStorage ds = Storage(list);
-			return string.Join(",", ds.GetDataType(structure).SubItems.Cast<SubEntry>().Select(s => s.Name + ":" + ds.DataTypeName(s.DataType)
-				+ (s.ArrayDim > 0 ? "[" + s.ArrayDim + "]" : "")).ToArray());
 		}
 
 		/// <summary>Answers the Import button's file dialog: file, range (0 all, 1 new, 2 existing), controller only; OK.</summary>
@@ -149,6 +88,17 @@ namespace BradeVel.Tests
 
 		private const string ASK_LOG = "Save a log of the import?";
 
+		/// <summary>
+		/// Answers the modal windows in the order given: a DialogResult answers a message box, an
+		/// Action&lt;Form&gt; any other window.
+		/// </summary>
+		private static Answers Dialogs(params object[] answers)
+		{
+			return new Answers(answers.Select(a => a is DialogResult
+				? (Action<Form>)(f => { Assert.NotNull(Answers.MessageText(f)); f.DialogResult = (DialogResult)a; })
+				: f => { Assert.Null(Answers.MessageText(f)); ((Action<Form>)a)(f); }).ToArray());
+		}
+
 		// ---- the jobs ----
 
 		[Fact]
@@ -157,9 +107,9 @@ namespace BradeVel.Tests
 			IOIEntryList list = OpenList();
 			string file = Sample("Line1.L5K");
 			List<string> messages;
-			using (Dialogs d = new Dialogs(ChooseFile(file, 0, false), DialogResult.No))
+			using (Answers d = Dialogs(ChooseFile(file, 0, false), DialogResult.No))
 			{
-				Run(list, "btImport_Click", null, EventArgs.Empty);
+				Call(list, "btImport_Click");
 				messages = d.Check();
 			}
 			Assert.Equal(new[] { "Imported:\r\n\t2 structures\r\n\t24 tags\r\n\t4 aliases\r\n\t6 modules\r\n\r\n"
@@ -181,7 +131,7 @@ namespace BradeVel.Tests
 			Assert.Equal("Speed:REAL,Current:REAL,Running:BOOL,Fault:BOOL", Members(list, "Motor"));
 			Assert.Equal("Drive:Motor,Count:INT,Stops:DINT[8]", Members(list, "Conveyor"));
 			Get<RadioButton>(list, "radioDataType").Checked = true;
-			Run(list, "radioDataType_Click", null, EventArgs.Empty);
+			Call(list, "radioDataType_Click");
 			Assert.Subset(new HashSet<string>(Rows(list)), new HashSet<string> { "Conveyor", "Motor", "TIMER", "AB:1756_DO:C:0" });
 		}
 
@@ -190,7 +140,7 @@ namespace BradeVel.Tests
 		{
 			IOIEntryList list = OpenList();
 			List<string> messages;
-			using (Dialogs d = new Dialogs(DialogResult.No))
+			using (Answers d = Dialogs(DialogResult.No))
 			{
 				Assert.True(Import(list, Sample("Line1-tags.csv"), IMPORT_DATA_RANGE.ALL, false));
 				messages = d.Check();
@@ -208,7 +158,7 @@ namespace BradeVel.Tests
 		{
 			IOIEntryList list = OpenList();
 			List<string> messages;
-			using (Dialogs d = new Dialogs(DialogResult.OK))
+			using (Answers d = Dialogs(DialogResult.OK))
 			{
 				Assert.True(Import(list, Sample("Line1-data.csv"), IMPORT_DATA_RANGE.ALL, false));
 				messages = d.Check();
@@ -225,7 +175,7 @@ namespace BradeVel.Tests
 		public void ExportedCsvFilesOfBothLayoutsImportAgainWithTheSameTags()
 		{
 			IOIEntryList source = OpenList();
-			using (Dialogs d = new Dialogs(DialogResult.No))
+			using (Answers d = Dialogs(DialogResult.No))
 			{
 				Assert.True(Import(source, Sample("Line1.L5K"), IMPORT_DATA_RANGE.ALL, false));
 				d.Check();
@@ -244,7 +194,7 @@ namespace BradeVel.Tests
 			Assert.Contains("TAG,Filling,Valves,\"\",\"BOOL[32]\",\"\",\"\"", File.ReadAllLines(tool));
 
 			IOIEntryList copy = OpenList();
-			using (Dialogs d = new Dialogs(DialogResult.OK))
+			using (Answers d = Dialogs(DialogResult.OK))
 			{
 				Assert.True(Import(copy, own, IMPORT_DATA_RANGE.ALL, false));
 				d.Check();
@@ -256,7 +206,7 @@ namespace BradeVel.Tests
 			// The controller tool's layout holds no aliases and no structures: tags of structures fail.
 			copy = OpenList();
 			List<string> messages;
-			using (Dialogs d = new Dialogs(DialogResult.No))
+			using (Answers d = Dialogs(DialogResult.No))
 			{
 				Assert.True(Import(copy, tool, IMPORT_DATA_RANGE.ALL, false));
 				messages = d.Check();
@@ -273,7 +223,7 @@ namespace BradeVel.Tests
 			IOIEntryList list = OpenList(Older);
 			string file = Sample("Line1.L5K");
 			List<string> messages;
-			using (Dialogs d = new Dialogs(DialogResult.Yes, PressSave))
+			using (Answers d = Dialogs(DialogResult.Yes, PressSave))
 			{
 				Assert.True(Import(list, file, IMPORT_DATA_RANGE.ALL, false));
 				messages = d.Check();
@@ -301,7 +251,7 @@ namespace BradeVel.Tests
 		{
 			string file = Sample("Line1.L5K");
 			IOIEntryList list = OpenList(Older);
-			using (Dialogs d = new Dialogs(DialogResult.No))
+			using (Answers d = Dialogs(DialogResult.No))
 			{
 				Assert.True(Import(list, file, IMPORT_DATA_RANGE.NEW, false));
 				d.Check();
@@ -310,7 +260,7 @@ namespace BradeVel.Tests
 			Assert.Subset(new HashSet<string>(Tags(list)), new HashSet<string> { "0 Pump1 INT", "0 Extra DINT", "0 Mixer Motor", "0 Pump2 DINT", "1 Filler Motor", "2 Step INT" });
 
 			list = OpenList(Older);
-			using (Dialogs d = new Dialogs(DialogResult.No))
+			using (Answers d = Dialogs(DialogResult.No))
 			{
 				Assert.True(Import(list, file, IMPORT_DATA_RANGE.EXISTING, false));
 				d.Check();
@@ -320,7 +270,7 @@ namespace BradeVel.Tests
 			Assert.Equal(new[] { "0 Extra DINT", "0 Mixer Motor", "0 Pump1 DINT" }, Tags(list));
 
 			list = OpenList();
-			using (Dialogs d = new Dialogs(DialogResult.No))
+			using (Answers d = Dialogs(DialogResult.No))
 			{
 				Assert.True(Import(list, file, IMPORT_DATA_RANGE.ALL, true));
 				d.Check();
@@ -338,7 +288,7 @@ namespace BradeVel.Tests
 			File.WriteAllLines(file, lines.Take(Array.FindIndex(lines, l => l.Contains("\"Tank level\",")) + 1).ToArray());
 			IOIEntryList list = OpenList();
 			List<string> messages;
-			using (Dialogs d = new Dialogs(DialogResult.No))
+			using (Answers d = Dialogs(DialogResult.No))
 			{
 				Assert.True(Import(list, file, IMPORT_DATA_RANGE.ALL, false));
 				messages = d.Check();
@@ -356,7 +306,7 @@ namespace BradeVel.Tests
 			File.WriteAllText(l5k, "CONTROLLER Line1 (Major := 16)\n\tTAG\n\t\tPump1 : DINT (RADIX := Decimal) := 0;\n\tEND_TAG\nEND_CONTROLLER\n");
 			IOIEntryList list = OpenList();
 			List<string> messages;
-			using (Dialogs d = new Dialogs(DialogResult.OK, DialogResult.OK, DialogResult.OK, DialogResult.OK))
+			using (Answers d = Dialogs(DialogResult.OK, DialogResult.OK, DialogResult.OK, DialogResult.OK))
 			{
 				Assert.False(Import(list, csv, IMPORT_DATA_RANGE.ALL, false));
 				Assert.False(Import(list, v2, IMPORT_DATA_RANGE.ALL, false));
@@ -368,79 +318,6 @@ namespace BradeVel.Tests
 				"The file's version is newer than this driver supports. Import it as controller version 16?", "Nothing was imported.",
 				"The file " + Path.Combine(m_Dir, "Missing.csv") + " cannot be read." }, messages);
 			Assert.Empty(Tags(list));
-		}
-
-		/// <summary>
-		/// Answers the modal windows opened while it lives, in the order given: a DialogResult
-		/// answers a message box (whose text is recorded), an Action&lt;Form&gt; runs on any other
-		/// window. A window without a fitting answer is cancelled, and Check fails.
-		/// </summary>
-		private sealed class Dialogs : IDisposable
-		{
-			private readonly Queue<object> m_Answers;
-			private readonly Timer m_Timer = new Timer();
-			private readonly List<string> m_Messages = new List<string>();
-			private Form m_Busy;
-			private DateTime m_Since = DateTime.Now;
-			private string m_Error;
-
-			public Dialogs(params object[] answers)
-			{
-				m_Answers = new Queue<object>(answers);
-				m_Timer.Interval = 50;
-				m_Timer.Tick += Tick;
-				m_Timer.Start();
-			}
-
-			private void Tick(object sender, EventArgs e)
-			{
-				Form top = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && f.Modal);
-				if (top == null || (top == m_Busy && DateTime.Now - m_Since < TimeSpan.FromSeconds(20)))
-					return;
-				FieldInfo text = top.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
-				object answer = (top != m_Busy && m_Answers.Count > 0) ? m_Answers.Dequeue() : null;
-				m_Since = DateTime.Now;
-				if (text != null)
-					m_Messages.Add((string)text.GetValue(top));
-				if (text != null && answer is DialogResult)
-				{
-					top.DialogResult = (DialogResult)answer;
-				}
-				else if (text == null && answer is Action<Form>)
-				{
-					m_Busy = top;
-					top.BeginInvoke((MethodInvoker)delegate
-					{
-						try
-						{
-							((Action<Form>)answer)(top);
-						}
-						catch (Exception ex)
-						{
-							m_Error = m_Error ?? ex.ToString();
-							top.DialogResult = DialogResult.Cancel;
-						}
-					});
-				}
-				else
-				{
-					m_Error = m_Error ?? "unanswered " + (text != null ? "message: " + text.GetValue(top) : top.GetType().FullName);
-					top.DialogResult = DialogResult.Cancel;
-				}
-			}
-
-			/// <summary>Fails on an unanswered window or a failed answer, or when answers are left; gives the message box texts.</summary>
-			public List<string> Check()
-			{
-				Assert.Null(m_Error);
-				Assert.Empty(m_Answers);
-				return m_Messages;
-			}
-
-			public void Dispose()
-			{
-				m_Timer.Dispose();
-			}
 		}
 	}
 }

@@ -9,27 +9,27 @@ using System.Windows.Forms;
 using BradeVel.BaseClasses.EditDriver;
 using BradeVel.Drivers;
 using BradeVel.Drivers.ROC_ETIP;
-using BradeVel.HostStubs;
 using Xunit;
 using DriverProperty = BradeVel.Drivers.ROC_ETIP.DriverProperty;
 
 namespace BradeVel.Tests
 {
 	/// <summary>
-	/// ROC_ETIP (006): the machine LAN page as the host opens it (DriverProperty.NewGUI with the
-	/// stand-in API), and the tag list, tag and structure dialogs it opens, driven through their
-	/// buttons; modal windows and message boxes are answered by Modal.
+	/// ROC_ETIP (006) as the host sets it up for both its test classes: the API of DriverTests
+	/// holding the application's name and the path of the EXT file, in a temp folder of each
+	/// test's own; the tag list on a tag data set of that file, shown (not modal) as the machine
+	/// page shows it, with what it holds.
 	/// </summary>
-	public class RocEtipTests : IDisposable
+	public abstract class RocEtipSetup : DriverTests, IDisposable
 	{
-		private const uint ID = 7006;
-		private readonly string m_Dir = Path.Combine(Path.GetTempPath(), "rocetip-" + Guid.NewGuid().ToString("N"));
-		private FileDriverAPI m_Api;
-		private readonly List<IDisposable> m_Open = new List<IDisposable>();
+		protected readonly string m_Dir = Path.Combine(Path.GetTempPath(), "rocetip-" + Guid.NewGuid().ToString("N"));
+		protected readonly List<IDisposable> m_Open = new List<IDisposable>();
 
-		public RocEtipTests()
+		protected RocEtipSetup()
+			: base(new DriverProperty(), null)
 		{
 			Directory.CreateDirectory(m_Dir);
+			Set("@string@appname", "Editor", "@string@extfile", Path.Combine(m_Dir, "roc.ext"));
 		}
 
 		public void Dispose()
@@ -39,50 +39,35 @@ namespace BradeVel.Tests
 			Directory.Delete(m_Dir, true);
 		}
 
-		private string Settings
+		/// <summary>The EXT file as the page loads it.</summary>
+		protected EXTFile LoadExt()
 		{
-			get { return Path.Combine(m_Dir, "node.txt"); }
+			EXTFile ext = new EXTFile();
+			ext.LoadEXTFile(m_Api, 35);
+			return ext;
 		}
 
-		/// <summary>Writes the node's settings (key=value lines) with the EXT file in the temp folder.</summary>
-		private void WriteSettings(params string[] lines)
+		/// <summary>A new tag data set of controller version 16 in ext, as the machine page's New makes it.</summary>
+		protected static DriverStorage NewSet(EXTFile ext)
 		{
-			File.WriteAllText(Settings, "@string@appname=Editor\n@string@extfile=" + Path.Combine(m_Dir, "roc.ext") + "\n" + string.Join("\n", lines) + "\n");
-		}
-
-		/// <summary>The page as the host gets it: API registered, NewGUI("guimachinelan").</summary>
-		private DriverControl OpenPage()
-		{
-			m_Api = new FileDriverAPI(Settings, null);
-			BradeVel.BaseClasses.EditDriver.DriverProperty.SetDriverAPI(ID, m_Api);
-			DriverControl page = (DriverControl)new DriverProperty().NewGUI(ID, "guimachinelan");
-			m_Open.Add(page);
-			return page;
-		}
-
-		/// <summary>An EXT file (as the page loads it) with one tag data set in slot 4 made by fill.</summary>
-		private EXTFile MakeExt(Action<DriverStorage> fill)
-		{
-			EXTFile ext = LoadExt();
 			DriverStorage ds = new DriverStorage();
 			ds.PLCVersion = 16;
 			Assert.True(ds.InitNew(ext));
-			ds.Name = "Line1";
-			ext.SetModelName(ds.Model, "Line1");
-			fill(ds);
-			Assert.True(ds.Save(ext));
-			ext.SaveEXTFile();
-			return ext;
+			return ds;
 		}
 
-		private EXTFile LoadExt()
+		/// <summary>The tag list on the set in slot model, shown (not modal) as the page would show it.</summary>
+		protected IOIEntryList ShowList(EXTFile ext, ushort model, string name, bool bNewEntry)
 		{
-			EXTFile ext = new EXTFile();
-			ext.LoadEXTFile(new FileDriverAPI(Settings, null), 35);
-			return ext;
+			IOIEntryList list = new IOIEntryList();
+			m_Open.Add(list);
+			Assert.Equal(INIT_RET_VALUE.VALID, list.Initialize(ext, new XMLFile(typeof(IOIEntryList).Assembly), model, name, true, true, bNewEntry, null, IMPORT_DATA_RANGE.ALL, false));
+			list.Show();
+			Application.DoEvents();
+			return list;
 		}
 
-		private static TagEntry Tag(DriverStorage ds, string name, string type, ushort scope)
+		protected static TagEntry Tag(DriverStorage ds, string name, string type, ushort scope)
 		{
 			TagEntry tag = new TagEntry();
 			tag.Name = name;
@@ -96,40 +81,90 @@ namespace BradeVel.Tests
 			return tag;
 		}
 
-		/// <summary>The tag list on slot 4, shown (not modal) as the page would show it.</summary>
-		private IOIEntryList OpenList(EXTFile ext, bool bNewEntry)
-		{
-			IOIEntryList list = new IOIEntryList();
-			m_Open.Add(list);
-			Assert.Equal(INIT_RET_VALUE.VALID, list.Initialize(ext, new XMLFile(typeof(IOIEntryList).Assembly), 4, ext.GetModelName(4), true, true, bNewEntry, null, IMPORT_DATA_RANGE.ALL, false));
-			list.Show();
-			Application.DoEvents();
-			return list;
-		}
-
 		// ---- reflection on the forms' private members ----
 
-		private static T Get<T>(object obj, string field)
+		protected static T Field<T>(object obj, string field)
 		{
 			return (T)obj.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(obj);
 		}
 
-		private static void Call(object obj, string method, EventArgs e = null)
+		protected static object Run(object obj, string method, params object[] args)
 		{
-			obj.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(obj, new object[] { null, e ?? EventArgs.Empty });
+			return obj.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(obj, args);
 		}
 
-		private static DriverStorage Storage(IOIEntryList list)
+		/// <summary>Runs an event handler of obj, as its control would.</summary>
+		protected static void Call(object obj, string method, EventArgs e = null)
 		{
-			return Get<DriverStorage>(list, "m_DriverStorage");
+			Run(obj, method, null, e ?? EventArgs.Empty);
 		}
 
-		private static List<string> Rows(IOIEntryList list)
+		protected static DriverStorage Storage(IOIEntryList list)
 		{
-			List<string> rows = new List<string>();
-			foreach (object item in Get<ListBox>(list, "lbEntryList").Items)
-				rows.Add(item.ToString());
-			return rows;
+			return Field<DriverStorage>(list, "m_DriverStorage");
+		}
+
+		/// <summary>The rows the list shows.</summary>
+		protected static string[] Rows(IOIEntryList list)
+		{
+			return Get<ListBox>(list, "lbEntryList").Items.Cast<object>().Select(o => o.ToString()).ToArray();
+		}
+
+		/// <summary>Member names and type names of a structure of the list's storage.</summary>
+		protected static string Members(IOIEntryList list, string structure)
+		{
+			DriverStorage ds = Storage(list);
+			return string.Join(",", ds.GetDataType(structure).SubItems.Cast<SubEntry>().Select(s => s.Name + ":" + ds.DataTypeName(s.DataType)
+				+ (s.ArrayDim > 0 ? "[" + s.ArrayDim + "]" : "")).ToArray());
+		}
+	}
+
+	/// <summary>
+	/// ROC_ETIP (006): the machine LAN page as the host opens it (DriverProperty.NewGUI with the
+	/// stand-in API), and the tag list, tag and structure dialogs it opens, driven through their
+	/// buttons; modal windows and message boxes are answered by Modal.
+	/// </summary>
+	public class RocEtipTests : RocEtipSetup
+	{
+		/// <summary>The page as the host gets it: NewGUI("guimachinelan").</summary>
+		private DriverControl OpenPage()
+		{
+			DriverControl page = Page("guimachinelan");
+			m_Open.Add(page);
+			return page;
+		}
+
+		/// <summary>An EXT file (as the page loads it) with one tag data set in slot 4 made by fill.</summary>
+		private EXTFile MakeExt(Action<DriverStorage> fill)
+		{
+			EXTFile ext = LoadExt();
+			DriverStorage ds = NewSet(ext);
+			ds.Name = "Line1";
+			ext.SetModelName(ds.Model, "Line1");
+			fill(ds);
+			Assert.True(ds.Save(ext));
+			ext.SaveEXTFile();
+			return ext;
+		}
+
+		/// <summary>The tag list on slot 4.</summary>
+		private IOIEntryList OpenList(EXTFile ext)
+		{
+			return ShowList(ext, 4, ext.GetModelName(4), false);
+		}
+
+		/// <summary>
+		/// Answers the modal windows: message boxes with Yes (their texts recorded), any other
+		/// window with the next step, which must be for a window of its type.
+		/// </summary>
+		private static Answers Modal(params Action<Form>[] steps)
+		{
+			return new Answers(new DialogResult[0], steps);
+		}
+
+		private static Action<Form> On<T>(Action<T> step) where T : Form
+		{
+			return f => step((T)f);
 		}
 
 		private static void SelectRow(IOIEntryList list, string row)
@@ -169,7 +204,7 @@ namespace BradeVel.Tests
 		{
 			if (name != null)
 				Get<ComboBox>(d, "comboName").Text = name;
-			DataTable table = Get<DataTable>(d, "m_DataTable");
+			DataTable table = Field<DataTable>(d, "m_DataTable");
 			table.Rows.Clear();
 			for (int i = 0; i < members.Length; i += 3)
 			{
@@ -182,24 +217,14 @@ namespace BradeVel.Tests
 			Call(d, "btOK_Click");
 		}
 
-		/// <summary>Member names and type names of a structure of the list's storage.</summary>
-		private static string Members(DriverStorage ds, string structure)
-		{
-			List<string> parts = new List<string>();
-			foreach (SubEntry sub in ds.GetDataType(structure).SubItems)
-				parts.Add(sub.Name + ":" + ds.DataTypeName(sub.DataType) + (sub.ArrayDim > 0 ? "[" + sub.ArrayDim + "]" : ""));
-			return string.Join(",", parts.ToArray());
-		}
-
 		// ---- the jobs ----
 
 		[Fact]
 		public void LanPageSavesFixedSeriesAddressSlotAndSummary()
 		{
-			WriteSettings("[node],model=1", "[node],IPAddress=127.0.0.1", "[node],EnableSlot=0", "[node],SlotNumber=0");
-			DriverProperty dp = new DriverProperty();
-			Assert.Equal("ROC_ETIP EtherNet/IP", dp.GetPropertyName(ID));
-			Assert.Equal("ROC", dp.GetPropertyMakerName(ID));
+			Set("[node],model", "1", "[node],IPAddress", "127.0.0.1", "[node],EnableSlot", "0", "[node],SlotNumber", "0");
+			Assert.Equal("ROC_ETIP EtherNet/IP", m_Driver.GetPropertyName(m_ID));
+			Assert.Equal("ROC", m_Driver.GetPropertyMakerName(m_ID));
 
 			DriverControl page = OpenPage();
 			ComboBox series = Get<ComboBox>(page, "cbPlcSeries");
@@ -218,7 +243,7 @@ namespace BradeVel.Tests
 			Assert.Equal("1", m_Api["[node],EnableSlot"]);
 			Assert.Equal("5", m_Api["[node],SlotNumber"]);
 
-			string summary = (string)dp.GetPropertySummary(ID, "[node,summary]");
+			string summary = Summary("[node,summary]");
 			Assert.Contains("Series : Rack series (slot)", summary);
 			Assert.Contains("IP address : 127.0.0.2", summary);
 			Assert.Contains("Slot number : 5", summary);
@@ -227,28 +252,28 @@ namespace BradeVel.Tests
 		[Fact]
 		public void NewTagDataIsEmptyAndItsTagAndStructureAreSavedAndShownOnEdit()
 		{
-			WriteSettings("[node],model=0");
+			Set("[node],model", "0");
 			DriverControl page = OpenPage();
 			Get<ComboBox>(page, "cbPlcSeries").SelectedIndex = 4;
 			Assert.False(Get<Button>(page, "btEdit").Enabled);
 
-			List<string> firstRows = null;
-			using (Modal m = new Modal()
-				.On<IOIEntryList>(l =>
+			string[] firstRows = null;
+			using (Answers m = Modal(
+				On<IOIEntryList>(l =>
 				{
 					firstRows = Rows(l);
 					Assert.Equal("Data1", Get<TextBox>(l, "txtName").Text);
 					Call(l, "btAddClick");
-				})
-				.On<TagEdit>(t => FillTag(t, "Pump", "DINT", 10, 0))
-				.On<IOIEntryList>(l =>
+				}),
+				On<TagEdit>(t => FillTag(t, "Pump", "DINT", 10, 0)),
+				On<IOIEntryList>(l =>
 				{
 					Get<RadioButton>(l, "radioDataType").Checked = true;
 					Call(l, "radioDataType_Click");
 					Call(l, "btAddClick");
-				})
-				.On<DataType>(d => FillStructure(d, "Motor", "Speed", "REAL", "0", "Flags", "BOOL", "32"))
-				.On<IOIEntryList>(l => Call(l, "btOKClick")))
+				}),
+				On<DataType>(d => FillStructure(d, "Motor", "Speed", "REAL", "0", "Flags", "BOOL", "32")),
+				On<IOIEntryList>(l => Call(l, "btOKClick"))))
 			{
 				Call(page, "btNew_Click");
 				m.Check();
@@ -258,20 +283,19 @@ namespace BradeVel.Tests
 			Assert.Equal(0u, page.DoDataExchange(true));
 			Assert.Equal("4", m_Api["[node],model"]);
 			Assert.Equal("Data1", m_Api["[node],IOIFile"]);
-			m_Api.Save();
 
 			page = OpenPage();
 			Assert.Equal(4, Get<ComboBox>(page, "cbPlcSeries").SelectedIndex);
-			List<string> tagRows = null, typeRows = null;
+			string[] tagRows = null, typeRows = null;
 			string motor = null;
-			using (Modal m = new Modal().On<IOIEntryList>(l =>
+			using (Answers m = Modal(On<IOIEntryList>(l =>
 				{
 					tagRows = Rows(l);
 					Call(l, "radioDataType_Click");
 					typeRows = Rows(l);
-					motor = Members(Storage(l), "Motor");
+					motor = Members(l, "Motor");
 					l.DialogResult = DialogResult.Cancel;
-				}))
+				})))
 			{
 				Call(page, "btEdit_Click");
 				m.Check();
@@ -284,21 +308,20 @@ namespace BradeVel.Tests
 		[Fact]
 		public void TagsAreAddedEditedRenamedAndDeleted()
 		{
-			WriteSettings();
-			IOIEntryList list = OpenList(MakeExt(ds => Tag(ds, "Pump", "DINT[10]", 0)), false);
+			IOIEntryList list = OpenList(MakeExt(ds => Tag(ds, "Pump", "DINT[10]", 0)));
 			List<string> messages;
-			using (Modal m = new Modal().On<TagEdit>(t =>
+			using (Answers m = Modal(On<TagEdit>(t =>
 				{
 					FillTag(t, "Valve", "BOOL", 33, 0);
 					Assert.True(t.Visible);
 					FillTag(t, null, null, 64, 0);
-				}))
+				})))
 			{
 				Call(list, "btAddClick");
 				messages = m.Check();
 			}
 			Assert.Equal(new[] { "A BOOL array has one dimension, a multiple of 32." }, messages);
-			using (Modal m = new Modal().On<TagEdit>(t => FillTag(t, "Grid", "INT", 2, 3)))
+			using (Answers m = Modal(On<TagEdit>(t => FillTag(t, "Grid", "INT", 2, 3))))
 			{
 				Call(list, "btAddClick");
 				m.Check();
@@ -307,7 +330,7 @@ namespace BradeVel.Tests
 			Assert.Equal(64u + 6 + 10, Storage(list).GetTagCount());
 
 			SelectRow(list, "    Valve[64]");
-			using (Modal m = new Modal().On<TagEdit>(t => FillTag(t, "Valve2", null, 64, 0)))
+			using (Answers m = Modal(On<TagEdit>(t => FillTag(t, "Valve2", null, 64, 0))))
 			{
 				Call(list, "btEditClick");
 				Assert.Empty(m.Check());
@@ -317,7 +340,7 @@ namespace BradeVel.Tests
 			Assert.NotEqual(-1, Storage(list).GetTagIndex("0000!VALVE2"));
 
 			SelectRow(list, "    Pump[10]");
-			using (Modal m = new Modal().On<TagEdit>(t => FillTag(t, null, null, 20, 0)))
+			using (Answers m = Modal(On<TagEdit>(t => FillTag(t, null, null, 20, 0))))
 			{
 				Call(list, "btEditClick");
 				Assert.Single(m.Check());
@@ -325,7 +348,7 @@ namespace BradeVel.Tests
 			Assert.Equal(IOI_CHANGED_VALUE.CHANGED, list.Changed);
 
 			SelectRow(list, "    Valve2[64]");
-			using (Modal m = new Modal())
+			using (Answers m = Modal())
 			{
 				Call(list, "btDeleteClick");
 				Assert.Equal(new[] { "Screens that use the tag lose their link to it. Delete the array tag Valve2." }, m.Check());
@@ -336,7 +359,6 @@ namespace BradeVel.Tests
 		[Fact]
 		public void StructuresAreEditedAndOneInUseIsNotDeleted()
 		{
-			WriteSettings();
 			EXTFile ext = MakeExt(ds =>
 			{
 				ArrayList motor = new ArrayList(new[] { "Motor", "Speed", "REAL" });
@@ -345,26 +367,26 @@ namespace BradeVel.Tests
 				Assert.Equal(DATATYPE_ERR.VALID, ds.AddDataType(line, new Hashtable()));
 				Tag(ds, "M1", "Motor", 0);
 			});
-			IOIEntryList list = OpenList(ext, false);
+			IOIEntryList list = OpenList(ext);
 			Get<RadioButton>(list, "radioDataType").Checked = true;
 			Call(list, "radioDataType_Click");
 
 			SelectRow(list, "Motor");
-			using (Modal m = new Modal())
+			using (Answers m = Modal())
 			{
 				Call(list, "btDeleteClick");
 				Assert.Equal("The structure is used by the structure Line.", m.Check()[1]);
 			}
 			SelectRow(list, "Line");
-			using (Modal m = new Modal().On<DataType>(d => FillStructure(d, null, "Drive", "Motor", "3", "Count", "DINT", "0")))
+			using (Answers m = Modal(On<DataType>(d => FillStructure(d, null, "Drive", "Motor", "3", "Count", "DINT", "0"))))
 			{
 				Call(list, "btEditClick");
 				m.Check();
 			}
-			Assert.Equal("Drive:Motor[3],Count:DINT", Members(Storage(list), "Line"));
+			Assert.Equal("Drive:Motor[3],Count:DINT", Members(list, "Line"));
 
 			SelectRow(list, "Line");
-			using (Modal m = new Modal())
+			using (Answers m = Modal())
 			{
 				Call(list, "btDeleteClick");
 				m.Check();
@@ -372,7 +394,7 @@ namespace BradeVel.Tests
 			Assert.Null(Storage(list).GetDataType("Line"));
 
 			SelectRow(list, "Motor");
-			using (Modal m = new Modal(DialogResult.Yes, DialogResult.No))
+			using (Answers m = new Answers(new[] { DialogResult.Yes, DialogResult.No }))
 			{
 				Call(list, "btDeleteClick");
 				Assert.Equal("The structure is used by tags. Show those tags?", m.Check()[1]);
@@ -383,7 +405,6 @@ namespace BradeVel.Tests
 		[Fact]
 		public void ScopesAndFilterChooseTheTagsShown()
 		{
-			WriteSettings();
 			IOIEntryList list = OpenList(MakeExt(ds =>
 			{
 				string last = null;
@@ -391,7 +412,7 @@ namespace BradeVel.Tests
 				Tag(ds, "Pump", "DINT", 0);
 				Tag(ds, "Pulse", "BOOL", 0);
 				Tag(ds, "Step", "DINT", 1);
-			}), false);
+			}));
 			ComboBox scope = Get<ComboBox>(list, "cmbScope");
 			Assert.Equal(new[] { "All", "Controller", "PRG:Main", "All Programs" }, scope.Items.Cast<object>().Select(o => o.ToString()));
 			Assert.Equal(new[] { "Controller", "    Pulse", "    Pump", "PRG:Main", "    Step" }, Rows(list));
@@ -409,11 +430,11 @@ namespace BradeVel.Tests
 			filter.Text = "PU";
 			Assert.Equal(new[] { "Controller", "    Pulse", "    Pump", "PRG:Main" }, Rows(list));
 
-			using (Modal m = new Modal().On<TagEdit>(t =>
+			using (Answers m = Modal(On<TagEdit>(t =>
 				{
 					SelectItem(Get<ComboBox>(t, "cmbScope"), "PRG:Main");
 					FillTag(t, "Pump", "DINT", 0, 0);
-				}))
+				})))
 			{
 				Call(list, "btAddClick");
 				Assert.Empty(m.Check());
@@ -424,7 +445,7 @@ namespace BradeVel.Tests
 		[Fact]
 		public void SavingThePageOffersUnusedSlotsAndMarksARename()
 		{
-			WriteSettings("[node],model=4", "@bool@renamevariable=1");
+			Set("[node],model", "4", "@bool@renamevariable", "1");
 			EXTFile ext = MakeExt(ds => Tag(ds, "Pump", "DINT", 0));
 			ext.AddRefModel(4);
 			ext.SetModelName(5, "Old");
@@ -432,19 +453,20 @@ namespace BradeVel.Tests
 			DriverControl page = OpenPage();
 			Assert.Equal("Line1", Get<ComboBox>(page, "cbIOIFile").SelectedItem);
 
-			using (Modal m = new Modal().On<IOIEntryList>(l =>
+			using (Answers m = Modal(
+				On<IOIEntryList>(l =>
 				{
 					SelectRow(l, "    Pump");
 					Call(l, "btEditClick");
-				})
-				.On<TagEdit>(t => FillTag(t, "Pump2", null, 0, 0))
-				.On<IOIEntryList>(l => Call(l, "btOKClick")))
+				}),
+				On<TagEdit>(t => FillTag(t, "Pump2", null, 0, 0)),
+				On<IOIEntryList>(l => Call(l, "btOKClick"))))
 			{
 				Call(page, "btEdit_Click");
 				m.Check();
 			}
 			List<string> messages;
-			using (Modal m = new Modal())
+			using (Answers m = Modal())
 			{
 				Assert.Equal(0u, page.DoDataExchange(true));
 				messages = m.Check();
@@ -464,15 +486,14 @@ namespace BradeVel.Tests
 		[Fact]
 		public void TagNamesFollowTheNameRules()
 		{
-			WriteSettings();
-			IOIEntryList list = OpenList(MakeExt(ds => Tag(ds, "Pump", "DINT", 0)), false);
+			IOIEntryList list = OpenList(MakeExt(ds => Tag(ds, "Pump", "DINT", 0)));
 			string[] names = { "", "PRG:A", "program:b", "1abc", ":a", "a_", "a__b", "a::b", "a-b", new string('a', 41), "pump", "A:b_1" };
 			List<string> messages;
-			using (Modal m = new Modal().On<TagEdit>(t =>
+			using (Answers m = Modal(On<TagEdit>(t =>
 				{
 					foreach (string name in names)
 						FillTag(t, name, "DINT", 0, 0);
-				}))
+				})))
 			{
 				Call(list, "btAddClick");
 				messages = m.Check();
@@ -486,20 +507,20 @@ namespace BradeVel.Tests
 		[Fact]
 		public void TagSizeIsLimitedBySettings()
 		{
-			WriteSettings();
-			IOIEntryList list = OpenList(MakeExt(ds => Tag(ds, "Pump", "DINT[9000]", 0)), false);
+			IOIEntryList list = OpenList(MakeExt(ds => Tag(ds, "Pump", "DINT[9000]", 0)));
 			SelectRow(list, "    Pump[9000]");
 			List<string> messages;
-			using (Modal m = new Modal().On<TagEdit>(t =>
+			using (Answers m = Modal(
+				On<TagEdit>(t =>
 				{
 					FillTag(t, null, null, 10040, 0);
 					FillTag(t, null, null, 1000, 0);
-				})
-				.On<TagEdit>(t =>
+				}),
+				On<TagEdit>(t =>
 				{
 					FillTag(t, "Flow", "REAL", 9001, 0);
 					t.DialogResult = DialogResult.Cancel;
-				}))
+				})))
 			{
 				Call(list, "btEditClick");
 				Call(list, "btAddClick");
@@ -514,13 +535,12 @@ namespace BradeVel.Tests
 		[Fact]
 		public void TagDataNameIsCheckedAgainstTheExtFile()
 		{
-			WriteSettings();
 			EXTFile ext = MakeExt(ds => Tag(ds, "Pump", "DINT", 0));
 			ext.SetModelName(6, "Other");
-			IOIEntryList list = OpenList(ext, false);
+			IOIEntryList list = OpenList(ext);
 			TextBox name = Get<TextBox>(list, "txtName");
 			List<string> messages;
-			using (Modal m = new Modal())
+			using (Answers m = Modal())
 			{
 				name.Text = "other";
 				Call(list, "btOKClick");
@@ -536,101 +556,6 @@ namespace BradeVel.Tests
 			Assert.Equal(new[] { "The name other is already used by another tag data set.", "A name must have 1 to 32 characters, without leading or trailing spaces.",
 				"Screens that use the tag lose their link to it. Delete the tag Pump.", "The tag data Line1 needs at least one tag." }, messages);
 			Assert.True(list.Visible);
-		}
-
-		/// <summary>
-		/// Answers the modal windows opened while it lives, once one has been on top for a tick: the
-		/// next step runs on the top modal window when it is of the step's type; a message box is answered in turn and its text
-		/// recorded. A step that throws cancels its window; Check rethrows it.
-		/// </summary>
-		private sealed class Modal : IDisposable
-		{
-			private readonly Queue<KeyValuePair<Type, Action<Form>>> m_Steps = new Queue<KeyValuePair<Type, Action<Form>>>();
-			private readonly Timer m_Timer = new Timer();
-			private readonly List<string> m_Messages = new List<string>();
-			private readonly Queue<DialogResult> m_Answers;
-			private DateTime m_LastProgress = DateTime.Now;
-			private bool m_bPending;
-			private Form m_Seen;
-			private Exception m_Error;
-
-			/// <summary>Message boxes get the answers in turn, then Yes.</summary>
-			public Modal(params DialogResult[] answers)
-			{
-				m_Answers = new Queue<DialogResult>(answers);
-				m_Timer.Interval = 50;
-				m_Timer.Tick += Tick;
-				m_Timer.Start();
-			}
-
-			public Modal On<T>(Action<T> step) where T : Form
-			{
-				m_Steps.Enqueue(new KeyValuePair<Type, Action<Form>>(typeof(T), f => step((T)f)));
-				return this;
-			}
-
-			private void Tick(object sender, EventArgs e)
-			{
-				Form top = null;
-				foreach (Form f in Application.OpenForms)
-					if (f.Visible && f.Modal)
-						top = f;
-				if (top != m_Seen)
-				{
-					m_Seen = top;
-					return;
-				}
-				if (top == null || m_bPending)
-					return;
-				FieldInfo text = top.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
-				if (text != null)
-				{
-					m_Messages.Add((string)text.GetValue(top));
-					top.DialogResult = m_Answers.Count > 0 ? m_Answers.Dequeue() : DialogResult.Yes;
-				}
-				else if (m_Steps.Count > 0 && m_Steps.Peek().Key == top.GetType())
-				{
-					Action<Form> step = m_Steps.Dequeue().Value;
-					m_bPending = true;
-					top.BeginInvoke((MethodInvoker)delegate
-					{
-						m_bPending = false;
-						try
-						{
-							step(top);
-						}
-						catch (Exception ex)
-						{
-							m_Error = m_Error ?? ex;
-							top.DialogResult = DialogResult.Cancel;
-						}
-					});
-				}
-				else if (DateTime.Now - m_LastProgress > TimeSpan.FromSeconds(20))
-				{
-					m_Error = m_Error ?? new TimeoutException("unanswered " + top.GetType().Name);
-					top.DialogResult = DialogResult.Cancel;
-				}
-				else
-				{
-					return;
-				}
-				m_LastProgress = DateTime.Now;
-			}
-
-			/// <summary>Rethrows a failed step, checks every step ran; gives the message box texts.</summary>
-			public List<string> Check()
-			{
-				if (m_Error != null)
-					throw new Exception("step failed: " + m_Error.Message, m_Error);
-				Assert.Empty(m_Steps);
-				return m_Messages;
-			}
-
-			public void Dispose()
-			{
-				m_Timer.Dispose();
-			}
 		}
 	}
 
