@@ -81,7 +81,7 @@ namespace BradeVel.Examples.DriverHost
 			ok.Location = new Point(form.ClientSize.Width - 170, page.Height + 8);
 			Button cancel = new Button();
 			cancel.Text = "Cancel";
-			cancel.DialogResult = DialogResult.Cancel;
+			cancel.Click += delegate { form.Close(); };
 			cancel.Location = new Point(form.ClientSize.Width - 85, page.Height + 8);
 			form.Controls.AddRange(new Control[] { page, ok, cancel });
 			form.AcceptButton = ok;
@@ -117,7 +117,8 @@ namespace BradeVel.Examples.DriverHost
 		/// <summary>
 		/// PRIVATO's variable list, which no page of the repository opens: does what the driver's
 		/// machine page would. Loads the EXT file that the settings name (@string@extfile), puts a
-		/// new VAR file into slot model if it is empty, opens VAREntryList on the slot and, on OK
+		/// new VAR file into slot model if it is empty (referenced once, as by the node that takes it),
+		/// opens VAREntryList on the slot and, on OK
 		/// with changes, stores the slot's (possibly new) name and saves the EXT file.
 		/// </summary>
 		private static int ShowVarList(Assembly assembly, string settings, ushort model)
@@ -136,26 +137,29 @@ namespace BradeVel.Examples.DriverHost
 				varFile.GetMethod("CreateVARFile").Invoke(Activator.CreateInstance(varFile), create);
 				ext.SetExtFileData(model, (byte[])create[3]);
 				ext.SetModelName(model, "VAR" + model);
+				ext.AddRefModel(model);
 			}
 
 			Type type = Array.Find(assembly.GetExportedTypes(), t => t.Name == "VAREntryList");
-			Form list = (Form)Activator.CreateInstance(type);
-			if (!(bool)type.GetMethod("Initialize").Invoke(list, new object[] { ext, xml, model, ext.GetModelName(model), true, true }))
+			using (Form list = (Form)Activator.CreateInstance(type))
 			{
-				Console.Error.WriteLine("slot {0} holds no VAR file", model);
-				return 1;
+				if (!(bool)type.GetMethod("Initialize").Invoke(list, new object[] { ext, xml, model, ext.GetModelName(model), true, true }))
+				{
+					Console.Error.WriteLine("slot {0} holds no VAR file", model);
+					return 1;
+				}
+				if (list.ShowDialog() != DialogResult.OK || !(bool)type.GetMethod("IsFileChanged").Invoke(list, null))
+				{
+					Console.WriteLine("nothing saved");
+					return 1;
+				}
+				string name = (string)type.GetField("m_strVARFileName").GetValue(list);
+				ext.SetModelName(model, name);
+				ext.SaveEXTFile();
+				Console.WriteLine("saved slot {0} \"{1}\" to {2} (GetFileChanged {3})", model, name, api["@string@extfile"],
+					type.GetMethod("GetFileChanged").Invoke(list, null));
+				return 0;
 			}
-			if (list.ShowDialog() != DialogResult.OK || !(bool)type.GetMethod("IsFileChanged").Invoke(list, null))
-			{
-				Console.WriteLine("nothing saved");
-				return 1;
-			}
-			string name = (string)type.GetField("m_strVARFileName").GetValue(list);
-			ext.SetModelName(model, name);
-			ext.SaveEXTFile();
-			Console.WriteLine("saved slot {0} \"{1}\" to {2} (GetFileChanged {3})", model, name, api["@string@extfile"],
-				type.GetMethod("GetFileChanged").Invoke(list, null));
-			return 0;
 		}
 	}
 }
