@@ -3,18 +3,22 @@
 // and the conversion between device address strings and device items.
 //
 // Property store: a plain text file of "key=value" lines ('#' starts a comment line); keys are
-// case-insensitive. Save() writes the values back in place (comments and order kept, new keys
-// appended). A value written as 0x followed by hex digits is a byte array (e.g. [node],mtcsio).
+// case-sensitive, as the drivers write them. Save() writes the values back in place (comments and
+// order kept, new keys appended). A value written as 0x followed by hex digits is a byte array.
 // Host defaults (GetDefaultProperty) are the values of the keys "@default@<key>".
+// The node record [node],mtcsio (TSMTC200: bytes station, format, stations, pump), where the store
+// holds one, is kept in step with its keys: setting [node],pcno, [node],format, [node],staff or
+// [node],pump,pump_dtr sets byte 0, 1, 2 or 3 of it to the number.
 //
-// Device codec: addresses "<prefix><number>[.<bit>]", number decimal, bit 0-15. The prefix is
-// mapped to a device code by the driver's table file stubs/devices/<DRIVERNAME>.txt, lines
-// "<code>=<prefix>[,system]" copied from the driver's ControlInitialize tables; the prefix "..."
-// stands for an address without prefix; "system" marks system devices. A bit part is refused for
-// word (bit false) addresses. Device item (8 bytes): [0] bit number, [1] 1 if a bit part was
-// given, [2..3] device code, [4..7] number, little-endian. The canonical form is the table's prefix,
-// the number without leading zeros and the bit part if given. Defaults: number 0 of the first
-// entry (kind 1 bit, 2 word) or of the first system entry (kind 0); bit addresses get ".0".
+// Device codec: addresses "<prefix><number>[.<bit>]", number decimal, bit 0-15; a word (bit false)
+// address may end in W instead (TSMTC200's word page). The prefix is mapped to a device code by the
+// driver's table file stubs/devices/<DRIVERNAME>.txt, lines "<code>=<prefix>[,system]" copied from
+// the driver's ControlInitialize tables; the prefix "..." stands for an address without prefix;
+// "system" marks system devices. A bit part is refused for word (bit false) addresses. Device item
+// (8 bytes): [0] bit number, [1] 1 if a bit part was given, 2 if a W, [2..3] device code, [4..7]
+// number, little-endian. The canonical form is the table's prefix, the number without leading
+// zeros and the bit part or W if given. Defaults: number 0 of the first entry (kind 1 bit, 2 word)
+// or of the first system entry (kind 0); bit addresses get ".0".
 // The model number is not looked at.
 using System;
 using System.Collections.Generic;
@@ -29,10 +33,12 @@ namespace BradeVel.HostStubs
 	public class FileDriverAPI : DriverAPI
 	{
 		private const byte ERR = 1;
+		private const string RECORD = "[node],mtcsio";
+		private static readonly string[] RecordKeys = { "[node],pcno", "[node],format", "[node],staff", "[node],pump,pump_dtr" };
 
 		private readonly string m_File;
 		private readonly List<string> m_Lines = new List<string>();
-		private readonly Dictionary<string, object> m_Values = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
+		private readonly Dictionary<string, object> m_Values = new Dictionary<string, object>();
 		private readonly List<KeyValuePair<ushort, string>> m_Devices = new List<KeyValuePair<ushort, string>>();
 		private readonly List<ushort> m_SystemCodes = new List<ushort>();
 
@@ -120,6 +126,11 @@ namespace BradeVel.HostStubs
 				else
 				{
 					m_Values[key] = value is byte[] ? value : Convert.ToString(value, CultureInfo.InvariantCulture);
+					byte[] record = this[RECORD] as byte[];
+					if (record != null && Array.IndexOf(RecordKeys, key) >= 0)
+					{
+						record[Array.IndexOf(RecordKeys, key)] = Convert.ToByte(value, CultureInfo.InvariantCulture);
+					}
 				}
 			}
 		}
@@ -132,7 +143,7 @@ namespace BradeVel.HostStubs
 				return;
 			}
 			List<string> lines = new List<string>();
-			HashSet<string> written = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+			HashSet<string> written = new HashSet<string>();
 			foreach (string line in m_Lines)
 			{
 				string key, value;
@@ -174,7 +185,7 @@ namespace BradeVel.HostStubs
 			{
 				string prefix = m_Devices[i].Value;
 				if (address.StartsWith(prefix, StringComparison.OrdinalIgnoreCase) && (best < 0 || prefix.Length > m_Devices[best].Value.Length)
-					&& Regex.IsMatch(address.Substring(prefix.Length), @"^[0-9]+(\.[0-9]+)?$"))
+					&& Regex.IsMatch(address.Substring(prefix.Length), bit ? @"^[0-9]+(\.[0-9]+)?$" : @"^[0-9]+(\.[0-9]+|W)?$"))
 				{
 					best = i;
 				}
@@ -183,7 +194,8 @@ namespace BradeVel.HostStubs
 			{
 				return ERR;
 			}
-			string[] parts = address.Substring(m_Devices[best].Value.Length).Split('.');
+			bool word = address.EndsWith("W");
+			string[] parts = address.Substring(m_Devices[best].Value.Length).TrimEnd('W').Split('.');
 			uint number, bitNo = 0;
 			if (!uint.TryParse(parts[0], out number) || (parts.Length > 1 && (!bit || !uint.TryParse(parts[1], out bitNo) || bitNo > 15)))
 			{
@@ -191,7 +203,7 @@ namespace BradeVel.HostStubs
 			}
 			item = new byte[8];
 			item[0] = (byte)bitNo;
-			item[1] = (byte)(parts.Length > 1 ? 1 : 0);
+			item[1] = (byte)(parts.Length > 1 ? 1 : word ? 2 : 0);
 			BitConverter.GetBytes(m_Devices[best].Key).CopyTo(item, 2);
 			BitConverter.GetBytes(number).CopyTo(item, 4);
 			return (byte)TypeDefine.DEVICEERR.NONE;
@@ -208,7 +220,7 @@ namespace BradeVel.HostStubs
 			{
 				if (device.Key == code)
 				{
-					address = device.Value + BitConverter.ToUInt32(item, 4) + (item[1] == 1 ? "." + item[0] : "");
+					address = device.Value + BitConverter.ToUInt32(item, 4) + (item[1] == 1 ? "." + item[0] : item[1] == 2 ? "W" : "");
 					return (byte)TypeDefine.DEVICEERR.NONE;
 				}
 			}

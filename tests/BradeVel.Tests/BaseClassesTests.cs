@@ -107,7 +107,7 @@ namespace BradeVel.Tests
 			Assert.Equal("A", m_Api["k,r"]);
 			Assert.Equal("cx", m_Api["k,cb"]);
 			Assert.Equal("7", m_Api["k,ud"]);
-			Assert.Equal("3", m_Api["K,TX"]);
+			Assert.Equal("3", m_Api["k,tx"]);
 		}
 
 		[Fact]

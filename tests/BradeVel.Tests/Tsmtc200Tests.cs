@@ -15,7 +15,7 @@ namespace BradeVel.Tests
 		/// <summary>A machine record: station 5, format code (1), staff byte 9, pump on (2).</summary>
 		private void SetMachine(string model)
 		{
-			Set("[node],model", model, "[node],pcno", "7", "[node],format", "0", "[node],staff", "3", "[node],pump,pump_dtr", "0");
+			Set("[node],model", model, "[node],pcno", "7", "[node],PCNo", "7", "[node],format", "0", "[node],staff", "3", "[node],pump,pump_dtr", "0");
 			m_Api["[node],mtcsio"] = new byte[] { 5, 1, 9, 2 };
 		}
 
@@ -86,15 +86,15 @@ namespace BradeVel.Tests
 		}
 
 		[Fact]
-		public void PcNumberOfSeriesOtherThan2OverridesTheStation()
+		public void StationAndPcNumberAreSavedUnderTheirOwnKeys()
 		{
 			SetMachine("0");
 			DriverControl page = Page("guimachinesio");
 			Assert.True(Get<NumericUpDown>(page, "udPCNo").Enabled);
 			Get<NumericUpDown>(page, "udPCNo").Value = 12;
 			Assert.Equal(0u, page.DoDataExchange(true));
-			// [node],pcno and [node],PCNo are one key; the PC number is saved last.
-			Assert.Equal("12", m_Api["[node],pcno"]);
+			Assert.Equal("5", m_Api["[node],pcno"]);
+			Assert.Equal("12", m_Api["[node],PCNo"]);
 		}
 
 		[Theory]
