@@ -126,10 +126,11 @@ namespace BradeVel.HostStubs
 				else
 				{
 					m_Values[key] = value is byte[] ? value : Convert.ToString(value, CultureInfo.InvariantCulture);
+					int field = Array.IndexOf(RecordKeys, key);
 					byte[] record = this[RECORD] as byte[];
-					if (record != null && Array.IndexOf(RecordKeys, key) >= 0)
+					if (field >= 0 && record != null)
 					{
-						record[Array.IndexOf(RecordKeys, key)] = Convert.ToByte(value, CultureInfo.InvariantCulture);
+						record[field] = Convert.ToByte(value, CultureInfo.InvariantCulture);
 					}
 				}
 			}
