@@ -117,8 +117,9 @@ namespace BradeVel.Examples.DriverHost
 		/// <summary>
 		/// PRIVATO's variable list, which no page of the repository opens: does what the driver's
 		/// machine page would. Loads the EXT file that the settings name (@string@extfile), puts a
-		/// new VAR file into slot model if it is empty (referenced once, as by the node that takes it),
-		/// opens VAREntryList on the slot and, on OK with changes, stores the slot's (possibly new) name and saves the EXT file.
+		/// new VAR file into slot model if it is empty (referenced once, as by the node that takes
+		/// it), opens VAREntryList on the slot and, on OK with changes, stores the slot's (possibly
+		/// new) name and saves the EXT file.
 		/// </summary>
 		private static int ShowVarList(Assembly assembly, string settings, ushort model)
 		{
