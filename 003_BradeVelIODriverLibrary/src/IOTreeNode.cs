@@ -39,12 +39,11 @@ namespace BradeVel.IODriver.Library
 			ArrayList array = new ArrayList();
 			// Builds level n by gathering the children of every node at level n-1; for level 3 it
 			// walks root, then the children, then the grandchildren, and returns only the last
-			// set.
-			foreach ( IOTreeNode node in GetSiblings( root, level - 1 ) )
+			// set. A leaf above the requested level (null children) adds no nodes.
+			foreach ( IOTreeNode node in GetSiblings( root, level - 1 ) ?? new IOTreeNode[ 0 ] )
 			{
-				// A null children array at the previous level would make AddRange throw, so every
-				// node above the requested level must already have a children array.
-				array.AddRange( node.children );
+				if ( node.children != null )
+					array.AddRange( node.children );
 			}
 			
 			IOTreeNode[] chilren = array.ToArray( typeof ( IOTreeNode ) ) as IOTreeNode[];
@@ -85,11 +84,11 @@ namespace BradeVel.IODriver.Library
 					return node;
 				}
 
-				// recursive.
+				// recursive. A leaf (null children) before the last level matches nothing.
+				if ( node.children == null )
+					return null;
 				foreach ( IOTreeNode childNode in node.children )
 				{
-					// Assumes children is non-null on every node the chain passes through before
-					// the last level.
 					IOTreeNode ret =_Find( childNode, level + 1, chainOfData );
 					if ( ret != null )
 						return ret;
@@ -286,9 +285,11 @@ namespace BradeVel.IODriver.Library
 		/// <returns>削除に成功すれば true</returns>
 		public bool RemoveChild( int id )
 		{
+			// children is null until AddChild or the Children setter assigns it: nothing to remove.
+			if ( children == null )
+				return false;
+
 			ArrayList nChildren = new ArrayList();
-			// Throws if this node has no children yet, because children is null until AddChild or
-			// the Children setter assigns it.
 			foreach ( IOTreeNode child in children )
 			{
 				// Removes every child with a matching ID, not only the first.
@@ -314,8 +315,9 @@ namespace BradeVel.IODriver.Library
 		/// <returns>子ノードを返します。見つからない場合ば null を返します。</returns>
 		public IOTreeNode FindChild( int id )
 		{
-			// Compares by Data.ID, whereas Find compares by Index; children must be non-null here
-			// as well.
+			// Compares by Data.ID, whereas Find compares by Index; a node with no children finds none.
+			if ( children == null )
+				return null;
 			foreach ( IOTreeNode child in children )
 			{
 				if ( child.Data.ID == id )

@@ -46,7 +46,7 @@ namespace BradeVel.Tests
 		{
 			IOTreeNode root = Node(null, 0, 1);
 			IOTreeNode a = Node(root, 0, 10), b = Node(root, 1, 20);
-			Node(a, 0, 11);
+			IOTreeNode a0 = Node(a, 0, 11);
 			IOTreeNode b0 = Node(b, 0, 21), b1 = Node(b, 1, 22);
 
 			Assert.Equal(2, b1.Level);
@@ -54,12 +54,21 @@ namespace BradeVel.Tests
 			Assert.Same(b0, IOTreeNode.Find(root, new IONodeData[] { root.Data, b.Data, b0.Data }));
 			Assert.Null(IOTreeNode.Find(root, new IONodeData[] { root.Data, new iodriverexample.NodeData(1, 5) }));
 			Assert.Null(IOTreeNode.Find(root, new IONodeData[0]));
+			// a chain that goes on past a leaf
+			Assert.Null(IOTreeNode.Find(root, new IONodeData[] { root.Data, a.Data, a0.Data, a0.Data }));
 			Assert.Same(b0, IOTreeNode.Find(root, 21));
 			Assert.Null(IOTreeNode.Find(root, 99));
 
 			Assert.Same(root, Assert.Single(IOTreeNode.GetSiblings(root, 0)));
 			Assert.Equal(new[] { 10, 20 }, Array.ConvertAll(IOTreeNode.GetSiblings(root, 1), n => n.Tag));
 			Assert.Equal(new[] { 11, 21, 22 }, Array.ConvertAll(IOTreeNode.GetSiblings(root, 2), n => n.Tag));
+			// leaves 11 and 21 one level above
+			Node(b1, 0, 23);
+			Assert.Equal(new[] { 23 }, Array.ConvertAll(IOTreeNode.GetSiblings(root, 3), n => n.Tag));
+			Assert.Empty(IOTreeNode.GetSiblings(a0, 2));
+			Assert.False(a0.RemoveChild(0));
+			Assert.Null(a0.FindChild(0));
+			Assert.Same(b1, b.FindChild(1));
 
 			Assert.True(b.RemoveChild(0));
 			Assert.Equal(new[] { 22 }, b.ChildTags);
