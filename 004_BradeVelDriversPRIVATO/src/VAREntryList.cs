@@ -1905,8 +1905,10 @@ namespace BradeVel.Drivers.PRIVATO
             else
             {
                 // New entries are appended without a redraw; ImportCSVFile redraws once at the
-                // end.
+                // end. A refused add (the name in other letter case, or the limit) keeps the count.
+                int nCountBefore = m_VAREntryCount;
                 AddVAREntry(newEntry, true);
+                return m_VAREntryCount > nCountBefore;
             }
             return true;
         }
@@ -1915,7 +1917,7 @@ namespace BradeVel.Drivers.PRIVATO
         {
             String strOutAddress = strInAddress;
 
-            if (strInAddress.Length == 0 || strInAddress[0] != '%')
+            if (strInAddress.Length < 3 || strInAddress[0] != '%')
             {
                 return null;
             }
@@ -2063,9 +2065,10 @@ namespace BradeVel.Drivers.PRIVATO
 
         private void ImportIECFile(String strFile)
         {
+            StreamReader sr = null;
             try
             {
-                StreamReader sr = new StreamReader(strFile, System.Text.Encoding.GetEncoding(932));
+                sr = new StreamReader(strFile, System.Text.Encoding.GetEncoding(932));
                 String buf;
                 int i;
 
@@ -2139,7 +2142,7 @@ namespace BradeVel.Drivers.PRIVATO
 
                                     // 3. if next data contains "STRUCT"
                                     // 		STRUCT-ELEMENT-TYPE
-                                    if ((i = buf.IndexOf("STRUCT", 0, 6)) != -1)
+                                    if ((i = buf.IndexOf("STRUCT", 0, Math.Min(6, buf.Length))) != -1)
                                     {
                                         // mark error
                                         bool bEndStructFound = false;
@@ -2208,7 +2211,7 @@ namespace BradeVel.Drivers.PRIVATO
                                             m_ImportFailCount++;
                                         }
                                     }
-                                    else if ((i = buf.IndexOf("ARRAY", 0, 5)) != -1)
+                                    else if ((i = buf.IndexOf("ARRAY", 0, Math.Min(5, buf.Length))) != -1)
                                     {
                                         // 3.2 if next data contains "ARRAY"
                                         // 		ARRAY-TYPE-DECL
@@ -2365,6 +2368,14 @@ namespace BradeVel.Drivers.PRIVATO
             catch (Exception e)
             {
                 MessageBox.Show(e.Message);
+            }
+            finally
+            {
+                // an exception after opening (e.g. the log cannot be written) still closes the file
+                if (sr != null)
+                {
+                    sr.Close();
+                }
             }
         }
 

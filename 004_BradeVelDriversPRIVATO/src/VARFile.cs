@@ -889,7 +889,7 @@ namespace BradeVel.Drivers.PRIVATO
 
             // Arrays need the name, the two bounds and the element type, so strDataType[3] is read
             // below. Structures need at least one member pair.
-            if (strDataType.Length < 3)
+            if (strDataType.Length < (bArray ? 4 : 3))
             {
                 if (bShowErrors)
                 {
@@ -902,7 +902,9 @@ namespace BradeVel.Drivers.PRIVATO
                 return false;
             }
 
-            if (!IsValidVarName(strDataType[0]))
+            // A standard type is built in and never saved, so its name cannot be taken either.
+            if (!IsValidVarName(strDataType[0]) ||
+                (m_TblDataTypes.ContainsKey(strDataType[0]) && (int)m_TblDataTypes[strDataType[0]] < m_StandardDataTypesCount))
             {
                 if (bShowErrors)
                 {
@@ -1229,7 +1231,7 @@ namespace BradeVel.Drivers.PRIVATO
                 }
             }
             
-            // Step - #2 - 2-byte data field of user data type
+            // Step - #2 - 2-byte (or larger) data field of user data type
             for (int i1 = 0; i1 < stDataType.m_stSubItems.Length; i1++)
             {
                 // Skip sub items that are structures
@@ -1237,8 +1239,8 @@ namespace BradeVel.Drivers.PRIVATO
                 {
                     continue;
                 }
-                // If data type size is 2 bytes
-                if (m_stDataTypeList[GetBaseDataType(stDataType.m_stSubItems[i1].m_usDataType)].m_usDataTypeSize == 2)
+                // If data type size is 2 words or more (arrays of larger structures come here too)
+                if (m_stDataTypeList[GetBaseDataType(stDataType.m_stSubItems[i1].m_usDataType)].m_usDataTypeSize >= 2)
                 {
                     stDataType.m_stSubItems[i1].m_usWordOffset = (ushort)decOffsetBytes;
                     stDataType.m_stSubItems[i1].m_usBitOffset = 0;

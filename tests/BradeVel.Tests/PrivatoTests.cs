@@ -366,6 +366,19 @@ namespace BradeVel.Tests
 			Assert.Equal(2, types[15].m_stSubItems[1].m_usDataType);
 			Assert.Equal(3, types[16].m_usArraySize);
 			Assert.Equal(9, types[16].m_usDataTypeSize);
+
+			// an array of a 3-word structure as a member is laid out and counted; a standard type
+			// is not overwritten
+			Import("holder.iec",
+				"TYPE\r\n  Holder : STRUCT\r\n    a : INT;\r\n    l : Line;\r\n  END_STRUCT;\r\n" +
+				"  TIME_OF_DAY : ARRAY [0..1] OF INT;\r\nEND_TYPE\r\n",
+				Press("Yes"), Press("No"));    // overwrite TIME_OF_DAY; 1 imported, 1 failed
+			Assert.StartsWith("TIME_OF_DAY:The name is not valid", Assert.Single(Log()));
+			types = m_List.m_VARFile.m_stDataTypeList;
+			Assert.Equal(0, types[11].m_usArraySize);
+			Assert.Equal(10, types[17].m_usDataTypeSize);
+			Assert.Equal(9, types[17].m_stSubItems[0].m_usWordOffset);
+			Assert.Equal(0, types[17].m_stSubItems[1].m_usWordOffset);
 		}
 
 		[Fact]
