@@ -29,6 +29,7 @@ namespace BradeVel.Drivers.ROC_ETIP
 		private bool m_bViewMode = false;
 		private bool[] m_PreDTEnabled = null;
 		private string m_DataTypeName = "";
+		private string m_OrgDataTypeName = "";
 		private string m_ComboEditStr = "";
 		private bool bCmbNameChanging = false;
 		private int m_CBItemHeight = -1;
@@ -364,6 +365,9 @@ namespace BradeVel.Drivers.ROC_ETIP
 			InitGrid();
 
 			m_DataTypeName = dataTypeName;
+			// comboName_Leave moves m_DataTypeName along with the typed name; the edited type's
+			// own name is kept apart for the rename test on OK.
+			m_OrgDataTypeName = dataTypeName;
 			comboName.Text = m_DataTypeName;
 			// EditStruct must run before the read-only decision below, because the grid has to be
 			// built (InitGrid) and filled first; m_bPredefined is only changed by comboName_Leave.
@@ -580,8 +584,8 @@ namespace BradeVel.Drivers.ROC_ETIP
 			{
 				rowArray.Add(m_DataTable.Rows[i]["Name"].ToString());
 				// Array is a UInt16 column, so the parsed value is never negative; 0 means a
-				// scalar member.
-				int dim = Int32.Parse(m_DataTable.Rows[i]["Array"].ToString());
+				// scalar member, as does a cleared (null) cell.
+				int dim = m_DataTable.Rows[i]["Array"] == DBNull.Value ? 0 : Int32.Parse(m_DataTable.Rows[i]["Array"].ToString());
 				if (dim > 0)
 					rowArray.Add(m_DataTable.Rows[i]["DataType"].ToString() + "[" + dim.ToString() + "]");
 				else
@@ -626,9 +630,9 @@ namespace BradeVel.Drivers.ROC_ETIP
 			// bNew is true when renaming an edited type or defining an unknown name, false when
 			// saving over the edited type or an existing one. Example: editing "MOTOR" and saving
 			// as "motor" gives false.
-			if (comboName.Text.ToUpper() != m_DataTypeName.ToUpper() && m_DataTypeName != "")
+			if (comboName.Text.ToUpper() != m_OrgDataTypeName.ToUpper() && m_OrgDataTypeName != "")
 				bNew = true;
-			else if (dupBuiltin || m_DataTypeName != "")
+			else if (dupBuiltin || m_OrgDataTypeName != "")
 				bNew = false;
 			else
 				bNew = true;
@@ -676,12 +680,15 @@ namespace BradeVel.Drivers.ROC_ETIP
 						else
 						{
 							nEnd = type.IndexOf(']');
-							// A line with '[' but no ']' after it is dropped rather than added
-							// without a dimension.
+							// A line with '[' but no ']' after it, or with a dimension that is no
+							// number of 0-65535, is dropped rather than added without a dimension.
 							if (nEnd == -1 || nEnd < nStart)
 								continue;
 							string str = type.Substring(nStart + 1, nEnd - nStart - 1);
-							tblRow["Array"] = str;
+							UInt16 usDim;
+							if (!UInt16.TryParse(str, out usDim))
+								continue;
+							tblRow["Array"] = usDim;
 							type = type.Substring(0, nStart);
 							tblRow["DataType"] = type;
 						}
@@ -812,6 +819,7 @@ namespace BradeVel.Drivers.ROC_ETIP
 			{
 				Font itemFont = new Font(comboName.Font, FontStyle.Bold);
 				SizeF strSize = e.Graphics.MeasureString(comboName.Items[e.Index].ToString(), itemFont);
+				itemFont.Dispose();
 				m_CBItemHeight = (int) Math.Ceiling(strSize.Height);
 				comboName.ItemHeight = m_CBItemHeight;
 			}

@@ -3202,6 +3202,7 @@ namespace BradeVel.Drivers.ROC_ETIP
 		private bool ImportCSV(string strFile, string strFilePath, IMPORT_DATA_RANGE range, string strFileOrg, bool bImportControllerOnly)
 		{
 			OdbcDataAdapter odbcAdapter;
+			OdbcConnection odbcConnection = null;
 			DataSet set = new DataSet();
 
 			try
@@ -3219,7 +3220,7 @@ namespace BradeVel.Drivers.ROC_ETIP
 				string strCon = "Driver={Microsoft Text Driver (*.txt; *.csv)};Dbq=" + strFilePath;
 				string strQuery;
 
-				OdbcConnection odbcConnection = new OdbcConnection(strCon.Trim());
+				odbcConnection = new OdbcConnection(strCon.Trim());
 				
 				odbcConnection.Open();
 				strQuery = "select * from [" + strFile + "]";
@@ -3595,6 +3596,9 @@ namespace BradeVel.Drivers.ROC_ETIP
 			}
 			catch (System.Exception e)
 			{
+				// a failed Open or Fill leaves the connection to close here
+				if (odbcConnection != null)
+					odbcConnection.Dispose();
 				System.Windows.Forms.MessageBox.Show(m_RM.GetString("IOI_MSG_CSV_FILE_ERROR")
 									+ e.Message, m_RM.GetString("IOI_TITLE_CSV_IMPORT_ERROR"),
 									MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -4116,7 +4120,7 @@ namespace BradeVel.Drivers.ROC_ETIP
 				int nEnter = key.IndexOf("!!!");
 				if (nEnter != -1)
 				{
-					// A new bold Font is made for each header row drawn.
+					// A new bold Font is made for each header row drawn, and disposed after it.
 					font = new Font(font, FontStyle.Bold);
 				}
 			}
@@ -4124,6 +4128,8 @@ namespace BradeVel.Drivers.ROC_ETIP
 			e.Graphics.DrawString(lbEntryList.Items[e.Index].ToString(), font,
 									displayColor,
 									e.Bounds);			
+			if (font != lbEntryList.Font)
+				font.Dispose();
 		}
 
 		/// <summary>

@@ -578,7 +578,7 @@ namespace BradeVel.Drivers.ROC_ETIP
                     }
                     else
                     {
-                        m_api[String.Format("{0},{1}", @"[node]", @"model")]	= cbPlcSeries.SelectedIndex.ToString();
+                        m_api[String.Format("{0},{1}", @"[node]", @"model")]	= m_CurModel.ToString();
                     }
                     DDX_Text(   bSave, cbIOIFile,   String.Format("{0},{1}", @"[node]", @"IOIFile"));
 				}				

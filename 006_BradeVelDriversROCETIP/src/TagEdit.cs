@@ -683,6 +683,7 @@ namespace BradeVel.Drivers.ROC_ETIP
 			uint nDim2 = m_TagEntry.ArrayData.Dim2;
 			uint nScopeIndex = m_TagEntry.ScopeIndex;
 			UInt16 nDataType = m_TagEntry.DataType;
+			IOI_CHANGED_VALUE nChanged = m_Changed;
 
 			// assign
 			ListBoxItem selItem = (ListBoxItem)cbDataType.SelectedItem;
@@ -763,6 +764,7 @@ namespace BradeVel.Drivers.ROC_ETIP
 				m_TagEntry.ArrayData.AssignDimensions(nDim0, nDim1, nDim2);
 				m_TagEntry.DataType = nDataType;
 				m_TagEntry.Name = strName;
+				m_Changed = nChanged;
 
 				return;
 			}

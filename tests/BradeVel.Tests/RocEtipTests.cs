@@ -378,7 +378,14 @@ namespace BradeVel.Tests
 				Assert.Equal("The structure is used by the structure Line.", m.Check()[1]);
 			}
 			SelectRow(list, "Line");
-			using (Answers m = Modal(On<DataType>(d => FillStructure(d, null, "Drive", "Motor", "3", "Count", "DINT", "0"))))
+			using (Answers m = Modal(On<DataType>(d =>
+				{
+					// a pasted line whose dimension is no number is dropped
+					Clipboard.SetText("Drive\tMotor[x]\r\nCount\tDINT[2]\r\n");
+					Call(d, "btPasteMembers_Click");
+					Assert.Equal(new[] { "Count" }, Field<DataTable>(d, "m_DataTable").Rows.Cast<DataRow>().Select(r => (string)r["Name"]).ToArray());
+					FillStructure(d, null, "Drive", "Motor", "3", "Count", "DINT", "0");
+				})))
 			{
 				Call(list, "btEditClick");
 				m.Check();
@@ -479,6 +486,17 @@ namespace BradeVel.Tests
 			DriverStorage saved = new DriverStorage();
 			Assert.True(saved.Load(ext, 4));
 			Assert.NotNull(saved.GetTag("0000!PUMP2"));
+
+			// read-only tag data: the node keeps the set it uses, here the one in slot 5
+			Set("[node],model", "5", "@bool@editextfile", "0");
+			ext.SetModelName(5, "Line2");
+			ext.AddRefModel(4);
+			ext.AddRefModel(5);
+			ext.SaveEXTFile();
+			page = OpenPage();
+			Assert.Equal("Line2", Get<ComboBox>(page, "cbIOIFile").SelectedItem);
+			Assert.Equal(0u, page.DoDataExchange(true));
+			Assert.Equal("5", m_Api["[node],model"]);
 		}
 
 		// ---- the rules ----
