@@ -218,11 +218,12 @@ namespace BradeVel.Drivers.GARNEREX_INVS {
 					else
 						nType = 2;
 					if(m_api.GetDefaultAddress(usModel, nType, ref abDeviceItem) == 0
-							&& m_api.DeviceItemToString(usModel, abDeviceItem, ref strAddress, bBitDevice) == 0){
+							&& m_api.DeviceItemToString(usModel, abDeviceItem, ref strAddress, bBitDevice) == 0
+							&& strAddress != (string)m_api["dev,address"]){
 						m_api["dev,address"] = strAddress;
 						// Recurses once with the default address now stored, so the load path
-						// above fills the controls; if the default itself failed to parse, this
-						// would repeat.
+						// above fills the controls; a default that the load path refuses is
+						// already stored then, and ends in the error below.
 						return DoDataExchange(bSave);
 					}
 				}
@@ -304,6 +305,7 @@ namespace BradeVel.Drivers.GARNEREX_INVS {
 
 			SignalName signalName = new SignalName(this);
 			dr = signalName.ShowDialog();
+			signalName.Dispose();
 		}
 	}
 }

@@ -5,6 +5,7 @@ using System.Reflection;
 using System.Windows.Forms;
 using BradeVel.BaseClasses.EditDriver;
 using BradeVel.Drivers.GARNEREX_INVS;
+using BradeVel.HostStubs;
 using Xunit;
 using DriverProperty = BradeVel.Drivers.GARNEREX_INVS.DriverProperty;
 using DeviceControl = BradeVel.Drivers.GARNEREX_INVS.DeviceControl;
@@ -212,6 +213,35 @@ namespace BradeVel.Tests
 			Assert.Equal("0.0", m_Api["dev,address"]);
 			Assert.Equal("...", Get<ComboBox>(page, "ComboDeviceType").Text);
 			Assert.Equal("0.0", Get<TextBox>(page, "EditAddress").Text);
+
+			// a default that the word page's types do not take (a BR device) is asked for and
+			// stored once, and the page opens without an address
+			string table = Path.Combine(Path.GetTempPath(), "garnerex-" + m_ID + ".txt");
+			File.WriteAllText(table, "0x0080=BR\n");
+			DefaultCountingApi api = new DefaultCountingApi(table);
+			File.Delete(table);
+			api["dev,model"] = "7";
+			DriverProperty.SetDriverAPI(m_ID, api);
+			page = Page("guiworddevice");
+			Assert.Equal(2, api.m_Defaults);
+			Assert.Equal("BR0", api["dev,address"]);
+			Assert.Equal("", Get<TextBox>(page, "EditAddress").Text);
+		}
+
+		private class DefaultCountingApi : FileDriverAPI
+		{
+			public int m_Defaults;
+
+			public DefaultCountingApi(string deviceTableFile)
+				: base(null, deviceTableFile)
+			{
+			}
+
+			public override byte GetDefaultAddress(ushort model, byte kind, ref byte[] item)
+			{
+				m_Defaults++;
+				return base.GetDefaultAddress(model, kind, ref item);
+			}
 		}
 
 		[Fact]
