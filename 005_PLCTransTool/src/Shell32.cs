@@ -43,8 +43,8 @@ namespace PLCTransTool
             CSIDL_PERSONAL = 0x0005,
             /// <summary>The Program Files folder. A typical path is C:\Program Files.</summary>
             CSIDL_PROGRAM_FILES = 0x0026,
-            /// <summary>A folder for components that are shared across applications. A typical path is C:\Program Files\Common.</summary>
-            CSIDL_COMMON_PROGRAMS = 0x002b,
+            /// <summary>The folder of the program groups that the Start menu shows for all users. A typical path is C:\ProgramData\Microsoft\Windows\Start Menu\Programs.</summary>
+            CSIDL_COMMON_PROGRAMS = 0x0017,
             /// <summary>The Windows System folder. A typical path is C:\Windows\System32.</summary>
             CSIDL_SYSTEM = 0x0025,
             /// <summary>The Windows directory or SYSROOT. This corresponds to the %windir% or %SYSTEMROOT% environment variables. A typical path is C:\Windows.</summary>
