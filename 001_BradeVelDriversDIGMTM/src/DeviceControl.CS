@@ -86,8 +86,7 @@ namespace BradeVel.Drivers.DIG_MTM
             }
 			try
 			{
-				object objModel = (object)m_api["dev,model"];
-				ushort usModel  = Convert.ToUInt16(objModel);
+				ushort usModel  = Convert.ToUInt16(m_api["dev,model"]);
         
 				if( bSave )
 				{
@@ -116,7 +115,7 @@ namespace BradeVel.Drivers.DIG_MTM
 						return( uint.MaxValue );
 					}
             
-					m_api["dev,address"] = (object)strAddress;
+					m_api["dev,address"] = strAddress;
             
 					return( 0 );
 				}
@@ -134,9 +133,9 @@ namespace BradeVel.Drivers.DIG_MTM
 					if( m_api.StringToDeviceItem( usModel , strAddress , ref dev , bIsBit ) == 0 )
 					{
 						m_api.DeviceItemToString( usModel , dev , ref strAddress , bIsBit );
-						ushort usMakerCode = (ushort)(((UInt16)dev[3]) << 8);
-						usMakerCode += (ushort)(dev[2]);
-						string strType = (string)m_Tbl[(int)usMakerCode];
+						ushort usDeviceCode = (ushort)(dev[3] << 8);
+						usDeviceCode += dev[2];
+						string strType = (string)m_Tbl[(int)usDeviceCode];
 						if( (strType != null) && (strType != String.Empty) )
 						{
 							ComboDeviceType.Text = strType;
@@ -156,7 +155,7 @@ namespace BradeVel.Drivers.DIG_MTM
 					}
 					m_api.GetDefaultAddress( usModel , byExType , ref dev );
 					m_api.DeviceItemToString( usModel , dev , ref strAddress , bIsBit );
-					m_api["dev,address" ] = (object)strAddress;
+					m_api["dev,address" ] = strAddress;
 					return( base.DoDataExchange(bSave) );
 				}
 			}
