@@ -185,7 +185,7 @@ namespace BradeVel.Drivers.TSMTC200
 			string strDevice;
 
 			byte[] abyDeviceItem = null;
-			bool bWord;
+			bool bBit;
 
 			try
 			{
@@ -207,13 +207,13 @@ namespace BradeVel.Drivers.TSMTC200
 					// than 32 characters is rejected.
 					strDevice = this.ComboDeviceType.Text + this.EditAddress.Text;
 
-					bWord = false;
+					bBit = false;
 					if( this.Group == "guibitdevice" )
-						bWord = true;
+						bBit = true;
 
 					// 文字列をデバイス配列に変換
-					if( strDevice.Length <= 32 && this.m_api.StringToDeviceItem( modelKind, strDevice, ref abyDeviceItem, bWord ) == (byte)TypeDefine.DEVICEERR.NONE &&
-						this.m_api.DeviceItemToString( modelKind, abyDeviceItem, ref strDevice, bWord ) == (byte)TypeDefine.DEVICEERR.NONE )
+					if( strDevice.Length <= 32 && this.m_api.StringToDeviceItem( modelKind, strDevice, ref abyDeviceItem, bBit ) == (byte)TypeDefine.DEVICEERR.NONE &&
+						this.m_api.DeviceItemToString( modelKind, abyDeviceItem, ref strDevice, bBit ) == (byte)TypeDefine.DEVICEERR.NONE )
 					{
 						// デバイスとシステムデバイスが合致していればTrueを引き渡す
 						if( this.Group != "guidsystemdevice" || this.m_api.IsSystemDeviceItem( abyDeviceItem ) == true )
@@ -234,21 +234,21 @@ namespace BradeVel.Drivers.TSMTC200
 				{
 					strDevice = (string)this.m_api["dev,address"];
 
-					bWord = false;
+					bBit = false;
 					if( this.Group == "guibitdevice" )
-						bWord = true;
+						bBit = true;
 
 					byte		byDevice;
 					ushort	usDevice;
 					string	strKind;
 
 					// 表記変換してコンボに設定
-					if( strDevice != null && this.m_api.StringToDeviceItem( modelKind, strDevice, ref abyDeviceItem, bWord ) == (byte)TypeDefine.DEVICEERR.NONE )
+					if( strDevice != null && this.m_api.StringToDeviceItem( modelKind, strDevice, ref abyDeviceItem, bBit ) == (byte)TypeDefine.DEVICEERR.NONE )
 					{
 						// デバイスとシステムデバイスが合致していればTrueを引き渡す
 						if( this.Group != "guidsystemdevice" || this.m_api.IsSystemDeviceItem( abyDeviceItem ) == true )
 						{
-							this.m_api.DeviceItemToString( modelKind, abyDeviceItem, ref strDevice, bWord );
+							this.m_api.DeviceItemToString( modelKind, abyDeviceItem, ref strDevice, bBit );
 				
 							// The device code is little-endian, e.g. bytes 0x80, 0x00 give 128,
 							// which maps to "X".
@@ -278,7 +278,7 @@ namespace BradeVel.Drivers.TSMTC200
 					// どちらでもなかった
 					// デフォルトを取得する
 					if( this.m_api.GetDefaultAddress( modelKind, byDevice, ref abyDeviceItem ) == (byte)TypeDefine.DEVICEERR.NONE &&
-						this.m_api.DeviceItemToString( modelKind, abyDeviceItem, ref strDevice, bWord ) == (byte)TypeDefine.DEVICEERR.NONE )
+						this.m_api.DeviceItemToString( modelKind, abyDeviceItem, ref strDevice, bBit ) == (byte)TypeDefine.DEVICEERR.NONE )
 					{
 						this.m_api["dev,address"] = strDevice;
 						// Re-runs Get so the controls are filled from the default just stored.
