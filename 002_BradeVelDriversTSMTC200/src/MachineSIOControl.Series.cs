@@ -27,15 +27,11 @@ namespace BradeVel.Drivers.TSMTC200
         public MachineSIOControl() {
             InitializeComponentNode();
             InitializeComponent();
-            string message;
             string ResourceClassName = string.Format("{0}.{1}", GetType().Namespace, "String");
             ResourceManager Resource = new ResourceManager(ResourceClassName, Assembly.GetExecutingAssembly());
-            message = Resource.GetString("Series0");
-            cbSeries.Items.Add(message);
-            message = Resource.GetString("Series1");
-            cbSeries.Items.Add(message);
-            message = Resource.GetString("Series2");
-            cbSeries.Items.Add(message);
+            cbSeries.Items.Add(Resource.GetString("Series0"));
+            cbSeries.Items.Add(Resource.GetString("Series1"));
+            cbSeries.Items.Add(Resource.GetString("Series2"));
             Group = "guimachinesio";
             // Configuration keys mapped to the on-screen label text.
             m_TitleTbl[string.Format("[node],{0}", "PCNo")] = lbPCNo.Text;
@@ -246,7 +242,7 @@ namespace BradeVel.Drivers.TSMTC200
                 this.decPCNoOldVal = udPCNo.Value;
             }
 
-            return (uint)0;
+            return 0;
         }
         private void bnDefault_Click(object sender, System.EventArgs e) {
             SetDefaultValue();

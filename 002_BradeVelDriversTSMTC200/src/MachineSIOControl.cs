@@ -74,8 +74,7 @@ namespace BradeVel.Drivers.TSMTC200
 				byte[] data = (byte[])m_api[String.Format( "[node],{0}", "mtcsio" )];
 
 				//局番
-				decimal decStation = data[0];
-				( (System.Windows.Forms.NumericUpDown)this.ControlGet("udStation") ).Value = decStation;
+				( (System.Windows.Forms.NumericUpDown)this.ControlGet("udStation") ).Value = data[0];
 
 				//フォーマット
 				if( data[1] == 0 )

@@ -51,8 +51,7 @@ namespace BradeVel.Drivers.TSMTC200
 			Button button = (Button)this.ControlGet( "bnDefault" );
 			// Bottom-right corner: e.g. a 400×300 control with an 80×24 button places it at
 			// 320,276.
-			Point pos = new Point( this.Size.Width - button.Size.Width, this.Size.Height - button.Size.Height );
-			button.Location = pos;
+			button.Location = new Point( this.Size.Width - button.Size.Width, this.Size.Height - button.Size.Height );
 		}
 		#endregion
 
