@@ -8,12 +8,12 @@ namespace PLCTransTool
     /// </summary>
     public class PLCTransToolException : Exception
     {
-        public PLCTransToolException(string messsage)
-          : base(messsage)
+        public PLCTransToolException(string message)
+          : base(message)
         { }
 
-        public PLCTransToolException(string messsage, Exception innnerException)
-          : base(messsage, innnerException)
+        public PLCTransToolException(string message, Exception innerException)
+          : base(message, innerException)
         { }
     }
 }
