@@ -24,7 +24,7 @@ namespace PLCTransTool.Processors
         /// Any failure while reading, including a missing node or an unknown type, is rethrown as
         /// PLCTransToolException wrapping the original error.
         /// </summary>
-        public void LoadFromXml(string filename, string languge)
+        public void LoadFromXml(string filename, string language)
         {
             try
             {
@@ -32,7 +32,7 @@ namespace PLCTransTool.Processors
                 XPathNavigator navigator = document.CreateNavigator();
                 // The language string goes straight into the XPath, so it must be a valid element
                 // name under /trans/resource.
-                XPathNodeIterator iterator = navigator.Select("/trans/resource/" + languge);
+                XPathNodeIterator iterator = navigator.Select("/trans/resource/" + language);
                 Hashtable resources = new Hashtable();
 
                 // read resource strings
@@ -40,74 +40,74 @@ namespace PLCTransTool.Processors
                 {
                     throw new Exception("resource node not found.");
                 }
-                XPathNodeIterator iterator2 = iterator.Current.SelectChildren("data", "");
-                while (iterator2.MoveNext())
+                XPathNodeIterator dataIterator = iterator.Current.SelectChildren("data", "");
+                while (dataIterator.MoveNext())
                 {
-                    string name = iterator2.Current.GetAttribute("name", "");
+                    string name = dataIterator.Current.GetAttribute("name", "");
                     // Entries with no name, no value child or an empty value are skipped, so later
                     // lookups for those names fail and their makers or models are dropped.
-                    if ((name.Length != 0) && iterator2.Current.MoveToChild("value", ""))
+                    if ((name.Length != 0) && dataIterator.Current.MoveToChild("value", ""))
                     {
-                        string str2 = iterator2.Current.Value;
-                        if (str2.Length != 0)
+                        string value = dataIterator.Current.Value;
+                        if (value.Length != 0)
                         {
                             // Hashtable.Add throws on a duplicate name, which aborts the whole
                             // load.
-                            resources.Add(name, str2);
+                            resources.Add(name, value);
                         }
                         // The navigator was moved onto the value child, so it must step back
                         // before MoveNext moves to the next data sibling.
-                        iterator2.Current.MoveToParent();
+                        dataIterator.Current.MoveToParent();
                     }
                 }
 
                 // read maker info
                 List<MakerInfo> list = new List<MakerInfo>();
-                XPathNodeIterator iterator3 = navigator.Select("/trans/setting");
-                if (!iterator3.MoveNext())
+                XPathNodeIterator makerIterator = navigator.Select("/trans/setting");
+                if (!makerIterator.MoveNext())
                 {
                     throw new Exception("setting node not found.");
                 }
-                iterator3 = iterator3.Current.SelectChildren("maker", "");
-                while (iterator3.MoveNext())
+                makerIterator = makerIterator.Current.SelectChildren("maker", "");
+                while (makerIterator.MoveNext())
                 {
-                    string name = iterator3.Current.GetAttribute("name", "");
+                    string name = makerIterator.Current.GetAttribute("name", "");
                     // A maker whose name has no resource string is silently left out.
                     if ((name.Length != 0) && resources.Contains(name))
                     {
                         string makerName = resources[name] as string;
 
                         List<Model> modelList = new List<Model>();
-                        XPathNodeIterator iterator5 = iterator3.Current.SelectChildren("model","");
-                        while (iterator5.MoveNext())
+                        XPathNodeIterator modelIterator = makerIterator.Current.SelectChildren("model","");
+                        while (modelIterator.MoveNext())
                         {
-                            name = iterator5.Current.GetAttribute("name", "");
+                            name = modelIterator.Current.GetAttribute("name", "");
                             if ((name.Length != 0) && resources.Contains(name))
                             {
                                 string modelName = resources[name] as string;
-                                string typeString = iterator5.Current.GetAttribute("type", "");
+                                string typeString = modelIterator.Current.GetAttribute("type", "");
                                 // A model is only added when it has a type and all of send, recv
                                 // and exec children; otherwise it is skipped without error.
-                                if ((typeString.Length != 0) && iterator5.Current.MoveToChild("send", ""))
+                                if ((typeString.Length != 0) && modelIterator.Current.MoveToChild("send", ""))
                                 {
-                                    string[] sendSrcExts = ParseExtention(iterator5.Current.GetAttribute("src_ext", ""));
-                                    string[] sendDstExts = ParseExtention(iterator5.Current.GetAttribute("dest_ext", ""));
+                                    string[] sendSrcExts = ParseExtention(modelIterator.Current.GetAttribute("src_ext", ""));
+                                    string[] sendDstExts = ParseExtention(modelIterator.Current.GetAttribute("dest_ext", ""));
                                     // Each child read returns to the model node so the next
                                     // MoveToChild searches from the model, not from the previous
                                     // child.
-                                    iterator5.Current.MoveToParent();
+                                    modelIterator.Current.MoveToParent();
 
-                                    if (iterator5.Current.MoveToChild("recv", ""))
+                                    if (modelIterator.Current.MoveToChild("recv", ""))
                                     {
-                                        string[] recvSrcExts = ParseExtention(iterator5.Current.GetAttribute("src_ext", ""));
-                                        string[] recvDstExts = ParseExtention(iterator5.Current.GetAttribute("dest_ext", ""));
-                                        iterator5.Current.MoveToParent();
+                                        string[] recvSrcExts = ParseExtention(modelIterator.Current.GetAttribute("src_ext", ""));
+                                        string[] recvDstExts = ParseExtention(modelIterator.Current.GetAttribute("dest_ext", ""));
+                                        modelIterator.Current.MoveToParent();
 
-                                        if (iterator5.Current.MoveToChild("exec", ""))
+                                        if (modelIterator.Current.MoveToChild("exec", ""))
                                         {
-                                            string[] execSrcExts = ParseExtention(iterator5.Current.GetAttribute("src_ext", ""));
-                                            string[] execDstExts = ParseExtention(iterator5.Current.GetAttribute("dest_ext", ""));
-                                            iterator5.Current.MoveToParent();
+                                            string[] execSrcExts = ParseExtention(modelIterator.Current.GetAttribute("src_ext", ""));
+                                            string[] execDstExts = ParseExtention(modelIterator.Current.GetAttribute("dest_ext", ""));
+                                            modelIterator.Current.MoveToParent();
 
                                             modelList.Add(new Model(modelName, sendSrcExts, sendDstExts, recvSrcExts, recvDstExts, execSrcExts, execDstExts, ParseProcessType(typeString)));
                                         }
