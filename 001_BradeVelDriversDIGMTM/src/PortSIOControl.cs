@@ -799,26 +799,26 @@ namespace BradeVel.Drivers.DIG_MTM
 		private void PortSIOControl_Load(object sender, System.EventArgs e)
 		{
 			//通信モードの初期化
-			ControlModeSettting(rdExtension.Checked);
+			ControlModeSetting(rdExtension.Checked);
 		}
 		//拡張モード
 		private void rdExtension_CheckedChanged(object sender, System.EventArgs e)
 		{
 			//拡張モード
-			ControlModeSettting(true);
+			ControlModeSetting(true);
 		}
 		//互換モード
 		private void rdCompatibility_CheckedChanged(object sender, System.EventArgs e)
 		{
 			//互換モード
-			ControlModeSettting(false);
+			ControlModeSetting(false);
 		}
 
 		//通信種別が変更された時
 		private void cbCommunication_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
 			//選択された値により、設定可/不可を設定する
-			ControlWitCommunicationType();
+			ControlWithCommunicationType();
 		}
 
 		//==========================================================
@@ -827,13 +827,13 @@ namespace BradeVel.Drivers.DIG_MTM
 		//   対象：	
 		//   引数：	bExtention:	true = 拡張モード、false = 互換モード
 		//   返値：	無し
-		private void ControlModeSettting(bool bExtention)
+		private void ControlModeSetting(bool bExtention)
 		{
 			//拡張モードと互換モードでコントロールの動作を変更する
 			gpExtentionMode.Enabled = bExtention;
 
 			//選択された値により、設定可/不可を設定する
-			ControlWitCommunicationType();
+			ControlWithCommunicationType();
 		}
 
 		//==========================================================
@@ -842,7 +842,7 @@ namespace BradeVel.Drivers.DIG_MTM
 		//   対象：	
 		//   引数：	なし
 		//   返値：	無し
-		private void ControlWitCommunicationType()
+		private void ControlWithCommunicationType()
 		{
 			//選択された値を取得する
 			int nSel = cbCommunication.SelectedIndex;
