@@ -139,8 +139,7 @@ namespace BradeVel.Drivers.GARNEREX_INVS {
 			}
 
 			try{
-				object vModel = m_api["dev,model"];
-				ushort usModel = Convert.ToUInt16(vModel);
+				ushort usModel = Convert.ToUInt16(m_api["dev,model"]);
 				if(bSave){
 					string strAddress;
 					// Save data to address record
@@ -235,12 +234,10 @@ namespace BradeVel.Drivers.GARNEREX_INVS {
 		}
 
 		private void bnDetails_Click(object sender, System.EventArgs e) {
-			object vModel = m_api["dev,model"];
-			ushort usModel = Convert.ToUInt16(vModel);
+			ushort usModel = Convert.ToUInt16(m_api["dev,model"]);
 
 			byte[] abDeviceItem = null;
 			string strAddress = null;
-			DialogResult dr;
 
 			// When the current entry cannot be saved, a placeholder address is shown instead, with
 			// a bit suffix only for bit groups.
@@ -304,7 +301,7 @@ namespace BradeVel.Drivers.GARNEREX_INVS {
 			}
 
 			SignalName signalName = new SignalName(this);
-			dr = signalName.ShowDialog();
+			signalName.ShowDialog();
 			signalName.Dispose();
 		}
 	}

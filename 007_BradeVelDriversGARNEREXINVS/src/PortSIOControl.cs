@@ -37,9 +37,8 @@ namespace BradeVel.Drivers.GARNEREX_INVS
 			ControlShow("udStation", false);
 			Button bnDefault = (Button)ControlGet("bnDefault");
 			// Puts the default button at the bottom-right corner of this panel.
-			Point pos = new Point( this.Size.Width-bnDefault.Size.Width
+			bnDefault.Location = new Point( this.Size.Width-bnDefault.Size.Width
 								, this.Size.Height-bnDefault.Size.Height );
-			bnDefault.Location =pos;
 		}
 
 		/// <summary>
