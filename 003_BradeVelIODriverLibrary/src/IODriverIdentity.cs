@@ -98,8 +98,8 @@ namespace BradeVel.IODriver.Library
 				try{
 					// Characters 4 to 6; for example, "A12345" gives "345", which is 345. A parse
 					// failure results in -1.
-					string StrCountryCode = MakerCode.Substring(3,3);
-					return (int)uint.Parse(StrCountryCode);
+					string StrCoreCode = MakerCode.Substring(3,3);
+					return (int)uint.Parse(StrCoreCode);
 				}catch{
 					return -1;
 				}
