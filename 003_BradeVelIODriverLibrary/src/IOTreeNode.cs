@@ -46,8 +46,7 @@ namespace BradeVel.IODriver.Library
 					array.AddRange( node.children );
 			}
 			
-			IOTreeNode[] chilren = array.ToArray( typeof ( IOTreeNode ) ) as IOTreeNode[];
-			return chilren;
+			return array.ToArray( typeof ( IOTreeNode ) ) as IOTreeNode[];
 		}
 
 		/// <summary>

@@ -244,10 +244,8 @@ namespace BradeVel.IODriver.Library
 				throw new ArgumentException( "A necessary method is not defined. (_CheckDriver)", filename);
 			}
 		
-			object ret;
-			ret = mi.Invoke(null, new object[]{} );
 			// The cast throws if the driver method returns anything other than bool.
-			return (bool)ret;
+			return (bool)mi.Invoke(null, new object[]{} );
 		}
 
 		public static string GetDriverName(string filename, CultureInfo ci)
@@ -260,10 +258,8 @@ namespace BradeVel.IODriver.Library
 				throw new ArgumentException( "A necessary method is not defined. (_GetDriverName)", filename);
 			}
 		
-			object ret;
-			ret = mi.Invoke(null, new object[]{ci} );
 			// A non-string result becomes null instead of throwing.
-			return ret as string;	
+			return mi.Invoke(null, new object[]{ci} ) as string;
 		}
 
 		public static IODriverIdentity GetDriverIdentity(string filename)
@@ -276,9 +272,7 @@ namespace BradeVel.IODriver.Library
 				throw new ArgumentException( "A necessary method is not defined. (_GetDriverIdentity)", filename);
 			}
 		
-			object ret;
-			ret = mi.Invoke(null, null );
-			return (IODriverIdentity)ret;
+			return (IODriverIdentity)mi.Invoke(null, null );
 		}
 
 		public static IODriverInstructionInfo[] GetInstructionInfo( string filename, CultureInfo ci )
@@ -291,9 +285,7 @@ namespace BradeVel.IODriver.Library
 				throw new ArgumentException( "A necessary method is not defined. (GetInstructionInfo)", filename);
 			}
 		
-			object ret;
-			ret = mi.Invoke(null, new object[]{ci} );
-			return (IODriverInstructionInfo[])ret;	
+			return (IODriverInstructionInfo[])mi.Invoke(null, new object[]{ci} );
 		}
 
 		/// <summary>
@@ -308,10 +300,7 @@ namespace BradeVel.IODriver.Library
 
 			// The type must have a public parameterless constructor; if it does not derive from
 			// IodManagerBase, the result is null instead of an exception.
-			IodManagerBase iodManager = Activator.CreateInstance(type) as IodManagerBase;
-			
-
-			return iodManager;
+			return Activator.CreateInstance(type) as IodManagerBase;
 		}
 
 		private static Type GetIodManagerType(string filename)
