@@ -326,7 +326,7 @@ namespace BradeVel.Drivers.ROC_ETIP
 			int i;
 
 			// Built-in DataTypes
-			for (i = 0; i < (long)uBaseCounts; i++)
+			for (i = 0; i < uBaseCounts; i++)
 			{
 				dataArrayLst.Add(new ComboData(m_DriverStorage.DataTypeName(i)));
 			}
@@ -342,7 +342,7 @@ namespace BradeVel.Drivers.ROC_ETIP
 			{
 				// The type being edited is left out of the list so a structure cannot be given a
 				// member of its own type.
-				for (i = (int) uBaseCounts; i < (long)uDataTypeCounts; i++)
+				for (i = (int) uBaseCounts; i < uDataTypeCounts; i++)
 				{
 					// Avoid add self name 
 					if (m_DriverStorage.DataTypeName(i+1) == dataTypeName)
@@ -352,7 +352,7 @@ namespace BradeVel.Drivers.ROC_ETIP
 			}
 			else
 			{
-				for (i = (int) uBaseCounts; i < (long)uDataTypeCounts; i++)
+				for (i = (int) uBaseCounts; i < uDataTypeCounts; i++)
 				{
 					// Avoid add self name 
 					if (m_DriverStorage.DataTypeName(i) == dataTypeName)
@@ -501,7 +501,7 @@ namespace BradeVel.Drivers.ROC_ETIP
 				tblRow["Name"] = subRow.Name;
  				// Member types are stored as an index and turned back into a name here for the
  				// combo column.
- 				tblRow["DataType"] = m_DriverStorage.GetDataType((int) subRow.DataType).Name;
+ 				tblRow["DataType"] = m_DriverStorage.GetDataType(subRow.DataType).Name;
 				tblRow["Array"] = subRow.ArrayDim.ToString();
 				m_DataTable.Rows.Add(tblRow);
 			}

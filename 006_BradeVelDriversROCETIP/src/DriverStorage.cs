@@ -250,7 +250,7 @@ namespace BradeVel.Drivers.ROC_ETIP
 		/// <summary>Limit of the tag elements (leaves) of one set, from the driver's settings.</summary>
 		public uint MaxTagCount
 		{
-			get { return (uint)new XMLFile().MaxTagCount; }
+			get { return new XMLFile().MaxTagCount; }
 		}
 
 		/// <summary>Tag elements of the whole set: the sum of GetTagLeafCount over all tags.</summary>

@@ -3139,7 +3139,7 @@ namespace BradeVel.Drivers.ROC_ETIP
 						for (int i = 0; i < count; i++)
 						{
 							SubEntry		subOld = (SubEntry)dtOld.SubItems[i];
-							DataTypeEntry	subOldType =  m_DriverStorage.GetDataType((int)subOld.DataType);
+							DataTypeEntry	subOldType =  m_DriverStorage.GetDataType(subOld.DataType);
 							string			strName;
 							if (subOld.ArrayDim != 0)
 							{
@@ -3249,7 +3249,7 @@ namespace BradeVel.Drivers.ROC_ETIP
 				{
 					if (set.Tables["Tags"].Rows[i].ItemArray[0].ToString() == "remark")
 					{
-						strTemp = set.Tables["Tags"].Rows[i].ItemArray[1].ToString() as string;
+						strTemp = set.Tables["Tags"].Rows[i].ItemArray[1].ToString();
 						int nEnter = strTemp.IndexOf(strVersion);
 					
 						if (nEnter != -1)
@@ -3336,7 +3336,7 @@ namespace BradeVel.Drivers.ROC_ETIP
 							bFound = true;
 							for (int j = 0; j < set.Tables["Tags"].Rows[i].ItemArray.Length; j++)
 							{
-								string strOrgName = set.Tables["Tags"].Rows[i].ItemArray[j].ToString() as string;
+								string strOrgName = set.Tables["Tags"].Rows[i].ItemArray[j].ToString();
 								if (strOrgName == "NAME")
 								{
 									nNameOffSet = j;
@@ -3684,7 +3684,7 @@ namespace BradeVel.Drivers.ROC_ETIP
 			if (nIndex != -1)
 			{
 				TagEntry		tagOld = m_DriverStorage.GetTag(nIndex);
-				DataTypeEntry	dtOld = m_DriverStorage.GetDataType((int)tagOld.DataType);
+				DataTypeEntry	dtOld = m_DriverStorage.GetDataType(tagOld.DataType);
 
 				if ((tagImported.NameWithArray != tagOld.NameWithArray) || (strDataTypeInvalid != dtOld.Name))
 				{
@@ -4455,7 +4455,7 @@ namespace BradeVel.Drivers.ROC_ETIP
 					sw.WriteLine ("0.3");
 					sw.WriteLine ("TYPE,SCOPE,NAME,DESCRIPTION,DATATYPE,SPECIFIER,ATTRIBUTES");
 					TagEntry tag;
-					for (int index = 0, count = (int)m_DriverStorage.TagCount; index < count; index ++)
+					for (int index = 0, count = m_DriverStorage.TagCount; index < count; index ++)
 					{
 						tag = m_DriverStorage.GetTag (index);
 						if (!tag.IsAlias)
@@ -4530,7 +4530,7 @@ namespace BradeVel.Drivers.ROC_ETIP
 							foreach (SubEntry subItem in dt.SubItems)
 							{
 								sw.Write ("ENTRY," + dt.Name + "," + subItem.Name + ",");
-								DataTypeEntry dtSub = m_DriverStorage.GetDataType ((int)subItem.DataType);
+								DataTypeEntry dtSub = m_DriverStorage.GetDataType (subItem.DataType);
 								if(subItem.ArrayDim > 0)
 									sw.WriteLine(dtSub.Name + "[" + subItem.ArrayDim.ToString() + "]");
 								else
@@ -4543,7 +4543,7 @@ namespace BradeVel.Drivers.ROC_ETIP
 					sw.WriteLine("TYPE,SCOPE,NAME,DATATYPE");
 					TagEntry tag;
 					string s1;
-					for (int index = 0, nTagCount = (int)m_DriverStorage.TagCount; index < nTagCount; index ++)
+					for (int index = 0, nTagCount = m_DriverStorage.TagCount; index < nTagCount; index ++)
 					{
 						tag = m_DriverStorage.GetTag (index);
 						if (tag.IsAlias)

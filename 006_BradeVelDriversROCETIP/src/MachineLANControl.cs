@@ -663,7 +663,7 @@ namespace BradeVel.Drivers.ROC_ETIP
             if (!m_bEnableEdit && (cbPlcSeries.SelectedIndex >= 4) && (m_CurModel < 4))
             {
                 MessageBox.Show(String.Format(m_MyrmString.GetString("IOI_MSG_CANNOT_CREATE_IOI"), cbPlcSeries.SelectedItem.ToString()), m_MyrmString.GetString("Name") + " : " + ((string)m_api["@string@appname"]).ToString(), MessageBoxButtons.OK, MessageBoxIcon.Warning);
-                cbPlcSeries.SelectedIndex = (int)m_CurModel;
+                cbPlcSeries.SelectedIndex = m_CurModel;
                 return;
             }
             // Index 2 is the only fixed series that shows the slot controls. Checking chEnableSlot
