@@ -4258,8 +4258,7 @@ namespace BradeVel.Drivers.ROC_ETIP
 		private void SetVersionCombo(ushort usValue)
 		{
 			int nSelect = 0;
-			ushort usVersion = usValue;
-			switch (usVersion)
+			switch (usValue)
 			{
 				case 13:
 					nSelect = 0;

@@ -859,8 +859,7 @@ namespace BradeVel.Drivers.ROC_ETIP
             DriverStorage   driverStorage = new DriverStorage();
             if (strFileName == null)
             {
-                UInt16  usVersion = (UInt16)m_XMLSettings.DefaultPLCVersion;
-                driverStorage.PLCVersion = usVersion;
+                driverStorage.PLCVersion = (UInt16)m_XMLSettings.DefaultPLCVersion;
             }
             if (!driverStorage.InitNew(m_EXTFile))
             {
