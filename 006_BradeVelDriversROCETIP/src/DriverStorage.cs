@@ -31,7 +31,7 @@ namespace BradeVel.Drivers.ROC_ETIP
 	{
 		private const string FORMAT_HEADER = "ROC_ETIP_TAGDATA\t1";
 		/// <summary>Program scopes hold at most this many names.</summary>
-		private const int MAX_PROGRAM_SCOPES = 8191;
+		internal const int MAX_PROGRAM_SCOPES = 8191;
 
 		private static readonly string[] s_BaseTypes = { "DINT", "INT", "SINT", "BOOL", "REAL", "LINT_D", "LINT_TC", "MESSAGE" };
 		private static readonly string[] s_IntegerTypes = { "DINT", "INT", "SINT", "LINT_D", "LINT_TC" };

@@ -2737,7 +2737,7 @@ namespace BradeVel.Drivers.ROC_ETIP
 							// are skipped for the rest of the file. The last name that fit is
 							// remembered for the import message and log, and the warning is shown
 							// once.
-							if (programScope.Names.Count == 8191)
+							if (programScope.Names.Count == DriverStorage.MAX_PROGRAM_SCOPES)
 							{
 								// Running out of space for this scope, can't add anymore and tags
 								// imported into it failed. We just ignore them silently
@@ -2746,7 +2746,7 @@ namespace BradeVel.Drivers.ROC_ETIP
 								{
 									lastScopeImported = programScope.Names[programScope.Names.Count - 1] as string;
 
-									MessageBox.Show(String.Format(m_RM.GetString("TOO_MANY_SCOPES_MSG"), 8191),
+									MessageBox.Show(String.Format(m_RM.GetString("TOO_MANY_SCOPES_MSG"), DriverStorage.MAX_PROGRAM_SCOPES),
 														m_RM.GetString("TOO_MANY_SCOPES_TITLE"),
 														MessageBoxButtons.OK, MessageBoxIcon.Warning);
 								}
@@ -3086,7 +3086,7 @@ namespace BradeVel.Drivers.ROC_ETIP
 
 			if (lastScopeImported != null)
 			{
-				sw.WriteLine(String.Format(m_RM.GetString("TOO_MANY_SCOPES_LOG"), 8191, lastScopeImported));
+				sw.WriteLine(String.Format(m_RM.GetString("TOO_MANY_SCOPES_LOG"), DriverStorage.MAX_PROGRAM_SCOPES, lastScopeImported));
 			}
 
 			sw.Close();
