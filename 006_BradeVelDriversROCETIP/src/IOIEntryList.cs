@@ -2533,13 +2533,13 @@ namespace BradeVel.Drivers.ROC_ETIP
 				int			scopeIndex = 0;
 				float		fVersionFile;
 				ushort		versionFile;
-				ArrayList	dataTypeNewNames;		//For names of all DTs
-				ArrayList	tagNewNames;			//For names of tags
+				ArrayList	dataTypeOldNames;		//For names of all DTs
+				ArrayList	tagOldNames;			//For names of tags
 
 				// The names present before import, used to find tags and types that depend on a
 				// structure the file replaces.
-				m_DriverStorage.GetDataTypeNames(out dataTypeNewNames);
-				m_DriverStorage.GetTagNames(out tagNewNames);
+				m_DriverStorage.GetDataTypeNames(out dataTypeOldNames);
+				m_DriverStorage.GetTagNames(out tagOldNames);
 
 				bool	bControllerScopeOnly = bImportControllerOnly;
 
@@ -2577,7 +2577,7 @@ namespace BradeVel.Drivers.ROC_ETIP
 					{
 						if ((datatypeLine = ReadDataType(sr, curLine)) != null)
 						{
-							ImportDataType(datatypeLine, dataTypeReplacedList, failedStructList, dataTypeNewNames, invalidDataTypes, range, true, ref dataTypeAddCount);
+							ImportDataType(datatypeLine, dataTypeReplacedList, failedStructList, dataTypeOldNames, invalidDataTypes, range, true, ref dataTypeAddCount);
 						}
 						
 						// The first line containing "MODULE" ends the data type section.
@@ -2811,9 +2811,9 @@ namespace BradeVel.Drivers.ROC_ETIP
 
 				// When structures were replaced, tags built on them are added to the replaced list
 				// so the report shows them as changed.
-				if (dataTypeReplacedList.Count != 0 && tagNewNames != null)
+				if (dataTypeReplacedList.Count != 0 && tagOldNames != null)
 				{
-					m_DriverStorage.CollectRelatedTag(tagReplacedList, dataTypeReplacedList, tagNewNames);
+					m_DriverStorage.CollectRelatedTag(tagReplacedList, dataTypeReplacedList, tagOldNames);
 				}
 
 				AnalyzeImportResult(failedStructList, tagFailedList, aliasFailedList, failedModules, dataTypeReplacedList, tagReplacedList, dataTypeAddCount, tagCount, aliasCount, moduleCount, strFile, false, lastScopeImported);
@@ -3311,11 +3311,11 @@ namespace BradeVel.Drivers.ROC_ETIP
 				ArrayList failedStructList = new ArrayList();
 				ArrayList failedModules = new ArrayList();
 				ArrayList dataTypeReplacedList = new ArrayList();	//For rename/replace DTs
-				ArrayList tagNewNames;								//For names of tags
+				ArrayList tagOldNames;								//For names of tags
 				int tagImportCount = 0, aliasImportCount = 0;
 				int DTImportCount = 0;
 
-				m_DriverStorage.GetTagNames(out tagNewNames);
+				m_DriverStorage.GetTagNames(out tagOldNames);
 				
 				if (bRL50Y)
 				{
@@ -3481,9 +3481,9 @@ namespace BradeVel.Drivers.ROC_ETIP
 					ArrayList dataTypeLine = null;
 					Hashtable invalidDataType = new Hashtable(47);
 					bool bCheckUnsupported = true;
-					ArrayList dataTypeNewNames;
+					ArrayList dataTypeOldNames;
 
-					m_DriverStorage.GetDataTypeNames(out dataTypeNewNames);
+					m_DriverStorage.GetDataTypeNames(out dataTypeOldNames);
 					for (int i = 0; i < set.Tables["Tags"].Rows.Count; i++)
 					{
 						if (set.Tables["Tags"].Rows[i].ItemArray[0].ToString() == "ENTRY")
@@ -3496,7 +3496,7 @@ namespace BradeVel.Drivers.ROC_ETIP
 							{
 								if ((dataTypeLine[0] as string) != strDataName)
 								{
-									ImportDataType(dataTypeLine, dataTypeReplacedList, failedStructList, dataTypeNewNames, 
+									ImportDataType(dataTypeLine, dataTypeReplacedList, failedStructList, dataTypeOldNames, 
 										invalidDataType, range, false, ref DTImportCount);
 									dataTypeLine = new ArrayList();
 									dataTypeLine.Add(strDataName);
@@ -3541,7 +3541,7 @@ namespace BradeVel.Drivers.ROC_ETIP
 							{
 								if (dataTypeLine != null)
 								{
-									ImportDataType(dataTypeLine, dataTypeReplacedList, failedStructList, dataTypeNewNames,
+									ImportDataType(dataTypeLine, dataTypeReplacedList, failedStructList, dataTypeOldNames,
 										invalidDataType, range, false, ref DTImportCount);
 									dataTypeLine = null;
 								}
@@ -3584,9 +3584,9 @@ namespace BradeVel.Drivers.ROC_ETIP
 					aliasImportCount += ImportAliasList(aliasList, aliasFailedList, tagFailedList, tagReplacedList, bRL50Y, range);
 				}
 
-				if (dataTypeReplacedList.Count != 0 && tagNewNames != null)
+				if (dataTypeReplacedList.Count != 0 && tagOldNames != null)
 				{
-					m_DriverStorage.CollectRelatedTag(tagReplacedList, dataTypeReplacedList, tagNewNames);
+					m_DriverStorage.CollectRelatedTag(tagReplacedList, dataTypeReplacedList, tagOldNames);
 				}
 
 				AnalyzeImportResult(failedStructList, tagFailedList, aliasFailedList, failedModules,
