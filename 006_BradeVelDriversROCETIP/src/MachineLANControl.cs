@@ -565,8 +565,8 @@ namespace BradeVel.Drivers.ROC_ETIP
                         // happened and renaming is supported, otherwise -1.
                         if (m_InitModel == m_CurModel)
                         {
-                            bool	bEditable = DriverProperty.IsSupportRenameVariable(m_api);
-                            if (bEditable && m_ChangedModel == IOI_CHANGED_VALUE.RENAMED)
+                            bool	bSupportRenameVariable = DriverProperty.IsSupportRenameVariable(m_api);
+                            if (bSupportRenameVariable && m_ChangedModel == IOI_CHANGED_VALUE.RENAMED)
                             {
                                 m_api[String.Format("{0},{1}", @"[node]", @"model")]	= -2;
                             }
@@ -866,8 +866,8 @@ namespace BradeVel.Drivers.ROC_ETIP
                 return;
             }
             IOIEntryList    ioiEntryList = new IOIEntryList();
-            bool    bEditable = DriverProperty.IsSupportRenameVariable(m_api);
-            INIT_RET_VALUE  ret = ioiEntryList.Initialize(m_EXTFile, m_XMLSettings, driverStorage.Model, driverStorage.Name, true, bEditable, true, strFileName, IMPORT_DATA_RANGE.ALL, bImportControllerOnly);
+            bool    bSupportRenameVariable = DriverProperty.IsSupportRenameVariable(m_api);
+            INIT_RET_VALUE  ret = ioiEntryList.Initialize(m_EXTFile, m_XMLSettings, driverStorage.Model, driverStorage.Name, true, bSupportRenameVariable, true, strFileName, IMPORT_DATA_RANGE.ALL, bImportControllerOnly);
             if (ret != INIT_RET_VALUE.FAILED)
             {
                 if (ret == INIT_RET_VALUE.VALID_NO_DLG || ioiEntryList.ShowDialog() == DialogResult.OK)
@@ -901,8 +901,8 @@ namespace BradeVel.Drivers.ROC_ETIP
         {
             IOIEntryList    ioiEntryList = new IOIEntryList();
             ioiEntryList.Changed = m_ChangedModel;
-            bool    bEditable = DriverProperty.IsSupportRenameVariable(m_api);
-            INIT_RET_VALUE  ret = ioiEntryList.Initialize(m_EXTFile, m_XMLSettings, m_CurModel, m_EXTFile.GetModelName(m_CurModel), m_bEnableEdit, bEditable, false, strFileName, range, false);
+            bool    bSupportRenameVariable = DriverProperty.IsSupportRenameVariable(m_api);
+            INIT_RET_VALUE  ret = ioiEntryList.Initialize(m_EXTFile, m_XMLSettings, m_CurModel, m_EXTFile.GetModelName(m_CurModel), m_bEnableEdit, bSupportRenameVariable, false, strFileName, range, false);
             if (ret != INIT_RET_VALUE.FAILED)
             {
                 if (ret == INIT_RET_VALUE.VALID_NO_DLG || ioiEntryList.ShowDialog() == DialogResult.OK)
