@@ -3617,7 +3617,7 @@ namespace BradeVel.Drivers.ROC_ETIP
 		private bool ImportTag(string strTagName, string strDataType, ushort scopeIndex, ArrayList tagFailedList, ArrayList tagReplacedList,
 								IMPORT_DATA_RANGE range, bool bFromRSLogix, bool bIsAlias)
 		{
-			string	strDataTypeInvalid;
+			string	strBaseType;
 
 			TagEntry tagImported = new TagEntry();
 			tagImported.Name = strTagName;
@@ -3645,38 +3645,38 @@ namespace BradeVel.Drivers.ROC_ETIP
 				return false;
 			}
 
-			// Splits "DINT[10]" into the base type, returned in strDataTypeInvalid, and the array
+			// Splits "DINT[10]" into the base type, returned in strBaseType, and the array
 			// size stored on the tag.
-			if (!tagImported.ParseDataTypeArray(strDataType, out strDataTypeInvalid))
+			if (!tagImported.ParseDataTypeArray(strDataType, out strBaseType))
 			{
 				tagFailedList.Add(tagImported.Name);
-				tagFailedList.Add(strDataTypeInvalid);
+				tagFailedList.Add(strBaseType);
 				tagFailedList.Add(scopeIndex.ToString());
 				return false;
 			}
 
-			if (bFromRSLogix && !bIsAlias && CheckInternalDTName(strDataTypeInvalid))
+			if (bFromRSLogix && !bIsAlias && CheckInternalDTName(strBaseType))
 			{
 				tagFailedList.Add(tagImported.Name);
-				tagFailedList.Add(strDataTypeInvalid);
+				tagFailedList.Add(strBaseType);
 				tagFailedList.Add(scopeIndex.ToString());
 				return false;
 			}
 
 			uint	usDataType;
-			if (!m_DriverStorage.ConfirmDataType(strDataTypeInvalid, out usDataType))
+			if (!m_DriverStorage.ConfirmDataType(strBaseType, out usDataType))
 			{
 				tagFailedList.Add(strTagName);
-				tagFailedList.Add(strDataTypeInvalid);
+				tagFailedList.Add(strBaseType);
 				tagFailedList.Add(scopeIndex.ToString());
 				return false;
 			}
 
 			// Changes only the name used below to decide whether the tag changed. The type index
 			// was already set from "LINT".
-			if (bFromRSLogix && (strDataTypeInvalid == "LINT"))
+			if (bFromRSLogix && (strBaseType == "LINT"))
 			{
-				strDataTypeInvalid = "LINT_TC";
+				strBaseType = "LINT_TC";
 			}
 
 			tagImported.DataType = (ushort)usDataType;
@@ -3686,7 +3686,7 @@ namespace BradeVel.Drivers.ROC_ETIP
 				TagEntry		tagOld = m_DriverStorage.GetTag(nIndex);
 				DataTypeEntry	dtOld = m_DriverStorage.GetDataType(tagOld.DataType);
 
-				if ((tagImported.NameWithArray != tagOld.NameWithArray) || (strDataTypeInvalid != dtOld.Name))
+				if ((tagImported.NameWithArray != tagOld.NameWithArray) || (strBaseType != dtOld.Name))
 				{
 					if (!tagReplacedList.Contains(tagOld.Name))
 					{
