@@ -3238,7 +3238,7 @@ namespace BradeVel.Drivers.ROC_ETIP
 				string strVersion2 = "Version = ROC_ETIP Format v";
 
 				ushort versionFile = 0;
-				bool bRL50Y = false;
+				bool bFromRSLogix = false;
 				string	strTemp = null;
 				string	lastScopeImported = null;
 				
@@ -3257,7 +3257,7 @@ namespace BradeVel.Drivers.ROC_ETIP
 							strTemp = strTemp.Substring(strVersion.Length);
 							float fVersionFile = float.Parse(strTemp);
 							versionFile = (ushort)fVersionFile;
-							bRL50Y = true;
+							bFromRSLogix = true;
 							break;
 						}
 
@@ -3268,7 +3268,7 @@ namespace BradeVel.Drivers.ROC_ETIP
 							strTemp = strTemp.Substring(strVersion1.Length);
 							float fVersionFile = float.Parse(strTemp);
 							versionFile = (ushort)fVersionFile;
-							bRL50Y = false;
+							bFromRSLogix = false;
 						}
 
 						nEnter = strTemp.IndexOf(strVersion2);
@@ -3317,7 +3317,7 @@ namespace BradeVel.Drivers.ROC_ETIP
 
 				m_DriverStorage.GetTagNames(out tagOldNames);
 				
-				if (bRL50Y)
+				if (bFromRSLogix)
 				{
 					bool bFound = false;
 					int nNameOffSet = -1;
@@ -3581,7 +3581,7 @@ namespace BradeVel.Drivers.ROC_ETIP
 				
 				if (aliasList.Count != 0)
 				{
-					aliasImportCount += ImportAliasList(aliasList, aliasFailedList, tagFailedList, tagReplacedList, bRL50Y, range);
+					aliasImportCount += ImportAliasList(aliasList, aliasFailedList, tagFailedList, tagReplacedList, bFromRSLogix, range);
 				}
 
 				if (dataTypeReplacedList.Count != 0 && tagOldNames != null)
