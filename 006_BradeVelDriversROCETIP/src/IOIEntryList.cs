@@ -1908,7 +1908,7 @@ namespace BradeVel.Drivers.ROC_ETIP
 			// the RackList store below), so module order in the file matters.
 			bool	bHaveRack = m_DriverStorage.RackList.ContainsKey(strParent);
 			bool	bHaveConn;
-			bool	bHaveRack1;
+			bool	bIsRack;
 			bool	bNoDefaultConn;
 			bool	bHaveDNetDef;
 			bool	bHaveGeneric;
@@ -1923,7 +1923,7 @@ namespace BradeVel.Drivers.ROC_ETIP
 				bNoDefaultConn = m_DriverStorage.ModuleIgnoreConn(strModelName, strMajor);
 				bHaveConn = m_DriverStorage.ModuleHaveConm(strModelName, strMajor);
 				m_DriverStorage.ModuleHaveVDT(strModelName, strMajor);
-				bHaveRack1 = m_DriverStorage.ModuleHaveRack(strModelName, strMajor);
+				bIsRack = m_DriverStorage.ModuleHaveRack(strModelName, strMajor);
 				bHaveDNetDef = m_DriverStorage.ModuleHaveDNet(strModelName, strMajor);
 				bHaveGeneric = m_DriverStorage.ModuleHaveGeneric(strModelName, strMajor);
 				bHaveRIO = m_DriverStorage.ModuleHaveRIO(strModelName, strMajor);
@@ -1933,7 +1933,7 @@ namespace BradeVel.Drivers.ROC_ETIP
 				bNoDefaultConn = m_DriverStorage.ModuleIgnoreConn(strModelName);
 				bHaveConn = m_DriverStorage.ModuleHaveConm(strModelName);
 				m_DriverStorage.ModuleHaveVDT(strModelName);
-				bHaveRack1 = m_DriverStorage.ModuleHaveRack(strModelName);
+				bIsRack = m_DriverStorage.ModuleHaveRack(strModelName);
 				bHaveDNetDef = m_DriverStorage.ModuleHaveDNet(strModelName);
 				bHaveGeneric = m_DriverStorage.ModuleHaveGeneric(strModelName);
 				bHaveRIO = m_DriverStorage.ModuleHaveRIO(strModelName);
@@ -2082,7 +2082,7 @@ namespace BradeVel.Drivers.ROC_ETIP
 
 			// A module that is itself a rack: its tags are sized from its chassis size, and it is
 			// registered in RackList. Later modules whose parent it is can then use the rack path.
-			if (bHaveRack1 && (strChassisSize != null) && (strCommDef != null))
+			if (bIsRack && (strChassisSize != null) && (strCommDef != null))
 			{
 				errVal = m_DriverStorage.AddModuleDefine(strModelName, strMajor, strCommDef, true, out tagArray);
 				if (errVal != MODULE_ERR.VALID)
@@ -3234,8 +3234,8 @@ namespace BradeVel.Drivers.ROC_ETIP
 				//VERSION CHECK
 				//****************
 				string strVersion = "Version = RSLogix 5000 v";
-				string strVersion1 = "PLCVersion = v";
-				string strVersion2 = "Version = ROC_ETIP Format v";
+				string strPLCVersion = "PLCVersion = v";
+				string strFormatVersion = "Version = ROC_ETIP Format v";
 
 				ushort versionFile = 0;
 				bool bFromRSLogix = false;
@@ -3261,21 +3261,21 @@ namespace BradeVel.Drivers.ROC_ETIP
 							break;
 						}
 
-						nEnter = strTemp.IndexOf(strVersion1);
+						nEnter = strTemp.IndexOf(strPLCVersion);
 					
 						if (nEnter != -1)
 						{
-							strTemp = strTemp.Substring(strVersion1.Length);
+							strTemp = strTemp.Substring(strPLCVersion.Length);
 							float fVersionFile = float.Parse(strTemp);
 							versionFile = (ushort)fVersionFile;
 							bFromRSLogix = false;
 						}
 
-						nEnter = strTemp.IndexOf(strVersion2);
+						nEnter = strTemp.IndexOf(strFormatVersion);
 					
 						if (nEnter != -1)
 						{
-							strTemp = strTemp.Substring(strVersion2.Length);
+							strTemp = strTemp.Substring(strFormatVersion.Length);
 							float fVersionFile = float.Parse(strTemp);
 							if (fVersionFile >= 2)
 							{
@@ -4541,25 +4541,25 @@ namespace BradeVel.Drivers.ROC_ETIP
 					//Tag part
 					sw.WriteLine("TYPE,SCOPE,NAME,DATATYPE");
 					TagEntry tag;
-					string s1;
+					string strRowType;
 					for (int index = 0, nTagCount = m_DriverStorage.TagCount; index < nTagCount; index ++)
 					{
 						tag = m_DriverStorage.GetTag (index);
 						if (tag.IsAlias)
 						{
-							s1 = "ALIAS";
+							strRowType = "ALIAS";
 						}
 						else
 						{
-							s1 = "TAG";
+							strRowType = "TAG";
 						}
 						if (tag.ScopeIndex != 0)
 						{
-							sw.Write (s1 + "," + m_DriverStorage.GetProgramScopeNameByIndex (tag.ScopeIndex) + ",");
+							sw.Write (strRowType + "," + m_DriverStorage.GetProgramScopeNameByIndex (tag.ScopeIndex) + ",");
 						}
 						else
 						{
-							sw.Write (s1 + ",,");
+							sw.Write (strRowType + ",,");
 						}
 
 						string DTType = m_DriverStorage.DataTypeName (tag.DataType) + tag.ArrayData.InfoString;
