@@ -505,21 +505,21 @@ namespace BradeVel.Drivers.ROC_ETIP
             {
                 // remove unnecessary files
                 string         strDeleteFiles = null;
-                string         strTempSltation;
+                string         strModelName;
                 int            iTempNumber;
                 // Model slots 4 to 35 hold tag-definition files. A slot with a file name but a
                 // reference count below 1 is no longer used by any node, so it is offered for
                 // deletion.
                 for (UInt16 usLoop = 4; usLoop < 36; usLoop++)
                 {
-                    m_EXTFile.GetEXTModelInfo(usLoop, out strTempSltation, out iTempNumber);
-                    if (strTempSltation != null && strTempSltation.Length > 0 && iTempNumber < 1)
+                    m_EXTFile.GetEXTModelInfo(usLoop, out strModelName, out iTempNumber);
+                    if (strModelName != null && strModelName.Length > 0 && iTempNumber < 1)
                     {
                         if (strDeleteFiles == null)
                         {
                             strDeleteFiles = m_MyrmString.GetString("IOI_MSG_DELETE_FILE");
                         }
-                        strDeleteFiles += "\r\n\t" + strTempSltation;
+                        strDeleteFiles += "\r\n\t" + strModelName;
                     }
                 }
                 if (strDeleteFiles != null && MessageBox.Show(strDeleteFiles, m_MyrmString.GetString("IOI_TITLE_DELETE_FILE"), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
@@ -530,16 +530,16 @@ namespace BradeVel.Drivers.ROC_ETIP
                     // the current model's name.
                     for (UInt16 usLoop = 4; usLoop < 36; usLoop++)
                     {
-                        m_EXTFile.GetEXTModelInfo(usLoop, out strTempSltation, out iTempNumber);
-                        if (strTempSltation != null && strTempSltation.Length > 0 && iTempNumber < 1)
+                        m_EXTFile.GetEXTModelInfo(usLoop, out strModelName, out iTempNumber);
+                        if (strModelName != null && strModelName.Length > 0 && iTempNumber < 1)
                         {
                             m_EXTFile.DeleteModel(usLoop);
                             LoadIOIFileList();
                             if (m_CurModel != usLoop)
                             {
-                                strTempSltation = m_EXTFile.GetModelName(m_CurModel);
+                                strModelName = m_EXTFile.GetModelName(m_CurModel);
                             }
-                            cbIOIFile.SelectedItem = strTempSltation;
+                            cbIOIFile.SelectedItem = strModelName;
                         }
                     }
                 }
