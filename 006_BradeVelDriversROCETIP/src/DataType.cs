@@ -310,16 +310,16 @@ namespace BradeVel.Drivers.ROC_ETIP
 			m_DriverStorage.PopulateControlWithPredefines(comboName.Items, ref m_PreDTEnabled);
 
 			// Init Combo Box 
-			bool bBuiltinOnly = true;
+			bool bSkipLastBuiltin = true;
 			uint uBaseCounts = m_DriverStorage.BaseTypeCount; 
-			if (bBuiltinOnly)
+			if (bSkipLastBuiltin)
 				uBaseCounts--;
 			uint uDataTypeCounts = m_DriverStorage.DataTypeCount;
-			if (bBuiltinOnly)
+			if (bSkipLastBuiltin)
 				uDataTypeCounts--;
 
 			ArrayList dataArrayLst = new ArrayList((int) uBaseCounts);
-			// With bBuiltinOnly set, both counts were lowered by one, so built-in names come from
+			// With bSkipLastBuiltin set, both counts were lowered by one, so built-in names come from
 			// indexes 0..BaseTypeCount-2 and self-defined names are read at i+1, skipping the
 			// entry at index BaseTypeCount-1. Example: BaseTypeCount 10, DataTypeCount 15 gives
 			// built-ins 0..8 and self-defined names from indexes 10..14.
@@ -338,7 +338,7 @@ namespace BradeVel.Drivers.ROC_ETIP
 			dataArrayLst.Clear();
 
 			// Self Defined DataTypes
-			if (bBuiltinOnly)
+			if (bSkipLastBuiltin)
 			{
 				// The type being edited is left out of the list so a structure cannot be given a
 				// member of its own type.
@@ -593,7 +593,7 @@ namespace BradeVel.Drivers.ROC_ETIP
 			}
 
 			// Builtin Type check, current defined check
-			bool dupBuiltin = false;
+			bool dupExisting = false;
 			for (uint i = 0; i < m_DriverStorage.DataTypeCount; i++)
 			{
 				if (rowArray[0].ToString().ToUpper() == m_DriverStorage.DataTypeName((int) i).ToUpper())
@@ -602,20 +602,20 @@ namespace BradeVel.Drivers.ROC_ETIP
 					// a rename only in letter case keeps the existing entry.
 					rowArray[0] = m_DriverStorage.DataTypeName((int) i);
 					comboName.Text = rowArray[0].ToString();
-					dupBuiltin = true;
+					dupExisting = true;
 					uTypeIndex = i;
 					break;
 				}
 			}
 			// Indexes below BaseTypeCount are built-in types and can never be redefined.
-			if (dupBuiltin && uTypeIndex < m_DriverStorage.BaseTypeCount)
+			if (dupExisting && uTypeIndex < m_DriverStorage.BaseTypeCount)
 			{
 				MessageBox.Show(m_RM.GetString("BUILTIN_TYPE_NOT_CHANGABLE"), m_RM.GetString("IOI_TITLE_STRUCTURE_ERROR"),
 					MessageBoxButtons.OK, MessageBoxIcon.Error);
 				comboName.Focus();
 				return;
 			}
-			if (dupBuiltin && m_DriverStorage.IsDataTypeInUse((ushort) uTypeIndex))
+			if (dupExisting && m_DriverStorage.IsDataTypeInUse((ushort) uTypeIndex))
 			{
 				MessageBox.Show(m_RM.GetString("IOI_MSG_STRUCTURE_USED"), m_RM.GetString("IOI_TITLE_STRUCTURE_ERROR"),
 					MessageBoxButtons.OK, MessageBoxIcon.Warning);
@@ -632,7 +632,7 @@ namespace BradeVel.Drivers.ROC_ETIP
 			// as "motor" gives false.
 			if (comboName.Text.ToUpper() != m_OrgDataTypeName.ToUpper() && m_OrgDataTypeName != "")
 				bNew = true;
-			else if (dupBuiltin || m_OrgDataTypeName != "")
+			else if (dupExisting || m_OrgDataTypeName != "")
 				bNew = false;
 			else
 				bNew = true;
