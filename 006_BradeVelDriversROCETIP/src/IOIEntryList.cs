@@ -3321,7 +3321,7 @@ namespace BradeVel.Drivers.ROC_ETIP
 				{
 					bool bFound = false;
 					int nNameOffSet = -1;
-					int nDateTypeOffSet = -1;
+					int nDataTypeOffSet = -1;
 					int nScopeOffSet = -1;
 					int nSpecifierOffSet = -1;
 					int nMaxIndex = 0;
@@ -3347,10 +3347,10 @@ namespace BradeVel.Drivers.ROC_ETIP
 								}
 								else if (strOrgName == "DATATYPE")
 								{
-									nDateTypeOffSet = j;
-									if (nMaxIndex < nDateTypeOffSet)
+									nDataTypeOffSet = j;
+									if (nMaxIndex < nDataTypeOffSet)
 									{
-										nMaxIndex = nDateTypeOffSet;
+										nMaxIndex = nDataTypeOffSet;
 									}
 								}
 								else if (strOrgName == "SCOPE")
@@ -3376,7 +3376,7 @@ namespace BradeVel.Drivers.ROC_ETIP
 
 					// Without the needed columns nothing is imported, and the empty result is
 					// reported as a success.
-					if (!bFound || nNameOffSet == -1 || nDateTypeOffSet == -1
+					if (!bFound || nNameOffSet == -1 || nDataTypeOffSet == -1
 						|| nScopeOffSet == -1 || nSpecifierOffSet == -1)
 					{
 						AnalyzeImportResult(failedStructList, tagFailedList, aliasFailedList, failedModules,
@@ -3424,7 +3424,7 @@ namespace BradeVel.Drivers.ROC_ETIP
 							if (bReady)
 							{
 								if (ImportTag(set.Tables["Tags"].Rows[i].ItemArray[nNameOffSet].ToString(),
-									set.Tables["Tags"].Rows[i].ItemArray[nDateTypeOffSet].ToString(),
+									set.Tables["Tags"].Rows[i].ItemArray[nDataTypeOffSet].ToString(),
 									scopeIndex, tagFailedList, tagReplacedList, range, true, false))
 								{
 									tagImportCount++;
@@ -3730,7 +3730,7 @@ namespace BradeVel.Drivers.ROC_ETIP
 		/// </summary>
 		private ArrayList CreateTagNode(ushort scopeIndex, string strFilter)
 		{
-			ArrayList	dummyList = new ArrayList();
+			ArrayList	tagRows = new ArrayList();
 
 			int			filter = FILTER_ALL;
 			if (!m_bCustomFilter)
@@ -3769,12 +3769,12 @@ namespace BradeVel.Drivers.ROC_ETIP
 
 						// The leaf count is read here and not used.
 						m_DriverStorage.GetTagLeafCount(tag);
-						dummyList.Add("    " + tag.NameWithArray);
+						tagRows.Add("    " + tag.NameWithArray);
 						m_ListTag.Add(tag.ScopeIndex.ToString("X4") + "!" + tag.Name.ToUpper());
 					}
 				}
 			}
-			return dummyList;
+			return tagRows;
 		}
 		
 		/// <summary>
@@ -3804,16 +3804,16 @@ namespace BradeVel.Drivers.ROC_ETIP
 			{
 				m_ListTag.Clear();
 				lbEntryList.Items.Clear();
-				ArrayList dummyList;
+				ArrayList tagRows;
 				// Combo index 0 (All) and 1 (Controller) include the controller scope.
 				if (cmbScope.SelectedIndex <= 1)
 				{
 					m_ListTag.Add("0!!!");
 					lbEntryList.Items.Add("Controller");
-					dummyList = CreateTagNode(0, strFilter);
-					if (dummyList.Count > 0)
+					tagRows = CreateTagNode(0, strFilter);
+					if (tagRows.Count > 0)
 					{
-						lbEntryList.Items.AddRange(dummyList.ToArray());
+						lbEntryList.Items.AddRange(tagRows.ToArray());
 					}
 				}
 				if (m_DriverStorage.ScopeCount > 0)
@@ -3831,10 +3831,10 @@ namespace BradeVel.Drivers.ROC_ETIP
 						{
 							m_ListTag.Add(string.Format("{0}!!!", scopeIndex));
 							lbEntryList.Items.Add("PRG:" + name);
-							dummyList = CreateTagNode(scopeIndex, strFilter);
-							if (dummyList.Count > 0)
+							tagRows = CreateTagNode(scopeIndex, strFilter);
+							if (tagRows.Count > 0)
 							{
-								lbEntryList.Items.AddRange(dummyList.ToArray());
+								lbEntryList.Items.AddRange(tagRows.ToArray());
 							}
 						}
 						scopeIndex++;
