@@ -2516,12 +2516,12 @@ namespace BradeVel.Drivers.PRIVATO
             }
 
             // import into data type list
-            bool bArray;
+            bool bDataTypeModified;
             int iIndex;
             String strErrMsg;
             // Only types that AddDataType accepts raise m_ImportDataTypeCount. On failure, its
             // message is logged under the type name.
-            if (m_VARFile.AddDataType(bIsArray, strDataType, out bArray, out iIndex, false, out strErrMsg) == true)
+            if (m_VARFile.AddDataType(bIsArray, strDataType, out bDataTypeModified, out iIndex, false, out strErrMsg) == true)
             {
                 // increase imported data type counter
                 m_ImportDataTypeCount++;
