@@ -2145,7 +2145,7 @@ namespace BradeVel.Drivers.PRIVATO
                                     if ((i = buf.IndexOf("STRUCT", 0, Math.Min(6, buf.Length))) != -1)
                                     {
                                         // mark error
-                                        bool bEndStructFound = false;
+                                        bool bEndStructMissing = false;
 
                                         // find next structure elements until "END_STRUCT"
                                         buf = buf.Substring(i + 6);
@@ -2158,10 +2158,10 @@ namespace BradeVel.Drivers.PRIVATO
                                             // - variable name, type anme
                                             if ((i = buf.IndexOf(':')) == -1)
                                             {
-                                                // bEndStructFound set true means no END_STRUCT was
+                                                // bEndStructMissing set true means no END_STRUCT was
                                                 // reached, either at a line with no ':' or at end of
                                                 // file, and the structure is logged as failed.
-                                                bEndStructFound = true;
+                                                bEndStructMissing = true;
                                                 break;
                                             }
 
@@ -2189,7 +2189,7 @@ namespace BradeVel.Drivers.PRIVATO
                                             }
                                             if (buf == null)
                                             {
-                                                bEndStructFound = true;
+                                                bEndStructMissing = true;
                                                 break;
                                             }
                                             // insure ';' char match
@@ -2197,7 +2197,7 @@ namespace BradeVel.Drivers.PRIVATO
                                         }
 
                                         // 3.1 read elements until "END_STRUCT" - done -
-                                        if (bEndStructFound == false)
+                                        if (bEndStructMissing == false)
                                         {
                                             if (ImportDataType(false, strDataTypeList) == false)
                                             {
