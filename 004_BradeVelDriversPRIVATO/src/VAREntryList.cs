@@ -1941,12 +1941,12 @@ namespace BradeVel.Drivers.PRIVATO
                 // check address format
 
                 // 1. count dot char
-                int prefix = 0;
+                int dotCount = 0;
                 // Dots are counted in the input, and more than three rejects the address.
                 for (int i = strInAddress.IndexOf('.'); i != -1; i = strInAddress.IndexOf('.', i + 1))
                 {
-                    prefix++;
-                    if (prefix > 3)
+                    dotCount++;
+                    if (dotCount > 3)
                     {
                         // bogus!
                         return null;
@@ -1958,7 +1958,7 @@ namespace BradeVel.Drivers.PRIVATO
                 {
                     // X addresses need at least one dot. With exactly one, "1." is inserted after
                     // the first three characters. Example: "%MX10.3" becomes "%MX1.10.3".
-                    switch (prefix)
+                    switch (dotCount)
                     {
                         case 1:
                             strOutAddress = strOutAddress.Substring(0, 3) + '1' + '.' + strOutAddress.Substring(3);
@@ -1971,7 +1971,7 @@ namespace BradeVel.Drivers.PRIVATO
                 }
                 else
                 {
-                    switch (prefix)
+                    switch (dotCount)
                     {
                         case 0:
                             strOutAddress = strOutAddress.Substring(0, 3) + '1' + '.' + strOutAddress.Substring(3);
