@@ -1466,11 +1466,11 @@ namespace BradeVel.Drivers.PRIVATO
             // the path "C:\data", the name "vars.csv" and the extension "csv". The extension test
             // ignores case.
             int nOpenFileNameLength = this.ImportFileDialog.FileName.Trim().Length;
-            int nFindBackSlash = this.ImportFileDialog.FileName.Trim().LastIndexOf(Path.DirectorySeparatorChar);
-            strFileName = this.ImportFileDialog.FileName.Trim().Substring(nFindBackSlash, nOpenFileNameLength - nFindBackSlash);
+            int nFindSeparator = this.ImportFileDialog.FileName.Trim().LastIndexOf(Path.DirectorySeparatorChar);
+            strFileName = this.ImportFileDialog.FileName.Trim().Substring(nFindSeparator, nOpenFileNameLength - nFindSeparator);
             strFileName = strFileName.Remove(0, 1);
             strFileName = strFileName.Trim();
-            strFullPathName = this.ImportFileDialog.FileName.Trim().Substring(0, nFindBackSlash);
+            strFullPathName = this.ImportFileDialog.FileName.Trim().Substring(0, nFindSeparator);
             strFileExtension = strFileName.Substring(strFileName.LastIndexOf(".") + 1);
             if (string.Compare(strFileExtension, "CSV", true) == 0)
             {
