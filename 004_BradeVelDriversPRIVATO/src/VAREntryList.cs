@@ -822,7 +822,7 @@ namespace BradeVel.Drivers.PRIVATO
                 // trailing spaces. All three failures show the same message.
                 if ((string.Compare(this.tbVarFileName.Text, this.tbVarFileName.Text.Trim()) != 0)
                     || (this.tbVarFileName.Text.Length == 0)
-                    || (this.tbVarFileName.Text.Length > 32)
+                    || (this.tbVarFileName.Text.Length > VARFile.VAR_FILENAME_MAX)
                     )
                 {
                     MessageBox.Show(this.FindForm(), m_rmString.GetString("VAR_MSG_FILE_NAME_TOO_LONG"), m_rmString.GetString("VAR_TITLE_FILE_NAME_ERROR"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
@@ -1000,7 +1000,7 @@ namespace BradeVel.Drivers.PRIVATO
         private void btAddDataType_Click()
         {
             // check max #
-            if (m_VARFile.m_DataTypeCount + 1 > 65535)
+            if (m_VARFile.m_DataTypeCount + 1 > VARFile.DATA_TYPE_MAX)
             {
                 return;
             }
@@ -1038,7 +1038,7 @@ namespace BradeVel.Drivers.PRIVATO
         private void btAddArray_Click()
         {
             // check max #
-            if (m_VARFile.m_DataTypeCount + 1 > 65535)
+            if (m_VARFile.m_DataTypeCount + 1 > VARFile.DATA_TYPE_MAX)
             {
                 return;
             }
@@ -1070,7 +1070,7 @@ namespace BradeVel.Drivers.PRIVATO
         private void btAddWorkSheet_Click()
         {
             // check max #
-            if (m_VARFile.m_WorkSheetCount + 1 > 65535)
+            if (m_VARFile.m_WorkSheetCount + 1 > VARFile.WORKSHEET_COUNT_MAX)
             {
                 return;
             }
@@ -1111,13 +1111,13 @@ namespace BradeVel.Drivers.PRIVATO
         private int AddWorkSheet(String strConfiguratonName, String strResourceName, String strWorkSheetName)
         {
             // variable name
-            if (strConfiguratonName != "" && VARFile.IsValidVarName(strConfiguratonName, 24) == false)
+            if (strConfiguratonName != "" && VARFile.IsValidVarName(strConfiguratonName, VARFile.VAR_WORKSHEET_NAME_MAX) == false)
             {
                 return -1;
             }
 
-            if (VARFile.IsValidVarName(strResourceName, 24) == false ||
-                    VARFile.IsValidVarName(strWorkSheetName, 24) == false)
+            if (VARFile.IsValidVarName(strResourceName, VARFile.VAR_WORKSHEET_NAME_MAX) == false ||
+                    VARFile.IsValidVarName(strWorkSheetName, VARFile.VAR_WORKSHEET_NAME_MAX) == false)
             {
                 return -1;
             }
@@ -1145,7 +1145,7 @@ namespace BradeVel.Drivers.PRIVATO
             }
 
             // check max #
-            if (m_VARFile.m_WorkSheetCount + 1 > 65535)
+            if (m_VARFile.m_WorkSheetCount + 1 > VARFile.WORKSHEET_COUNT_MAX)
             {
                 return -1;
             }
