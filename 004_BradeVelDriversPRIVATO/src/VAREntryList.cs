@@ -3030,7 +3030,7 @@ namespace BradeVel.Drivers.PRIVATO
 
             // Index 0 is VARIABLE_LIST. Tooltips appear only there, showing the data type name
             // with any comment on a second line.
-            if (this.cbListType.SelectedIndex == 0)
+            if (this.cbListType.SelectedIndex == VARIABLE_LIST)
             {
                 TreeNode trNodeAt;
                 if ((trNodeAt = tvEntryList.GetNodeAt(e.X, e.Y)) != null)
@@ -3128,7 +3128,7 @@ namespace BradeVel.Drivers.PRIVATO
             // Worksheets are listed before the list type is set, so the first variable tree drawn
             // has a worksheet selected.
             LoadWorkSheetList();
-            this.cbListType.SelectedIndex = 0;
+            this.cbListType.SelectedIndex = VARIABLE_LIST;
         }
 
         private void LoadWorkSheetList()
@@ -3159,7 +3159,7 @@ namespace BradeVel.Drivers.PRIVATO
         private void cbListType_SelectedIndexChanged(object sender, System.EventArgs e)
         {
             // The worksheet combo only filters the variable list.
-            if (this.cbListType.SelectedIndex == 0)
+            if (this.cbListType.SelectedIndex == VARIABLE_LIST)
             {
                 this.cbWorksheet.Enabled = true;
             }
