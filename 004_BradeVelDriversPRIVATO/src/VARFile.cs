@@ -559,7 +559,7 @@ namespace BradeVel.Drivers.PRIVATO
             int nIndex;
             // Clears the 64-byte name field (bytes 4 to 67). A name longer than 32 chars would
             // write past it into the size and count fields.
-            for (nIndex = 4; nIndex < 68; nIndex++)
+            for (nIndex = VAR_HEADER_NAME_OFFSET; nIndex < VAR_HEADER_SIZE_OFFSET; nIndex++)
             {
                 byFileData[nIndex] = 0;
             }
