@@ -956,7 +956,7 @@ namespace BradeVel.Drivers.PRIVATO
             // default variable info
             DlgVarEntry.m_stVAREntry.m_strVarName = "";
             DlgVarEntry.m_stVAREntry.m_ulVarNameOffset = 0;
-            DlgVarEntry.m_stVAREntry.m_usDataType = 1;
+            DlgVarEntry.m_stVAREntry.m_usDataType = (ushort)VARFile.DRV_PRIVATO_VAR_DATA_TYPES.PRIVATO_VAR_DATA_TYPE_INT;
             DlgVarEntry.m_stVAREntry.m_usVarNameLength = 0;
             DlgVarEntry.m_stVAREntry.m_strComment = "";
             DlgVarEntry.m_stVAREntry.m_ulCommentOffset = 0;
@@ -1815,7 +1815,7 @@ namespace BradeVel.Drivers.PRIVATO
             // Data type index 0 only passes with the StringToDeviceItem call that uses true. Other
             // types may pass with either flag but must decode to a zero low nibble in byte 0,
             // which is the bit position.
-            if (newEntry.m_usDataType == 0)
+            if (newEntry.m_usDataType == (ushort)VARFile.DRV_PRIVATO_VAR_DATA_TYPES.PRIVATO_VAR_DATA_TYPE_BOOL)
             {
                 bCheckIsTypeNameBit = true;
             }

@@ -1073,7 +1073,7 @@ namespace BradeVel.Drivers.PRIVATO
                 nSubItems = (short)Min;
                 stTempDataTypeList[NewDataTypeIndex].m_usArraySize = (ushort)Dimension;
 
-                if (stTempDataTypeList[NewDataTypeIndex].m_usArrayType == 0)
+                if (stTempDataTypeList[NewDataTypeIndex].m_usArrayType == (ushort)DRV_PRIVATO_VAR_DATA_TYPES.PRIVATO_VAR_DATA_TYPE_BOOL)
                 {
                     // A BOOL array takes one bit per element, rounded up to whole words. For
                     // example, 20 elements give 20 >> 4 = 1 word, and the remainder of 4 adds a
@@ -1291,7 +1291,7 @@ namespace BradeVel.Drivers.PRIVATO
                 }
                 // Data type index 0 is BOOL in the standard type table, so this step handles BOOL
                 // members and arrays of BOOL.
-                if (GetBaseDataType(stDataType.m_stSubItems[i1].m_usDataType) == 0)
+                if (GetBaseDataType(stDataType.m_stSubItems[i1].m_usDataType) == (ushort)DRV_PRIVATO_VAR_DATA_TYPES.PRIVATO_VAR_DATA_TYPE_BOOL)
                 {
                     stDataType.m_stSubItems[i1].m_usWordOffset = (ushort)decOffsetBytes;
                     stDataType.m_stSubItems[i1].m_usBitOffset = usOffsetBits;

@@ -91,11 +91,11 @@ namespace BradeVel.Drivers.PRIVATO
             // bytes 4-7 address
             byte[] item = new byte[8];
             item[0] = m_stVAREntry.m_ucBitPosition;
-            item[1] = (byte)(m_stVAREntry.m_usDataType == 0 ? 1 : 0);
+            item[1] = (byte)(m_stVAREntry.m_usDataType == (ushort)VARFile.DRV_PRIVATO_VAR_DATA_TYPES.PRIVATO_VAR_DATA_TYPE_BOOL ? 1 : 0);
             item[2] = m_stVAREntry.m_ucDeviceType;
             BitConverter.GetBytes(m_stVAREntry.m_ulAddress).CopyTo(item, 4);
             string strAddress;
-            if (m_EXTFile.DeviceItemToString(m_usModel, item, out strAddress, m_stVAREntry.m_usDataType == 0) == 0)
+            if (m_EXTFile.DeviceItemToString(m_usModel, item, out strAddress, m_stVAREntry.m_usDataType == (ushort)VARFile.DRV_PRIVATO_VAR_DATA_TYPES.PRIVATO_VAR_DATA_TYPE_BOOL) == 0)
             {
                 this.tbAddress.Text = strAddress;
             }
@@ -136,7 +136,7 @@ namespace BradeVel.Drivers.PRIVATO
             }
 
             byte[] item;
-            if (m_EXTFile.StringToDeviceItem(m_usModel, this.tbAddress.Text.Trim(), out item, stEntry.m_usDataType == 0) != 0)
+            if (m_EXTFile.StringToDeviceItem(m_usModel, this.tbAddress.Text.Trim(), out item, stEntry.m_usDataType == (ushort)VARFile.DRV_PRIVATO_VAR_DATA_TYPES.PRIVATO_VAR_DATA_TYPE_BOOL) != 0)
             {
                 MessageBox.Show(this, "The address is not valid for this data type.", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 this.tbAddress.Focus();
