@@ -1245,12 +1245,6 @@ namespace BradeVel.Drivers.PRIVATO
                     stDataType.m_stSubItems[i1].m_usWordOffset = (ushort)decOffsetBytes;
                     stDataType.m_stSubItems[i1].m_usBitOffset = 0;
 
-                    ushort usDataTypeSize = m_stDataTypeList[stDataType.m_stSubItems[i1].m_usDataType].m_usDataTypeSize;
-                    if (m_stDataTypeList[stDataType.m_stSubItems[i1].m_usDataType].m_usArraySize != 0)
-                    {
-                        usDataTypeSize *= m_stDataTypeList[stDataType.m_stSubItems[i1].m_usDataType].m_usArraySize;
-                    }
-
                     // Add the offset by the size
                     decOffsetBytes += m_stDataTypeList[stDataType.m_stSubItems[i1].m_usDataType].m_usDataTypeSize;
                 }
@@ -1269,12 +1263,6 @@ namespace BradeVel.Drivers.PRIVATO
                 {
                     stDataType.m_stSubItems[i1].m_usWordOffset = (ushort)decOffsetBytes;
                     stDataType.m_stSubItems[i1].m_usBitOffset = 0;
-
-                    ushort usDataTypeSize = m_stDataTypeList[stDataType.m_stSubItems[i1].m_usDataType].m_usDataTypeSize;
-                    if (m_stDataTypeList[stDataType.m_stSubItems[i1].m_usDataType].m_usArraySize != 0)
-                    {
-                        usDataTypeSize *= m_stDataTypeList[stDataType.m_stSubItems[i1].m_usDataType].m_usArraySize;
-                    }
 
                     // Next available address
                     decOffsetBytes += m_stDataTypeList[stDataType.m_stSubItems[i1].m_usDataType].m_usDataTypeSize;
