@@ -249,10 +249,7 @@ namespace BradeVel.Drivers.PRIVATO
             m_EXTFile.GetExtFileData(usModel, out m_VARData);
 
             // m_VARData check
-            ulong ulDataLength;
-            ulDataLength = (ulong)m_VARData.Length;
-
-            if (ulDataLength < VAR_HEADER_SIZE)
+            if (m_VARData.Length < VAR_HEADER_SIZE)
             {
                 /* Invalid file. */
                 return false;
@@ -719,7 +716,6 @@ namespace BradeVel.Drivers.PRIVATO
             {
                 char[] temp;
                 short SubItemsInfo;
-                ushort usTemp;
                 int DataTypeNum;
 
                 // Number of ThisSubItems & Index Number of SubItem
@@ -742,16 +738,13 @@ namespace BradeVel.Drivers.PRIVATO
                 }
 
                 // DataType Array Size
-                usTemp = m_stDataTypeList[i].m_usArraySize;
-                BitConverter.GetBytes(usTemp).CopyTo(byVARData, WorkSheetEntry + VAR_DATA_TYPE_ARRAY_SIZE_OFFSET);
+                BitConverter.GetBytes(m_stDataTypeList[i].m_usArraySize).CopyTo(byVARData, WorkSheetEntry + VAR_DATA_TYPE_ARRAY_SIZE_OFFSET);
 
                 // DataType Array Type
-                usTemp = m_stDataTypeList[i].m_usArrayType;
-                BitConverter.GetBytes(usTemp).CopyTo(byVARData, WorkSheetEntry + VAR_DATA_TYPE_ARRAY_TYPE_OFFSET);
+                BitConverter.GetBytes(m_stDataTypeList[i].m_usArrayType).CopyTo(byVARData, WorkSheetEntry + VAR_DATA_TYPE_ARRAY_TYPE_OFFSET);
 
                 // DataType Size
-                usTemp = m_stDataTypeList[i].m_usDataTypeSize;
-                BitConverter.GetBytes(usTemp).CopyTo(byVARData, WorkSheetEntry + VAR_DATA_TYPE_SIZE_OFFSET);
+                BitConverter.GetBytes(m_stDataTypeList[i].m_usDataTypeSize).CopyTo(byVARData, WorkSheetEntry + VAR_DATA_TYPE_SIZE_OFFSET);
 
                 WorkSheetEntry += VAR_DATA_TYPE_SIZE;
             }
@@ -770,17 +763,13 @@ namespace BradeVel.Drivers.PRIVATO
                     {
                         char[] temp;
                         int DataTypeNum;
-                        ushort usTemp;
 
                         // Save SubItmes
-                        usTemp = m_stDataTypeList[i].m_stSubItems[x].m_usDataType;
-                        BitConverter.GetBytes(usTemp).CopyTo(byVARData, WorkSheetEntry + VAR_SUB_ITEM_DATA_TYPE_OFFSET);
+                        BitConverter.GetBytes(m_stDataTypeList[i].m_stSubItems[x].m_usDataType).CopyTo(byVARData, WorkSheetEntry + VAR_SUB_ITEM_DATA_TYPE_OFFSET);
 
-                        usTemp = m_stDataTypeList[i].m_stSubItems[x].m_usWordOffset;
-                        BitConverter.GetBytes(usTemp).CopyTo(byVARData, WorkSheetEntry + VAR_SUB_ITEM_WORD_OFFSET_OFFSET);
+                        BitConverter.GetBytes(m_stDataTypeList[i].m_stSubItems[x].m_usWordOffset).CopyTo(byVARData, WorkSheetEntry + VAR_SUB_ITEM_WORD_OFFSET_OFFSET);
 
-                        usTemp = m_stDataTypeList[i].m_stSubItems[x].m_usBitOffset;
-                        BitConverter.GetBytes(usTemp).CopyTo(byVARData, WorkSheetEntry + VAR_SUB_ITEM_BIT_OFFSET_OFFSET);
+                        BitConverter.GetBytes(m_stDataTypeList[i].m_stSubItems[x].m_usBitOffset).CopyTo(byVARData, WorkSheetEntry + VAR_SUB_ITEM_BIT_OFFSET_OFFSET);
 
                         temp = m_stDataTypeList[i].m_stSubItems[x].m_strName.ToCharArray();
                         for (DataTypeNum = 0; DataTypeNum < temp.Length; DataTypeNum++)
@@ -1420,8 +1409,7 @@ namespace BradeVel.Drivers.PRIVATO
 
         private static bool IsAsciiChar(char c)
         {
-            ushort u = (ushort)(c);
-            return (u < 128);
+            return (c < 128);
         }
 
         /// <summary>
