@@ -1850,7 +1850,7 @@ namespace BradeVel.Drivers.PRIVATO
                 {
                     bImportCheckError = true;
                 }
-                else if ((byte)(DeviceItemBytes[0] & 0x0f) != 0)
+                else if ((DeviceItemBytes[0] & 0x0f) != 0)
                 {
                     bImportCheckError = true;
                 }

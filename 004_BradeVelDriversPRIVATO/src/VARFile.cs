@@ -1067,7 +1067,7 @@ namespace BradeVel.Drivers.PRIVATO
                     // A BOOL array takes one bit per element, rounded up to whole words. For
                     // example, 20 elements give 20 >> 4 = 1 word, and the remainder of 4 adds a
                     // second word, so the size is 2.
-                    decSize = ((stTempDataTypeList[NewDataTypeIndex].m_usArraySize & ((ushort)0xFFF0)) >> 4);
+                    decSize = ((stTempDataTypeList[NewDataTypeIndex].m_usArraySize & 0xFFF0) >> 4);
                     if (((stTempDataTypeList[NewDataTypeIndex].m_usArraySize) % 16) != 0)
                     {
                         decSize = decSize + 1;
@@ -1283,8 +1283,8 @@ namespace BradeVel.Drivers.PRIVATO
                     usOffsetBits += (ushort)nLength;
                     // Whole words filled by bits move into the word offset and the remainder stays
                     // in the bit counter. For example, 20 bits give 1 word and 4 bits left.
-                    decOffsetBytes += (ushort)((usOffsetBits & ((ushort)0xFFF0)) >> 4);
-                    usOffsetBits &= ((ushort)0xF);
+                    decOffsetBytes += (ushort)((usOffsetBits & 0xFFF0) >> 4);
+                    usOffsetBits &= 0xF;
                 }
             }
 
